@@ -1,0 +1,14 @@
+[System.Serializable]
+public class Demo : UnityEngine.MonoBehaviour
+{
+	public  virtual  void  Start (){
+
+		// Logs the volume of every AudioSource on this object once at start.
+		var aa = this.GetComponents(typeof(UnityEngine.AudioSource));
+		foreach(var a  in  aa)
+			UnityEngine.Debug.Log(((UnityEngine.AudioSource)a).volume);
+	}
+	
+	public  virtual  void  Main (){
+	}
+}
