@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using C5;
 using Facebook;
 
 /// <summary>

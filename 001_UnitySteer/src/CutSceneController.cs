@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using C5;
 using Facebook;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using C5;
 
 /// <summary>
 /// Links a level name to its preview texture. It is serializable so it can be set up in the

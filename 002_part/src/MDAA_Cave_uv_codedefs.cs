@@ -11,7 +11,7 @@ public class MDAA_Cave_uv_codedefs : MonoBehaviour
     /// Static, so every instance and caller shares this one data object.
     /// </summary>
     public static MDAA_Cave_uv_codedataclass leveldata = new MDAA_Cave_uv_codedataclass();
-    override public void Main()
+    public virtual void Main()
     {
     }
 }

@@ -1,9 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Has no behaviour of its own.
-/// </summary>
-public class GameLogic : MonoBehaviour
-{
-	
-}

@@ -1,0 +1,123 @@
+// Stand-in for the UnityScript and Boo runtime pieces that the converted scripts call:
+// UnityScript.Lang.Array, Extensions, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityScript.Lang
+{
+	/// <summary>UnityScript's growable array of objects.</summary>
+	[Serializable]
+	public class Array : IEnumerable
+	{
+		List<object> _items = new List<object>();
+
+		public Array() { }
+		public Array(int length) { for (int i = 0; i < length; i++) _items.Add(null); }
+		public Array(params object[] items) { _items.AddRange(items); }
+
+		public int length { get { return _items.Count; } }
+
+		public object this[int index]
+		{
+			get { return _items[index]; }
+			set { while (_items.Count <= index) _items.Add(null); _items[index] = value; }
+		}
+
+		public void Add(object value) { _items.Add(value); }
+		public void Push(object value) { _items.Add(value); }
+		public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
+	}
+
+	public static class Extensions
+	{
+		public static int get_length(System.Array a) { return a.Length; }
+		public static int get_length(string s) { return s.Length; }
+	}
+
+	public static class UnityRuntimeServices
+	{
+		/// <summary>A public field or property by name.</summary>
+		public static object GetProperty(object target, string name)
+		{
+			Type t = target.GetType();
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public);
+			if (f != null) return f.GetValue(target);
+			PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
+			if (p != null) return p.GetValue(target, null);
+			throw new MissingMemberException(t.Name, name);
+		}
+	}
+}
+
+namespace Boo.Lang
+{
+	public class DuckTypedAttribute : Attribute { }
+}
+
+namespace Boo.Lang.Runtime
+{
+	public static class RuntimeServices
+	{
+		/// <summary>Calls a method by name, chosen by the arguments' run-time types; a Type target calls a static method.</summary>
+		public static object Invoke(object target, string name, object[] args)
+		{
+			Type t = target as Type ?? target.GetType();
+			BindingFlags flags = BindingFlags.Public | (target is Type ? BindingFlags.Static : BindingFlags.Instance);
+			MethodInfo[] candidates = t.GetMethods(flags).Where(m => m.Name == name && m.GetParameters().Length == args.Length).ToArray();
+			MethodInfo best = candidates.FirstOrDefault(m => m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType == args[i].GetType()).All(x => x))
+				?? candidates.FirstOrDefault(m => m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i]) || args[i] is IConvertible).All(x => x));
+			if (best == null) throw new MissingMethodException(t.Name, name);
+			object[] converted = best.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i]) ? args[i] : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+			return best.Invoke(target is Type ? null : target, converted);
+		}
+
+		public static bool EqualityOperator(object a, object b)
+		{
+			if (a is UnityEngine.Object || b is UnityEngine.Object) return (UnityEngine.Object)a == (UnityEngine.Object)b;
+			if (a == null || b == null) return a == null && b == null;
+			if (a is IConvertible && b is IConvertible && !(a is string) && !(b is string)) return Convert.ToDouble(a) == Convert.ToDouble(b);
+			return a.Equals(b);
+		}
+
+		/// <summary>Boo's operators on boxed numbers: op_LessThan, op_Addition and the like.</summary>
+		public static object InvokeBinaryOperator(string op, object a, object b)
+		{
+			if (op == "op_Addition" && (a is string || b is string)) return string.Concat(a, b);
+			double x = Convert.ToDouble(a), y = Convert.ToDouble(b);
+			bool whole = IsWhole(a) && IsWhole(b);
+			switch (op)
+			{
+				case "op_LessThan": return x < y;
+				case "op_LessThanOrEqual": return x <= y;
+				case "op_GreaterThan": return x > y;
+				case "op_GreaterThanOrEqual": return x >= y;
+				case "op_Equality": return x == y;
+				case "op_Inequality": return x != y;
+				case "op_Addition": return whole ? (object)(int)(x + y) : (float)(x + y);
+				case "op_Subtraction": return whole ? (object)(int)(x - y) : (float)(x - y);
+				case "op_Multiply": return whole ? (object)(int)(x * y) : (float)(x * y);
+				case "op_Division": return whole ? (object)((int)x / (int)y) : (float)(x / y);
+				case "op_Modulus": return whole ? (object)((int)x % (int)y) : (float)(x % y);
+			}
+			throw new NotSupportedException(op);
+		}
+
+		static bool IsWhole(object o) { return o is int || o is long || o is short || o is byte; }
+
+		public static bool ToBool(object o)
+		{
+			if (o == null) return false;
+			if (o is bool) return (bool)o;
+			if (o is string) return ((string)o).Length > 0;
+			if (o is UnityEngine.Object) return (UnityEngine.Object)o;
+			if (o is IConvertible) return Convert.ToDouble(o) != 0;
+			return true;
+		}
+
+		public static int UnboxInt32(object o) { return Convert.ToInt32(o); }
+		public static float UnboxSingle(object o) { return Convert.ToSingle(o); }
+	}
+}
