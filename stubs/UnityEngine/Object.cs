@@ -11,7 +11,12 @@ namespace UnityEngine
 		internal bool destroyed;
 		string _name = "";
 
-		public string name { get { return _name; } set { _name = value ?? ""; } }
+		/// <summary>A component's name is its object's name.</summary>
+		public string name
+		{
+			get { Component c = this as Component; return c != null && c.gameObject != null ? c.gameObject.name : _name; }
+			set { Component c = this as Component; if (c != null && c.gameObject != null) c.gameObject.name = value; else _name = value ?? ""; }
+		}
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -118,7 +123,6 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 			Host.Added(c);
 			return c;
