@@ -53,17 +53,16 @@ namespace ULIB
 		}
 
 		/// <summary>The key=value lines of an ini file (later keys win, lines without '=' skipped);
-		/// empty when the file is missing.</summary>
+		/// a missing file throws, so a caller that loads before saving keeps what it had.</summary>
 		public static Dictionary<string, string> LoadIni(string path)
 		{
 			Dictionary<string, string> values = new Dictionary<string, string>();
-			if (File.Exists(path))
-				foreach (string line in File.ReadAllLines(path))
-				{
-					int eq = line.IndexOf('=');
-					if (eq > 0)
-						values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-				}
+			foreach (string line in File.ReadAllLines(path))
+			{
+				int eq = line.IndexOf('=');
+				if (eq > 0)
+					values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+			}
 			return values;
 		}
 

@@ -82,14 +82,19 @@ namespace ULIB
 		}
 
 		/// <summary>Decodes what Encode, Compress and Encrypt made, in any nesting; returns null for
-		/// bytes it cannot decode, such as encrypted bytes with the wrong key.</summary>
+		/// bytes it cannot decode, such as encrypted bytes with the wrong key. Null input throws, so a
+		/// caller that decodes before anything was encoded keeps what it had.</summary>
 		public object Decode(byte[] bytes)
 		{
+			if (bytes == null)
+				throw new ArgumentNullException("bytes");
 			return Decode(() => bytes);
 		}
 
 		public object Decode(string text)
 		{
+			if (text == null)
+				throw new ArgumentNullException("text");
 			return Decode(() => Convert.FromBase64String(text));
 		}
 
@@ -97,6 +102,8 @@ namespace ULIB
 		{
 			try {
 				byte[] bytes = source();
+				if (bytes.Length == 0)
+					throw new FormatException("nothing to decode");
 				while (bytes[0] != Plain)
 				{
 					if (bytes[0] == Compressed)
@@ -247,18 +254,22 @@ namespace ULIB
 				throw new NotSupportedException("cannot encode " + type);
 			else
 			{
-				// Plain classes and structs: their public instance fields, [NonSerialized] ones left out.
-				List<FieldInfo> fields = new List<FieldInfo>();
+				// Plain classes and structs: their public instance fields, [NonSerialized] ones left out, then
+				// their public read-write properties (Example's OwnClasses keeps its enum through one).
+				List<MemberInfo> members = new List<MemberInfo>();
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 					if (!field.IsDefined(typeof(NonSerializedAttribute), false))
-						fields.Add(field);
+						members.Add(field);
+				foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+					if (property.GetGetMethod() != null && property.GetSetMethod() != null && property.GetIndexParameters().Length == 0)
+						members.Add(property);
 				w.Write(TObject);
 				w.Write(type.FullName);
-				w.Write(fields.Count);
-				foreach (FieldInfo field in fields)
+				w.Write(members.Count);
+				foreach (MemberInfo member in members)
 				{
-					w.Write(field.Name);
-					Write(w, field.GetValue(value));
+					w.Write(member.Name);
+					Write(w, member is FieldInfo ? ((FieldInfo)member).GetValue(value) : ((PropertyInfo)member).GetValue(value));
 				}
 			}
 		}
@@ -352,10 +363,14 @@ namespace ULIB
 				object value = Activator.CreateInstance(type, true);
 				for (int n = r.ReadInt32(); n > 0; n--)
 				{
-					FieldInfo field = type.GetField(r.ReadString());
-					object fieldValue = Read(r);
+					string name = r.ReadString();
+					object memberValue = Read(r);
+					FieldInfo field = type.GetField(name);
+					PropertyInfo property = field == null ? type.GetProperty(name) : null;
 					if (field != null)
-						field.SetValue(value, fieldValue);
+						field.SetValue(value, memberValue);
+					else if (property != null)
+						property.SetValue(value, memberValue);
 				}
 				return value;
 			}

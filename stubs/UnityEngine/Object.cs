@@ -11,7 +11,12 @@ namespace UnityEngine
 		internal bool destroyed;
 		string _name = "";
 
-		public string name { get { return _name; } set { _name = value ?? ""; } }
+		// A component's name is its GameObject's name.
+		public string name
+		{
+			get { Component c = this as Component; return c != null && c.gameObject != null ? c.gameObject.name : _name; }
+			set { Component c = this as Component; if (c != null && c.gameObject != null) c.gameObject.name = value; else _name = value ?? ""; }
+		}
 
 		public static bool operator ==(Object a, Object b)
 		{
