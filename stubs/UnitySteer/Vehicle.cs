@@ -12,28 +12,26 @@ namespace UnitySteer
 		public bool HasInertia;
 		public bool IsPlanar;
 		public float Speed { get; set; }
-		public Vector3 Forward { get; private set; } = new Vector3(0, 0, 1);
+		Vector3 _forward = new Vector3(0, 0, 1);
 
-		public Vector3 Velocity { get { return Forward * Speed; } }
+		public Vector3 Velocity { get { return _forward * Speed; } }
 
 		public Steering[] Steerings { get { return GetComponents(typeof(Steering)) as Steering[]; } }
 
 		/// <summary>Faces the vehicle along its new velocity.</summary>
 		public void RegenerateLocalSpace(Vector3 newVelocity)
 		{
-			if (Speed > 0 && newVelocity.sqrMagnitude > 0) Forward = newVelocity / newVelocity.magnitude;
+			if (Speed > 0 && newVelocity.sqrMagnitude > 0) _forward = newVelocity / newVelocity.magnitude;
 		}
 	}
 
 	public class Steering : MonoBehaviour
 	{
-		public float Weight = 1;
-
 		protected Vehicle Vehicle { get { return GetComponent<Vehicle>(); } }
 
 		protected virtual Vector3 CalculateForce() { return Vector3.zero; }
 
-		public Vector3 WeighedForce { get { return CalculateForce() * Weight; } }
+		public Vector3 WeighedForce { get { return CalculateForce(); } }
 	}
 
 	/// <summary>Pulls the vehicle toward a target point: the wanted velocity less the current one.</summary>
