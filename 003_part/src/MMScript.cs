@@ -391,6 +391,7 @@ public class MMScript : MonoBehaviour
                     Settings.GetInstance().IsExtra = false;
                     Camera.main.audio.clip = null;
                     StartCoroutine(SceneLoader.GetInstance().LoadScene(_txtLevelToLoad));
+                    _state = 0;
                     break;
                 }
             case 15:

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's immediate-mode GUI: GUI, GUILayout, styles, skins, events.
-// Each frame every OnGUI runs for a Layout event, each input event and a Repaint; Repaint records what is drawn (the screen).
+// Each frame every OnGUI runs for each input event and a Repaint, each after a Layout event; Repaint records what is drawn (the screen).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,8 +119,10 @@ namespace UnityEngine
 
 		internal static void RunFrame(List<Event> input)
 		{
-			List<Event> passes = new List<Event> { new Event { type = EventType.Layout } };
-			passes.AddRange(input);
+			// As in the engine, a Layout pass goes before each input event and before the Repaint.
+			List<Event> passes = new List<Event>();
+			foreach (Event e in input) { passes.Add(new Event { type = EventType.Layout }); passes.Add(e); }
+			passes.Add(new Event { type = EventType.Layout });
 			passes.Add(new Event { type = EventType.Repaint });
 			foreach (Event pass in passes)
 			{
@@ -164,6 +166,8 @@ namespace UnityEngine
 		{
 			if (Event.current == null || Event.current.type != EventType.Repaint) return;
 			Rect s = ScreenRect(r);
+			// What lies wholly outside a group or scroll view is not on the screen.
+			if (_groups.Any(g => s.xMax <= g.clip.x || s.x >= g.clip.xMax || s.yMax <= g.clip.y || s.y >= g.clip.yMax)) return;
 			text = text ?? "";
 			// Outline and shadow copies of the same text are one thing on the screen.
 			if (text != "" && Host.LastScreen.Any(i => i.kind == kind && i.text == text && Math.Abs(i.rect.x - s.x) <= 5 && Math.Abs(i.rect.y - s.y) <= 5)) return;
@@ -222,7 +226,8 @@ namespace UnityEngine
 		public static void EndScrollView() { EndGroup(); }
 
 		public static void Box(Rect r, string text) { Record("box", r, text); }
-		public static void Box(Rect r, string text, GUIStyle style) { Record("box", r, text); }
+		/// <summary>A styled box without text shows its style's name (a table's selected row, a slider's fill).</summary>
+		public static void Box(Rect r, string text, GUIStyle style) { Record("box", r, string.IsNullOrEmpty(text) ? style.name : text); }
 		public static void Label(Rect r, string text, GUIStyle style) { if (!string.IsNullOrEmpty(text)) Record("label", r, text); }
 		public static void Label(Rect r, GUIContent content, GUIStyle style) { Tooltip(r, content); Label(r, content.text, style); }
 		public static void DrawTexture(Rect r, Texture image) { Record("texture", r, image == null ? "" : image.name); }
