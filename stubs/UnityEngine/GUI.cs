@@ -225,7 +225,7 @@ namespace UnityEngine
 		public static void Box(Rect r, string text, GUIStyle style) { Record("box", r, text); }
 		public static void Label(Rect r, string text, GUIStyle style) { if (!string.IsNullOrEmpty(text)) Record("label", r, text); }
 		public static void Label(Rect r, GUIContent content, GUIStyle style) { Tooltip(r, content); Label(r, content.text, style); }
-		public static void DrawTexture(Rect r, Texture image) { Record("texture", r, image == null ? "" : image.name); }
+		public static void DrawTexture(Rect r, Texture image) { if (color.a > 0) Record("texture", r, image == null ? "" : image.name); }
 		public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(r, image); }
 
 		/// <summary>Answers a mouse-up inside it.</summary>
