@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -74,7 +73,7 @@ namespace UnityEngine
 		static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		byte[] _bytes;
 		Texture2D _texture;
-		volatile bool _done;
+		bool _done;
 		readonly string _url;
 
 		public WWW(string url) : this(url, null) { }
@@ -91,7 +90,7 @@ namespace UnityEngine
 				_done = true;
 			}
 			else if (url.StartsWith("http://") || url.StartsWith("https://"))
-				Task.Run(() => Fetch(form));
+				Fetch(form);   // answered before the next frame, so that runs repeat
 			else
 			{
 				error = "<url> malformed";
@@ -114,20 +113,16 @@ namespace UnityEngine
 			_done = true;
 		}
 
-		/// <summary>Waits for the answer; the coroutine that yields this object does not need to.</summary>
-		void Wait() { while (!_done) System.Threading.Thread.Sleep(1); }
-
 		public bool isDone { get { return _done; } }
 		public string error { get; private set; }
 		public string url { get { return _url; } }
-		public byte[] bytes { get { Wait(); return _bytes ?? new byte[0]; } }
-		public string text { get { Wait(); return _bytes == null ? "" : Encoding.UTF8.GetString(_bytes); } }
+		public byte[] bytes { get { return _bytes ?? new byte[0]; } }
+		public string text { get { return _bytes == null ? "" : Encoding.UTF8.GetString(_bytes); } }
 
 		public Texture2D texture
 		{
 			get
 			{
-				Wait();
 				if (_texture == null) _texture = Texture2D.FromBytes(Path.GetFileNameWithoutExtension(_url), bytes);
 				return _texture;
 			}
