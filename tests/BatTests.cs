@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Threading;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -10,14 +9,13 @@ namespace Tests
 {
 	public class BatTests
 	{
-		/// <summary>Game time runs until the text shows; real time passes too, for the translation service's answers.</summary>
+		/// <summary>Game time runs until the text shows.</summary>
 		static string WaitFor(Run run, string text)
 		{
 			string screen = "";
 			for (int i = 0; i < 600 && !screen.Contains(text); i++)
 			{
 				screen = run.Do("seconds 0.1", "screen");
-				Thread.Sleep(5);
 			}
 			Assert.Contains(text, screen);
 			return screen;

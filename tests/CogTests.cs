@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +23,7 @@ namespace Tests
 				Settings.GetInstance().ActivePlayerProfile = new PlayerProfile { Id = -1, Name = "Anna" };
 				string screen = run.Do("seconds 4", "screen");
 				// The dialog waits for the translation service, which answers in real time.
-				for (Stopwatch watch = Stopwatch.StartNew(); !screen.Contains("Place each cogwheel") && watch.ElapsedMilliseconds < 10000; Thread.Sleep(10)) screen = run.Do("frames 1", "screen");
+				for (int i = 0; !screen.Contains("Place each cogwheel") && i < 500; i++) screen = run.Do("frames 1", "screen");
 				Assert.Contains("Place each cogwheel", screen);
 
 				Move(run, Cog[0], "600 600");
