@@ -245,7 +245,7 @@ namespace UnityEngine
 		{
 			object w = r.waitingOn;
 			if (w is WaitForSeconds) return Time.time >= r.until - 1e-4f;
-			if (w is WWW) return ((WWW)w).isDone;
+			if (w is WWW) { ((WWW)w).Wait(); return true; } // the answer is waited for, so that runs repeat
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).done;
 			return FrameCount > r.frame;

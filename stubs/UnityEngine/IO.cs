@@ -114,8 +114,8 @@ namespace UnityEngine
 			_done = true;
 		}
 
-		/// <summary>Waits for the answer; the coroutine that yields this object does not need to.</summary>
-		void Wait() { while (!_done) System.Threading.Thread.Sleep(1); }
+		/// <summary>Waits for the answer (the coroutine that yields this object resumes the next frame).</summary>
+		internal void Wait() { while (!_done) System.Threading.Thread.Sleep(1); }
 
 		public bool isDone { get { return _done; } }
 		public string error { get; private set; }
