@@ -157,7 +157,6 @@ namespace UnityEngine
 		}
 
 		public int[] GetTriangles(int subMesh) { return _subMeshes[subMesh]; }
-		public void SetTriangles(int[] triangles, int subMesh) { subMeshCount = Math.Max(subMeshCount, subMesh + 1); _subMeshes[subMesh] = triangles; }
 	}
 
 	public class MeshFilter : Component

@@ -52,7 +52,6 @@ namespace UnityEngine
 		public GUIStyleState normal { get; } = new GUIStyleState();
 		public GUIStyleState hover { get; } = new GUIStyleState();
 		public GUIStyleState active { get; } = new GUIStyleState();
-		public GUIStyleState focused { get; } = new GUIStyleState();
 		public Vector2 contentOffset { get; set; }
 		public RectOffset padding { get; } = new RectOffset();
 

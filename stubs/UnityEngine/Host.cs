@@ -217,11 +217,6 @@ namespace UnityEngine
 			return r.handle;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (CoroutineRunner r in _coroutines.Where(r => r.owner == (object)owner).ToList()) { r.handle.done = true; _coroutines.Remove(r); }
-		}
-
 		/// <summary>Runs a coroutine to its next yield; false when it has ended.</summary>
 		static bool Step(CoroutineRunner r)
 		{
@@ -523,7 +518,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return 0.02f; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
-		public static int frameCount { get { return Host.FrameCount; } }
 	}
 
 	public static class Application
@@ -557,8 +551,6 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition { get { return new Vector3(Host.mouse.x, Screen.height - Host.mouse.y, 0); } }
 		public static bool GetMouseButtonDown(int button) { return Host.mouseDown[button]; }
-		public static bool GetMouseButton(int button) { return Host.mouseHeld[button]; }
-		public static bool GetMouseButtonUp(int button) { return Host.mouseUp[button]; }
 		public static bool GetKey(KeyCode key) { return Host.keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
 		public static string inputString { get { return Host.typed; } }

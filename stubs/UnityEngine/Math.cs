@@ -206,11 +206,9 @@ namespace UnityEngine
 		public float y { get { return _y; } set { _y = value; } }
 		public float width { get { return _w; } set { _w = value; } }
 		public float height { get { return _h; } set { _h = value; } }
-		public float xMin { get { return _x; } }
-		public float yMin { get { return _y; } }
 		public float xMax { get { return _x + _w; } }
 		public float yMax { get { return _y + _h; } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
+		public bool Contains(Vector2 p) { return p.x >= _x && p.x < xMax && p.y >= _y && p.y < yMax; }
 		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
 		public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }

@@ -274,8 +274,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
-		public void StopAllCoroutines() { Host.StopCoroutines(this); }
-
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -320,7 +318,6 @@ namespace UnityEngine
 			if (value != null) value.children.Add(this);
 		}
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }

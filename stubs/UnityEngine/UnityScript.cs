@@ -27,7 +27,6 @@ namespace UnityScript.Lang
 		}
 
 		public void Add(object value) { _items.Add(value); }
-		public void Push(object value) { _items.Add(value); }
 		public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
 	}
 
