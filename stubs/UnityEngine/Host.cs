@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -78,8 +79,18 @@ namespace UnityEngine
 				if (t.ContainsGenericParameters) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				if (t.TypeInitializer != null) RunTypeInitializer(t);
 			}
+		}
+
+		/// <summary>Runs a class's static initializer again: reflection's Invoke runs it only the first time on .NET.</summary>
+		static void RunTypeInitializer(Type t)
+		{
+			DynamicMethod m = new DynamicMethod("cctor", null, null, t, true);
+			ILGenerator il = m.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			m.Invoke(null, null);
 		}
 
 		static IEnumerable<Type> AllTypes()
@@ -349,6 +360,19 @@ namespace UnityEngine
 			if (!source.active) go.active = false;
 			return go;
 		}
+
+		/// <summary>Takes an object and its children out of the scene: a prefab the scripts Instantiate, which itself never runs.</summary>
+		public static void MakePrefab(GameObject go)
+		{
+			foreach (Transform t in go.GetComponentsInChildren<Transform>())
+			{
+				_objects.Remove(t.gameObject);
+				_pendingAwake.RemoveAll(b => b.gameObject == (object)t.gameObject);
+			}
+		}
+
+		/// <summary>Placeholder art with see-through parts: pixels row by row from the bottom left.</summary>
+		public static void SetPixels(Texture2D texture, Color[] pixels) { texture.pixels = pixels; }
 
 		// ---- scenes ----
 
