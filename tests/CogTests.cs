@@ -49,7 +49,8 @@ namespace Tests
 				bool faded = false;
 				for (int s = 0; s < 30; s++) faded |= run.Do("seconds 1", "screen").Contains("texture [0,0 1024x768] Black");
 				Assert.True(faded);
-				Assert.Single(run.Log.Split('\n'), l => l.StartsWith("Level 'WAAA_Church_open_Altar'"));
+				Assert.Equal("WAAA_Church_open_Altar", Application.loadedLevelName);
+				Assert.Single(run.Log.Split('\n'), l => l.StartsWith("INFO : Loading scene"));
 			}
 		}
 	}
