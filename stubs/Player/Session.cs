@@ -86,11 +86,26 @@ namespace Player
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("-- screen (" + Application.loadedLevelName + ") --");
+			Camera camera = Camera.main;
 			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>())
 			{
 				GUITexture t = go.guiTexture;
+				Vector3 p = go.transform.position, s = go.transform.lossyScale;
 				if (t != null && t.enabled && t.texture != null && t.color.a > 0)
-					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "guitexture {0} {1} alpha {2:F2}", go.name, t.texture.name, t.color.a));
+				{
+					// A GUI texture's pixels: its place and scale as fractions of the screen, plus the pixel inset (origin bottom left).
+					Rect r = t.pixelInset;
+					float w = s.x * Screen.width + r.width, h = s.y * Screen.height + r.height;
+					float x = p.x * Screen.width - s.x * Screen.width / 2 + r.x, y = p.y * Screen.height - s.y * Screen.height / 2 + r.y;
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "guitexture [{0:F0},{1:F0} {2:F0}x{3:F0}] {4} {5} alpha {6:F2}", x, Screen.height - y - h, w, h, go.name, t.texture.name, t.color.a));
+				}
+				Renderer m = go.renderer;
+				if (m != null && m.enabled && camera != null && m.sharedMaterial != null && m.sharedMaterial.color.a > 0)
+				{
+					// A renderer's quad: one world unit scaled by its object, seen through the main camera.
+					Vector3 a = camera.WorldToScreenPoint(p - s / 2), b = camera.WorldToScreenPoint(p + s / 2);
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "renderer [{0:F0},{1:F0} {2:F0}x{3:F0}] {4}", a.x, Screen.height - b.y, b.x - a.x, b.y - a.y, go.name));
+				}
 				GUIText g = go.guiText;
 				if (g != null && g.enabled && g.text != "") sb.AppendLine("guitext " + go.name + " " + g.text);
 			}
