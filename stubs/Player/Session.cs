@@ -97,14 +97,14 @@ namespace Player
 					Rect r = t.pixelInset;
 					float w = s.x * Screen.width + r.width, h = s.y * Screen.height + r.height;
 					float x = p.x * Screen.width - s.x * Screen.width / 2 + r.x, y = p.y * Screen.height - s.y * Screen.height / 2 + r.y;
-					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "guitexture [{0:F0},{1:F0} {2:F0}x{3:F0}] {4} {5} alpha {6:F2}", x, Screen.height - y - h, w, h, go.name, t.texture.name, t.color.a));
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "guitexture {4} {5} alpha {6:F2} [{0:F0},{1:F0} {2:F0}x{3:F0}]", x, Screen.height - y - h, w, h, go.name, t.texture.name, t.color.a));
 				}
 				Renderer m = go.renderer;
 				if (m != null && m.enabled && camera != null && m.sharedMaterial != null && m.sharedMaterial.color.a > 0)
 				{
 					// A renderer's quad: one world unit scaled by its object, seen through the main camera.
 					Vector3 a = camera.WorldToScreenPoint(p - s / 2), b = camera.WorldToScreenPoint(p + s / 2);
-					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "renderer [{0:F0},{1:F0} {2:F0}x{3:F0}] {4}", a.x, Screen.height - b.y, b.x - a.x, b.y - a.y, go.name));
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "renderer {4} [{0:F0},{1:F0} {2:F0}x{3:F0}]", a.x, Screen.height - b.y, b.x - a.x, b.y - a.y, go.name));
 				}
 				GUIText g = go.guiText;
 				if (g != null && g.enabled && g.text != "") sb.AppendLine("guitext " + go.name + " " + g.text);
