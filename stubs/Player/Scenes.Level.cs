@@ -50,9 +50,6 @@ namespace Player
 		{
 			LangArray flow = Resources.Load("Gameflow") == null ? new LangArray() : Utils.LoadLevels("Gameflow");
 			if (!Rows(flow).Any(r => r[0] == "LEVELSTART" && r[1] == name)) return false;
-			// A level started directly gets a player as the main menu's New Player makes one.
-			if (Settings.GetInstance().ActivePlayerId < 0)
-				Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Name = "Player", Level = name, Difficulty = 2 });
 			LevelCamera();
 
 			GameObject logic = Make("GameLogic");

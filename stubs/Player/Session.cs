@@ -37,6 +37,9 @@ namespace Player
 			else
 			{
 				Scenes.Persistent(true);
+				// A game scene started directly gets a player as the main menu's New Player makes one.
+				if (scene != "A002_MainMenu" && Settings.GetInstance().ActivePlayerId < 0)
+					Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Name = "Player", Level = scene, Difficulty = 2 });
 				Host.LoadSceneNow(scene, false);
 			}
 			return new Session();
