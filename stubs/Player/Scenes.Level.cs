@@ -101,6 +101,8 @@ namespace Player
 			gl.Items.levelWidth = data == null ? 1024 : (int)data.GetType().GetField("levelwidth").GetValue(data);
 			gl.Items.levelHeight = data == null ? 768 : (int)data.GetType().GetField("levelheight").GetValue(data);
 			gl.Items.itspr = data == null ? new int[0] : col("itemstosearchperround").Cast<object>().Select(Convert.ToInt32).ToArray();
+			// Without items the search list's replacement queue (zeros from the constructor) would name a missing item 0 every frame.
+			if (count == 0) gl.Items.AdItemsToFind[0] = -1;
 
 			// The HUD holds an icon for every inventory item the Gameflow, the level's data or the player's inventory names.
 			IEnumerable<string> names = Rows(flow).Where(r => r[0] == "AddToInventory" || r[0] == "RemoveInventory").Select(r => r[1])
