@@ -1,6 +1,4 @@
-using System;
 using System.Globalization;
-using System.IO;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -30,11 +28,8 @@ namespace Tests
 		[Fact]
 		public void TenClickedBatsShowTheLastDialogAndLoadTheChurch()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "bat-services-" + Guid.NewGuid().ToString("N"));
-			using (ServicesHost services = ServicesHost.Start(0, folder))
-			using (Run run = new Run("OAAA_Bat_Minigame", data => { string ini = Path.Combine(data, "config.ini"); File.WriteAllText(ini, File.ReadAllText(ini).Replace(":8765", ":" + services.Port)); }))
+			using (Run run = new Run("OAAA_Bat_Minigame"))
 			{
-				Settings.GetInstance().ActivePlayerProfile = new PlayerProfile { Name = "Anna", Gender = PLAYER_GENDER.FEMALE };
 				Assert.DoesNotContain("Wait!", WaitFor(run, "Now what?"));
 				Camera camera = Camera.main;
 				Assert.Contains("BatCounter_0", run.Do(Click(Scenes.BatPlaces[Scenes.ClickableBats]), "screen"));
@@ -50,7 +45,6 @@ namespace Tests
 				Assert.Equal(-1, camera.cullingMask);
 				Assert.Equal(384f, camera.orthographicSize);
 			}
-			Directory.Delete(folder, true);
 		}
 	}
 }

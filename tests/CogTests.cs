@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -17,13 +15,9 @@ namespace Tests
 		[Fact]
 		public void CogsPlacedBySizeTurnInOrderThenTheAltarOpensOnce()
 		{
-			using (ServicesHost services = ServicesHost.Start(0, Path.Combine(Path.GetTempPath(), "cog-services-" + Guid.NewGuid().ToString("N"))))
-			using (Run run = new Run("VAAA_Church_Belfry", data => File.WriteAllText(Path.Combine(data, "config.ini"), File.ReadAllText(Path.Combine(data, "config.ini")).Replace("8765", services.Port.ToString()))))
+			using (Run run = new Run("VAAA_Church_Belfry"))
 			{
-				Settings.GetInstance().ActivePlayerProfile = new PlayerProfile { Id = -1, Name = "Anna" };
 				string screen = run.Do("seconds 4", "screen");
-				// The dialog waits for the translation service, which answers in real time.
-				for (int i = 0; !screen.Contains("Place each cogwheel") && i < 500; i++) screen = run.Do("frames 1", "screen");
 				Assert.Contains("Place each cogwheel", screen);
 
 				Move(run, Cog[0], "600 600");
