@@ -8,6 +8,7 @@ public class GLScript : MonoBehaviour {
 	public GLScript innerGL;
 	public GLScript thisGL;
 	public GameObject innerGC;
+	public bool isInnerGL;
 	public GOsScript Items;
 	public GOsScript MenuItems;
 	public GameObject cameraprefab;

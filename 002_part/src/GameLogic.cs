@@ -103,6 +103,11 @@ public class GameLogic : MonoBehaviour {
 	        	    fields[i].FieldType != typeof(GameObject[]) &&
 	        	    fields[i].FieldType != typeof(Texture) &&
 	        	    fields[i].FieldType != typeof(Font) &&
+	        	    fields[i].FieldType != typeof(GUISkin) &&
+	        	    fields[i].FieldType != typeof(GLScript) &&
+	        	    fields[i].FieldType != typeof(GOsScript) &&
+	        	    fields[i].FieldType != typeof(ActiontabScript) &&
+	        	    fields[i].FieldType != typeof(GameflowStrings) &&
 		            fields[i].GetValue(script) != null){
 	        		scriptVariables.Add(fields[i].Name, fields[i].GetValue(script));
 	        		j++;

@@ -71,7 +71,7 @@ namespace Player
 					return "";
 				case "screen": return ScreenText();
 				case "objects": return ObjectsText();
-				case "quit": Stop(); return "";
+				case "quit": Application.Quit(); return "";   // as the window's close button: the scripts may cancel it
 			}
 			return "unknown command: " + command + "\n";
 		}

@@ -1,0 +1,14 @@
+// The Player's scene for GameLogic (002_part), the debug Save and Load buttons: a level with the buttons on an object of their own.
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		static void Scene_SaveButtons()
+		{
+			BuildLevel("WAAA_Church_open_Altar");
+			Add<GameLogic>(Make("SaveButtons"));
+		}
+	}
+}
