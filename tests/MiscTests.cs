@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnitySteer;
 using Xunit;
@@ -69,11 +67,10 @@ namespace Tests
 		{
 			using (Run run = new Run("ImageEffects"))
 			{
-				run.Do("frames 1");
-				FieldInfo floats = typeof(Material).GetField("floats", BindingFlags.NonPublic | BindingFlags.Instance);
-				Assert.Equal(120f, ((Dictionary<string, float>)floats.GetValue(Camera.main.GetComponent<TwirlEffect>().material))["_Angle"]);
-				Assert.Empty((Dictionary<string, float>)floats.GetValue(Camera.main.GetComponent<VortexEffect>().material));
-				Assert.Equal("SepiaToneEffect", Camera.main.GetComponent<SepiaToneEffect>().material.shader.name);
+				string screen = run.Do("frames 1", "screen");
+				Assert.Contains("effect TwirlEffect TwirlEffect _Angle 120 _CenterRadius (0.5, 0.5, 0.3, 0.3)", screen);
+				Assert.Contains("effect SepiaToneEffect SepiaToneEffect", screen);
+				Assert.DoesNotContain("Vortex", screen);
 			}
 		}
 

@@ -65,6 +65,17 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void ALevelStartedByNameGoesOnFromTheMainMenusPlay()
+		{
+			using (Run run = new Run(Altar))
+			{
+				run.Do("seconds 2", "key P", "frames 1", "click 500 185", "seconds 6", "click 522 695", "seconds 6");
+				Assert.Equal(Altar, Application.loadedLevelName);
+				Assert.Contains("INFO : Level loaded and values assigned", run.Log);
+			}
+		}
+
 		const string Flow = "LEVELSTART\tWAAA_Church_open_Altar\nAddToInventory\ttablet\nSubGoTo\tZAAA_End\n" +
 			"If\tReturnValue\tgot it\nAddToInventory\tcandle\nEndIf\nLabel\tloop\nWait\t100\nJump\tloop\nLEVELEND\n" +
 			"LEVELSTART\tZAAA_End\nAddToInventory\tkey\nHOG\t1\nReturn\tgot it\tWAAA_Church_open_Altar\nLEVELEND\nGAMEEND\n";

@@ -29,6 +29,7 @@ namespace Player
 		{
 			MainCamera();
 			GameObject vehicle = Make("Vehicle");
+			Add<MeshRenderer>(vehicle, r => r.material.mainTexture = Blank("Vehicle"));
 			Add<AutonomousVehicle>(vehicle, v => v.MaxSpeed = 2);
 			Add<SteerForPoint>(vehicle, s => s.TargetPoint = new Vector3(10, 0, 0));
 			Add<SteerForPoint>(vehicle, s => { s.TargetPoint = new Vector3(0, -10, 0); s.enabled = false; });
@@ -89,6 +90,7 @@ namespace Player
 			Add<AnimDelay>(bat);
 			GameObject cloud = Make("Cloud");
 			cloud.transform.position = new Vector3(250, 40, 5);
+			Add<MeshRenderer>(cloud, r => r.material.mainTexture = Blank("Cloud"));
 			Add<MovementController>(cloud);
 			GameObject demo = Make("Demo");
 			Add<AudioSource>(demo);

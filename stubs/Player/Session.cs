@@ -39,7 +39,10 @@ namespace Player
 				Scenes.Persistent(true);
 				// A game scene started directly gets a player as the main menu's New Player makes one.
 				if (scene != "A002_MainMenu" && Settings.GetInstance().ActivePlayerId < 0)
+				{
 					Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Name = "Player", Level = scene, Difficulty = 2 });
+					Settings.GetInstance().SelectedPlayerIndex = Settings.GetInstance().LoadPlayerProfiles().Count - 1;
+				}
 				Host.LoadSceneNow(scene, false);
 			}
 			return new Session();
@@ -107,8 +110,13 @@ namespace Player
 				{
 					// A renderer's quad: one world unit scaled by its object, seen through the main camera.
 					Vector3 a = camera.WorldToScreenPoint(p - s / 2), b = camera.WorldToScreenPoint(p + s / 2);
-					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "renderer {4} [{0:F0},{1:F0} {2:F0}x{3:F0}]", a.x, Screen.height - b.y, b.x - a.x, b.y - a.y, go.name));
+					Texture texture = m.sharedMaterial.mainTexture;
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "renderer {4}{5} [{0:F0},{1:F0} {2:F0}x{3:F0}]", a.x, Screen.height - b.y, b.x - a.x, b.y - a.y, go.name, texture == null ? "" : " " + texture.name));
 				}
+				// The main camera's enabled image effects, with the values they set on their materials.
+				if (camera != null && go == camera.gameObject)
+					foreach (ImageEffectBase e in go.GetComponents(typeof(ImageEffectBase)).Cast<ImageEffectBase>().Where(e => e.enabled))
+						sb.AppendLine("effect " + e.GetType().Name + " " + e.material);
 				GUIText g = go.guiText;
 				if (g != null && g.enabled && g.text != "") sb.AppendLine("guitext " + go.name + " " + g.text);
 			}

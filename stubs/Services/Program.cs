@@ -1,5 +1,5 @@
 // Stand-in for the game's web services: console entry point.
-// dotnet run --project stubs/Services -- --port N [--folder DIR]
+// dotnet run --project stubs/Services [-- --port N] [--folder DIR]   (port 8765 by default, as data/config.ini names)
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -9,7 +9,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		int port = 8080;
+		int port = 8765;
 		string folder = Path.Combine(SourceFolder(), "data");
 		for (int i = 0; i + 1 < args.Length; i++)
 		{

@@ -2,6 +2,7 @@
 // renderers, cameras, colliders, GUI textures and texts, Resources. Nothing is drawn; state is kept for the scripts.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -110,8 +111,8 @@ namespace UnityEngine
 	{
 		Dictionary<string, Color> _colors = new Dictionary<string, Color>();
 		Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
-		internal Dictionary<string, float> floats = new Dictionary<string, float>();
-		internal Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
 		public Material(Shader shader) { this.shader = shader; color = Color.white; }
 		public Material(Material source) : this(source.shader)
@@ -129,6 +130,14 @@ namespace UnityEngine
 		public void SetTexture(string property, Texture value) { _textures[property] = value; }
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public void SetVector(string property, Vector4 value) { vectors[property] = value; }
+
+		/// <summary>The shader's name and the values set on the material, as the Player's screen lists them.</summary>
+		public override string ToString()
+		{
+			return string.Join(" ", new[] { shader == null ? "no shader" : shader.name }
+				.Concat(floats.Select(f => f.Key + " " + f.Value.ToString(CultureInfo.InvariantCulture)))
+				.Concat(vectors.Select(v => string.Format(CultureInfo.InvariantCulture, "{0} ({1}, {2}, {3}, {4})", v.Key, v.Value.x, v.Value.y, v.Value.z, v.Value.w))));
+		}
 	}
 
 	public struct Vector4
