@@ -1,5 +1,4 @@
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -14,14 +13,6 @@ namespace Tests
 			Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Name = "Ann", Level = level, Difficulty = 2 });
 			Settings.GetInstance().SelectedPlayerIndex = 0;
 			return run;
-		}
-
-		/// <summary>Dialogs wait for the translation service, which answers in real time: a frame at a time until the text shows.</summary>
-		static string WaitFor(Run run, string text)
-		{
-			string screen = run.Do("screen");
-			for (int i = 0; i < 500 && !screen.Contains(text); i++) { Thread.Sleep(10); screen = run.Do("frames 1", "screen"); }
-			return screen;
 		}
 
 		static bool Shown(string item) { return GameObject.Find(item).GetComponent<GOScript>().visible; }
@@ -136,7 +127,7 @@ namespace Tests
 				Assert.True(Camera.main.GetComponent<TwirlEffect>().enabled && Camera.main.GetComponent<TwirlEffect>().angle > 0);
 				Assert.True(Camera.main.audio.isPlaying && Camera.main.audio.clip.name == "musicTheme");
 				run.Do("click 500 325");
-				string screen = WaitFor(run, "] abx");
+				string screen = run.Do("frames 3", "screen");
 				Assert.Contains("] abx", screen);
 				Assert.Contains("Skip Dialog", screen);
 				screen = run.Do("click 915 718", "seconds 3", "screen");

@@ -1,7 +1,6 @@
 // Issue 3: translator login, dictionaries and translation mode in dialogs and the level walk, against the web services stand-in.
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -131,14 +130,6 @@ namespace Tests
 			}
 		}
 
-		/// <summary>A frame at a time until the screen shows the text: the service answers in real time.</summary>
-		static string Until(Run run, string text)
-		{
-			string screen = run.Do("frames 1", "screen");
-			for (int i = 0; i < 3000 && !screen.Contains(text); i++) { Thread.Sleep(1); screen = run.Do("frames 1", "screen"); }
-			return screen;
-		}
-
 		[Fact]
 		public void ALevelWalksItsItemsDialogsButtonsAndTooltipsThenLoadsTheNextScene()
 		{
@@ -150,27 +141,27 @@ namespace Tests
 				Settings.GetInstance().SelectedPlayerIndex = 0;
 				run.Do("frames 2", "type ghoul", "key LeftControl+G", "click 100 150", "frames 2");
 				run.Do("click 400 240", "type translator", "click 400 330", "type secret", "click 660 590");
-				Until(run, "Select Language");
+				run.Do("frames 2");
 				run.Do("click 450 280", "click 520 590", "seconds 1", "click 522 695");   // IT, OK, then Play
-				string screen = Until(run, "] dummyitem");
+				string screen = run.Do("seconds 2", "screen");
 				Assert.Contains("-- screen (ZAAA_End)", screen);
 				Assert.Contains("Skip Item Translations", screen);
 				Assert.Contains("guitexture crosshairs crosshairs", screen);
 				run.Do("click 40 100");   // Confirm
-				Assert.Contains("Skip Dialog Translations", Until(run, "] Who is there?"));
+				Assert.Contains("Skip Dialog Translations", run.Do("frames 5", "screen"));
 				run.Do("click 125 100");   // Skip
-				Assert.Contains("Skip Button Translations", Until(run, "] Talk"));
+				Assert.Contains("Skip Button Translations", run.Do("frames 5", "screen"));
 				run.Do("click 40 100");
-				Assert.Contains("Skip Tooltip translations & Save", Until(run, "] A cold wind"));
+				Assert.Contains("Skip Tooltip translations & Save", run.Do("frames 5", "screen"));
 				run.Do("click 40 100");
-				screen = Until(run, "] downstairs");
+				screen = run.Do("seconds 2", "screen");
 				Assert.Contains("-- screen (WAAA_Church_open_Altar)", screen);
 				TranslationController t = TranslationController.GetInstance();
 				Assert.Equal("translator", t.GetTranslationEntry(Utils.Hash("ZAAA_End_$_dummyitem")).source);
 				Assert.Equal("Google Translation API", t.GetTranslationEntry(Utils.Hash("Who is there?")).source);
 				Assert.Contains("=A+cold+wind|", File.ReadAllText(Path.Combine(_folder, "dictionary-IT.txt")));   // saved before the next scene
 				run.Do("click 40 100");
-				Assert.Contains("-- screen (A002_MainMenu)", Until(run, "-- screen (A002_MainMenu)"));   // no scene left
+				Assert.Contains("-- screen (A002_MainMenu)", run.Do("seconds 2", "screen"));   // no scene left
 			}
 		}
 	}
