@@ -177,7 +177,6 @@ namespace UnityEngine
 			set { sharedMaterial = value; }
 		}
 
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		internal override void Cloned() { sharedMaterials = sharedMaterials.Select(m => m == null ? null : new Material(m)).ToArray(); }
 	}
 
@@ -406,13 +405,11 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static Dictionary<string, Object> _cache = new Dictionary<string, Object>();
-		static readonly string[] TextExtensions = { ".txt", ".xml", ".bytes", ".csv", ".json" };
 		static readonly string[] ImageExtensions = { ".png", ".jpg", ".jpeg" };
-		static readonly string[] SoundExtensions = { ".wav", ".ogg", ".mp3" };
 
 		internal static void Reset() { _cache.Clear(); }
 
-		/// <summary>Looks in the data folder's Resources for path.*: text becomes a TextAsset, images a Texture2D, sounds an AudioClip.</summary>
+		/// <summary>Looks in the data folder's Resources for path.*: .txt becomes a TextAsset, images a Texture2D.</summary>
 		public static Object Load(string path)
 		{
 			Object found;
@@ -424,9 +421,8 @@ namespace UnityEngine
 				{
 					if (Path.GetFileNameWithoutExtension(file) != name) continue;
 					string ext = Path.GetExtension(file).ToLowerInvariant();
-					if (TextExtensions.Contains(ext)) found = new TextAsset(File.ReadAllText(file)) { name = name };
+					if (ext == ".txt") found = new TextAsset(File.ReadAllText(file)) { name = name };
 					else if (ImageExtensions.Contains(ext)) found = Texture2D.FromBytes(name, File.ReadAllBytes(file));
-					else if (SoundExtensions.Contains(ext)) found = new AudioClip { name = name };
 					if (found != null) break;
 				}
 			_cache[path] = found;

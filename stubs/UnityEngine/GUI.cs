@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public enum EventType
 	{
-		MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12,
+		MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, Repaint = 7, Layout = 8, Used = 12,
 		repaint = 7
 	}
 
@@ -280,8 +280,6 @@ namespace UnityEngine
 			Record(kind + (Equals(_focus, id) ? "*" : ""), r, mask != '\0' ? new string(mask, text.Length) : text);
 			return text;
 		}
-
-		internal static Rect LayoutRect(float w, float h) { return GUILayout.Place(w, h); }
 	}
 
 	public static class GUILayout

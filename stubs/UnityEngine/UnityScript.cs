@@ -81,30 +81,12 @@ namespace Boo.Lang.Runtime
 			return a.Equals(b);
 		}
 
-		/// <summary>Boo's operators on boxed numbers: op_LessThan, op_Addition and the like.</summary>
+		/// <summary>Boo's operators on boxed numbers; the scripts only call op_LessThan.</summary>
 		public static object InvokeBinaryOperator(string op, object a, object b)
 		{
-			if (op == "op_Addition" && (a is string || b is string)) return string.Concat(a, b);
-			double x = Convert.ToDouble(a), y = Convert.ToDouble(b);
-			bool whole = IsWhole(a) && IsWhole(b);
-			switch (op)
-			{
-				case "op_LessThan": return x < y;
-				case "op_LessThanOrEqual": return x <= y;
-				case "op_GreaterThan": return x > y;
-				case "op_GreaterThanOrEqual": return x >= y;
-				case "op_Equality": return x == y;
-				case "op_Inequality": return x != y;
-				case "op_Addition": return whole ? (object)(int)(x + y) : (float)(x + y);
-				case "op_Subtraction": return whole ? (object)(int)(x - y) : (float)(x - y);
-				case "op_Multiply": return whole ? (object)(int)(x * y) : (float)(x * y);
-				case "op_Division": return whole ? (object)((int)x / (int)y) : (float)(x / y);
-				case "op_Modulus": return whole ? (object)((int)x % (int)y) : (float)(x % y);
-			}
+			if (op == "op_LessThan") return Convert.ToDouble(a) < Convert.ToDouble(b);
 			throw new NotSupportedException(op);
 		}
-
-		static bool IsWhole(object o) { return o is int || o is long || o is short || o is byte; }
 
 		public static bool ToBool(object o)
 		{
