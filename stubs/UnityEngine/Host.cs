@@ -389,7 +389,7 @@ namespace UnityEngine
 			BeginBuild();
 			bool known = SceneBuilder != null && SceneBuilder(name);
 			EndBuild();
-			if (!known) Debug.Log("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+			if (!known) Debug.Log("No scene named '" + name + "': nothing was built.");
 		}
 
 		// ---- input (the Player calls these before a frame) ----

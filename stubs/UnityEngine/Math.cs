@@ -14,10 +14,8 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Vector2 && this == (Vector2)o; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2; }
+		public override bool Equals(object o) { return o is Vector2 v && v.x == x && v.y == y; }
+		public override int GetHashCode() { return HashCode.Combine(x, y); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
@@ -30,7 +28,6 @@ namespace UnityEngine
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -43,10 +40,8 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
+		public override bool Equals(object o) { return o is Vector3 v && v.x == x && v.y == y && v.z == z; }
+		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
@@ -190,11 +185,8 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
-		public override bool Equals(object o) { return o is Color && this == (Color)o; }
-		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1; }
+		public override bool Equals(object o) { return o is Color c && c.r == r && c.g == g && c.b == b && c.a == a; }
+		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
@@ -210,10 +202,8 @@ namespace UnityEngine
 		public float yMax { get { return _y + _h; } }
 		public bool Contains(Vector2 p) { return p.x >= _x && p.x < xMax && p.y >= _y && p.y < yMax; }
 		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
-		public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h; }
-		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
-		public override int GetHashCode() { return _x.GetHashCode() ^ _y.GetHashCode() << 2 ^ _w.GetHashCode() >> 2 ^ _h.GetHashCode() >> 1; }
+		public override bool Equals(object o) { return o is Rect r && r._x == _x && r._y == _y && r._w == _w && r._h == _h; }
+		public override int GetHashCode() { return HashCode.Combine(_x, _y, _w, _h); }
 		public override string ToString() { return string.Format("(x:{0:F0}, y:{1:F0}, width:{2:F0}, height:{3:F0})", _x, _y, _w, _h); }
 	}
 
@@ -241,21 +231,17 @@ namespace UnityEngine
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
-			// Critically damped spring, the usual closed-form step.
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, dt = Time.deltaTime;
-			float x = omega * dt;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float temp = (currentVelocity + omega * change) * dt;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float result = target + (change + temp) * exp;
-			if ((target - current > 0) == (result > target))
+			// Straight toward the target, fast enough to get there in smoothTime (or faster if already moving
+			// faster); the last step stops on the target instead of passing it.
+			float left = target - current;
+			float speed = Math.Max(Math.Abs(currentVelocity), smoothTime > 0 ? Math.Abs(left) / smoothTime : float.PositiveInfinity);
+			if (speed * Time.deltaTime >= Math.Abs(left))
 			{
-				result = target;
 				currentVelocity = 0;
+				return target;
 			}
-			return result;
+			currentVelocity = Math.Sign(left) * speed;
+			return current + currentVelocity * Time.deltaTime;
 		}
 	}
 
