@@ -28,6 +28,10 @@ namespace Tests
 				Move(run, Axel(1), "950 100");              // outside both boards: back to the centre
 				Assert.Equal(new Vector3(0, 0, 9), GameObject.Find("Cog_1").transform.position);
 				Move(run, Cog[2], Axel(1));
+				// Cog 2 (speed 120) is turned to mesh with the driving cog (speed 60): z2 = (z0 - axel angle in degrees) * -2
+				float z0 = GameObject.Find("Cog_0").transform.eulerAngles.z, z2 = GameObject.Find("Cog_2").transform.eulerAngles.z;
+				double expected = (z0 - System.Math.Atan(0.75 / (1 / 3.0)) * 180 / System.Math.PI) * -2;
+				Assert.InRange(((z2 - expected) % 360 + 360.5) % 360, 0, 1);
 				Move(run, "512 384", Axel(2));
 				Move(run, Cog[3], Axel(3));
 				Assert.True(Turns(1) && Turns(2) && Turns(3));
@@ -45,6 +49,20 @@ namespace Tests
 				Assert.True(faded);
 				Assert.Equal("WAAA_Church_open_Altar", Application.loadedLevelName);
 				Assert.Single(run.Log.Split('\n'), l => l.StartsWith("INFO : Loading scene"));
+			}
+		}
+
+		[Fact]
+		public void AFadeTakesOneOverFadeSpeedSecondsWhateverTheInput()
+		{
+			using (Run run = new Run("VAAA_Church_Belfry"))
+			{
+				FadeEffect fade = Camera.main.GetComponent<FadeEffect>();
+				fade.FadeOut();   // fadeSpeed 0.3: 3.3 s
+				for (int i = 0; i < 20; i++) run.Do("click 950 100", "frames 4");   // about 2 s
+				Assert.False(fade.isDone);
+				run.Do("seconds 1.5");
+				Assert.True(fade.isDone);
 			}
 		}
 	}

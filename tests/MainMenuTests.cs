@@ -32,6 +32,9 @@ namespace Tests
 				next.Run("frames 1");
 				Assert.DoesNotContain("Bob", Session.ScreenText());
 				Assert.Equal("Anna", Settings.GetInstance().ActivePlayerProfile.Name);
+				// A profile whose Id is the next free slot takes that slot and is listed
+				Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Id = Settings.GetInstance().TotalPlayers, Name = "Cid" });
+				Assert.Contains(Settings.GetInstance().LoadPlayerProfiles(), p => p.Name == "Cid");
 			}
 		}
 

@@ -98,6 +98,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnInnerSceneIsRemovedAndIsDoneOnlyOnceTheScreenIsClear()
+		{
+			using (Run run = new Run("Definitions"))
+			{
+				SceneLoader loader = SceneLoader.GetInstance();
+				loader.StartCoroutine(loader.LoadInnerScene("Vehicle"));
+				run.Do("seconds 5");
+				Assert.NotNull(GameObject.Find("Vehicle"));
+				loader.StartCoroutine(loader.RemoveInnerScene());
+				while (!loader.isDone) run.Do("frames 1");
+				Assert.DoesNotContain("guitexture SceneLoader", run.Do("screen"));
+				Assert.Null(GameObject.Find("Vehicle"));
+			}
+		}
+
+		[Fact]
 		public void DefinitionsFillKnownKeysFromTheTextAsset()
 		{
 			using (Run run = new Run("Definitions"))

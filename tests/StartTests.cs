@@ -9,6 +9,8 @@ namespace Tests
 		{
 			using (Run run = new Run())
 			{
+				// A click is not taken while the splashes and the dictionary load: no scene loader fade starts.
+				Assert.DoesNotContain("SceneLoader", run.Do("frames 1", "click 500 400", "frames 5", "screen"));
 				string menu = run.Do("seconds 4", "click 500 400", "seconds 4", "screen");
 				Assert.Contains("branding/Splash_1.png", run.Log);
 				Assert.Contains("branding/Splash_2.png", run.Log);

@@ -55,6 +55,14 @@ namespace Tests
 				Assert.Equal("IT", t.targetLanguage);
 				Assert.Equal("translator", t.translator);
 				Assert.Equal("Ciao", t.GetTranslationEntry("k1").translatedText);
+
+				AuthenticationController a = AuthenticationController.GetInstance();   // an answer that is not XML is a refusal
+				a.authenticationUrl = "file://" + run.Data;
+				File.WriteAllText(Path.Combine(run.Data, "Authenticate"), "Service Unavailable");
+				a.StartCoroutine(a.Authenticate("translator", "secret"));
+				run.Do("frames 2");
+				Assert.True(a.isDone);
+				Assert.False(a.isAuthenticated);
 			}
 		}
 
@@ -79,13 +87,31 @@ namespace Tests
 				run.Do("frames 2");
 				Assert.Equal(0, t.GetCount());
 				t.StartCoroutine(t.AddTranslation("k3", "Good night"));
+				t.StartCoroutine(t.AddTranslation("k4", "1+1=2|3"));
+				t.StartCoroutine(t.AddTranslation("k5", "Later"));
 				run.Do("frames 2");
 				Assert.Equal("Google Translation API", t.GetTranslationEntry("k3").source);
 				t.StartCoroutine(t.SaveDictionary());
 				t.StartCoroutine(t.LoadDictionary());
 				run.Do("frames 2");
 				Assert.Equal("Good night", t.GetTranslationEntry("k3").translatedText);
+				Assert.Equal("1+1=2|3", t.GetTranslationEntry("k4").translatedText);
+				Assert.Equal("Later", t.GetTranslationEntry("k5").translatedText);
 				Assert.Contains("/Save", run.Log);
+			}
+		}
+
+		[Fact]
+		public void ADictionaryTheServiceCannotGiveLeavesTheEnglishFallback()
+		{
+			using (Run run = Game(null, data => File.WriteAllText(Path.Combine(data, "config.ini"), "languageCode=IT\nfileTransferUrl=file://" + data + "/none\n")))
+			{
+				TranslationController t = TranslationController.GetInstance();
+				run.Do("frames 3");   // the pre-loader asks for IT: no such file
+				Assert.Null(t.GetTranslationEntry("nothing"));
+				run.Do("frames 2");
+				Assert.True(t.isLoaded);
+				Assert.StartsWith("That church!", t.GetTranslationEntry("e764b7fff785c56443fdb2bd6a4bf66d").translatedText);
 			}
 		}
 

@@ -59,10 +59,10 @@ public class AnimationPlayer : MonoBehaviour
 		}
 		set 
 		{
-			// Playback restarts at index 0 and unpauses. A null value throws when loopCount is
+			// Playback restarts at startFrame and unpauses. A null value throws when loopCount is
 			// read.
 			_currentAnimation = value;
-			_currentFrame = 0;
+			_currentFrame = _currentAnimation.startFrame;
 			_loopCount = _currentAnimation.loopCount;
 			_isInfinite = _currentAnimation.isInfinite;
 			_isPaused = false;
@@ -119,7 +119,7 @@ public class AnimationPlayer : MonoBehaviour
 		if (GetComponent<Anim>() != null)
 		{
 			_currentAnimation = GetComponent<Anim>();
-			_currentFrame = 0;
+			_currentFrame = _currentAnimation.startFrame;
 			_loopCount = _currentAnimation.loopCount;
 			_isInfinite = _currentAnimation.isInfinite;
 			_isPaused = false;

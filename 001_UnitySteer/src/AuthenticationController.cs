@@ -68,14 +68,15 @@ public class AuthenticationController: MonoBehaviour
 			// response.
 			xmlDoc.XmlResolver = null;
 			
-			// Load the incoming response into de XmlDocument
-			xmlDoc.LoadXml(www.text);
+			// Load the incoming response into de XmlDocument; an answer that is not XML leaves it
+			// empty and counts as a refusal
+			try { xmlDoc.LoadXml(www.text); } catch (Exception e) { Debug.Log(e.Message); }
 			
 			// Get the root element
 			XmlElement root = xmlDoc.DocumentElement;
 
 			// Existing user + Correct password
-			if (root.InnerText == "true")
+			if (root != null && root.InnerText == "true")
 			{
 				isAuthenticated = true;
 				
@@ -97,14 +98,16 @@ public class AuthenticationController: MonoBehaviour
 					xmlDoc = new XmlDocument();
 					xmlDoc.XmlResolver = null;
 					
-					// Load the incoming response into de XmlDocument
-					xmlDoc.LoadXml(www.text);
+					// Load the incoming response into de XmlDocument; an answer that is not XML
+					// gives no languages
+					try { xmlDoc.LoadXml(www.text); } catch (Exception e) { Debug.Log(e.Message); }
 					
 					// Get the root element
 					root = xmlDoc.DocumentElement;
 					
-					foreach (XmlNode n in root.ChildNodes)
-						_accessibleLanguages.Add(n.InnerText);
+					if (root != null)
+						foreach (XmlNode n in root.ChildNodes)
+							_accessibleLanguages.Add(n.InnerText);
 				}
 				
 				// Also set when the language request fails, in which case the array is empty.

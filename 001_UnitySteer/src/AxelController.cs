@@ -148,7 +148,7 @@ public class AxelController : MonoBehaviour {
                 var deltaY = cog2.transform.position.y - cog1.transform.position.y;
                 var deltaX = cog2.transform.position.x - cog1.transform.position.x;
                 //align cog 2
-                var angle = Mathf.Atan(deltaY/ deltaX);
+                var angle = Mathf.Atan(deltaY/ deltaX) * Mathf.Rad2Deg;
                 var cognewDirection = cog2.GetComponent<CogController>().rotatingSpeed / cog1.GetComponent<CogController>().rotatingSpeed;
                 cog2.transform.eulerAngles = new Vector3(0, 0, (cog1.transform.eulerAngles.z - angle) * -cognewDirection);
                 cog2.GetComponent<CogController>().cogShadow.transform.eulerAngles = new Vector3(0, 0, (cog1.transform.eulerAngles.z - angle) * -cognewDirection);

@@ -77,7 +77,7 @@ public class CogController : MonoBehaviour {
             return;
 
         transform.position = new Vector3(0,0,transform.position.z);
-        cogShadow.position = new Vector3(0.02f, 0.02f, transform.position.z + 0.1f);
+        cogShadow.position = new Vector3(0.02f, -0.02f, transform.position.z + 0.1f);
     }
 
 

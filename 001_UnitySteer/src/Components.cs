@@ -250,8 +250,8 @@ public class Components
 		for (int i = 0; i < tableData.Length; i++)
 		{
 			//Calculate x and y coordinates of picture for each row
-			pictureRectangle.x = (int)(i % 3) * pictureRectangle.width;
-			pictureRectangle.y = (int)(i / 3) * pictureRectangle.height;
+			pictureRectangle.x = (int)(i % numberOfColumns) * pictureRectangle.width;
+			pictureRectangle.y = (int)(i / numberOfColumns) * pictureRectangle.height;
 			GUI.DrawTexture(pictureRectangle, tableData[i]);
 			//If mouse is inside the table and left mouse button was released
 			if (pollEvent.button == 0 && pollEvent.type == EventType.MouseUp && mouseInTable && pictureRectangle.Contains(pollEvent.mousePosition)) //If left mouse click

@@ -205,7 +205,8 @@ public class Definitions : ScriptableObject
                 inBlock = !inBlock;
                 if (!inBlock)
                 {
-                    builder.Append('|');
+                    // No separator after a quoted block that ends the list.
+                    if (reader.Peek() != -1) builder.Append('|');
                     // Discards the character after a closing quote, normally the separating comma;
                     // any other character there is lost.
                     reader.Read();

@@ -42,7 +42,9 @@ public class Fade : MonoBehaviour
 	
 	private void OnGUI()
 	{
-		_alpha += _fadeDir * fadeSpeed * Time.deltaTime;
+		// OnGUI runs for every event of a frame; alpha steps once a frame, on Repaint.
+		if (Event.current.type == EventType.Repaint)
+			_alpha += _fadeDir * fadeSpeed * Time.deltaTime;
 		_alpha = Mathf.Clamp01(_alpha);
 		
 		SetTransparency();

@@ -32,7 +32,9 @@ public class FadeEffect : MonoBehaviour
 	
 	private void OnGUI()
 	{
-		_alpha += _fadeDir * fadeSpeed * Time.deltaTime;
+		// OnGUI runs for every event of a frame; alpha steps once a frame, on Repaint.
+		if (Event.current.type == EventType.Repaint)
+			_alpha += _fadeDir * fadeSpeed * Time.deltaTime;
 		_alpha = Mathf.Clamp01(_alpha);
 		
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, _alpha);

@@ -37,6 +37,7 @@ public class FoundEffect : MonoBehaviour
             // Start animation
             guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0f);
             _animationPlayer.CurrentAnimation = GetComponent<Anim>();
+            _animationPlayer.AnimationComplete -= Player_AnimationComplete;
             _animationPlayer.AnimationComplete += Player_AnimationComplete;
         }
     }

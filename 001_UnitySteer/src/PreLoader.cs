@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class PreLoader : MonoBehaviour
 {
-    private bool _isLoading;                                // Is the scene loading
+    private bool _isLoading;                                // Is the scene loading (or this one's splashes and dictionary)
     private List<Texture2D> _splashScreens;                 // List of splash images taken from the branding folder
     private int _index;                                     // Which splash screen to show, if there's more than one
 
@@ -19,6 +19,7 @@ public class PreLoader : MonoBehaviour
     /// <returns></returns>
     private IEnumerator Start()
     {
+        _isLoading = true;
         Screen.fullScreen = Settings.GetInstance().IsFullScreen;
 
         // Language defaults are applied only once. A configured code is upper-cased, and English
@@ -64,7 +65,8 @@ public class PreLoader : MonoBehaviour
 
         yield return StartCoroutine(TranslationController.GetInstance().LoadDictionary());
 
-        // start animation
+        // start animation; clicks count from now on
+        _isLoading = false;
         animation.Play();
     }
 

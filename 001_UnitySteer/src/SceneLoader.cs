@@ -270,9 +270,9 @@ public class SceneLoader : MonoBehaviour
 
         FadeIn();
 
-        if (_isFading)
+        while (_isFading)
         {
-            yield return new WaitForSeconds(1f);
+            yield return null;
         }
             
         // The order matters. First, everything except the background is marked expired and
@@ -285,9 +285,9 @@ public class SceneLoader : MonoBehaviour
 
         FadeOut();
 
-        if (_isFading)
+        while (_isFading)
         {
-            yield return new WaitForSeconds(1f);
+            yield return null;
         }
         
         _isInnerScene = false;

@@ -298,9 +298,9 @@ public class Settings {
 
 		PlayerProfile player = new PlayerProfile();
 
-		// An id above TotalPlayers yields a blank profile whose fields are never read from
+		// An id at or above TotalPlayers yields a blank profile whose fields are never read from
 		// storage.
-		if(id > TotalPlayers) {
+		if(id >= TotalPlayers) {
 			return player;
 		}
 
@@ -325,10 +325,10 @@ public class Settings {
 	}
 
 	public void SavePlayerProfile(PlayerProfile player) {
-		// A profile whose Id is negative or above TotalPlayers gets the next free slot and becomes
+		// A profile whose Id is negative or at or above TotalPlayers gets the next free slot and becomes
 		// the active player. For example, with TotalPlayers 3 and Id -1, TotalPlayers becomes 4
 		// and the profile is stored as Id 3. Any other Id overwrites that slot's keys.
-		if(player.Id > TotalPlayers || player.Id < 0) {
+		if(player.Id >= TotalPlayers || player.Id < 0) {
 			TotalPlayers++;
 			player.Id = TotalPlayers -1;
 			ActivePlayerId = player.Id;

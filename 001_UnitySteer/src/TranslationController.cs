@@ -66,14 +66,15 @@ public class TranslationController: MonoBehaviour
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
 			
-            // Load the incoming response into de XmlDocument
-            xmlDoc.LoadXml(www.text);
+            // Load the incoming response into de XmlDocument; a failed request or an answer that
+            // is not XML leaves it empty, so no entries are read
+            try { xmlDoc.LoadXml(www.text); } catch (Exception e) { print(e.Message); }
             
             // Get the root element
             XmlElement root = xmlDoc.DocumentElement;
             
             // Create a TextReader with textFile.text
-            reader = new StringReader(root.InnerText);
+            reader = new StringReader(root != null ? root.InnerText : string.Empty);
 		}
 		else
 		{
@@ -91,10 +92,8 @@ public class TranslationController: MonoBehaviour
 			// Read a line and assign it to text. Check text is not null
 			while ((line = reader.ReadLine()) != null)
 			{	
-				// Decode the line
-				line = WWW.UnEscapeURL(line);
-				
-				// Parse the key and the value
+				// Parse the key and the value; the texts are decoded after the split, so an escaped
+				// '=' or '|' in them stays text
 				string[] keyValue = line.Split('=');
 				
 				if (keyValue.Length != 2)
@@ -113,8 +112,8 @@ public class TranslationController: MonoBehaviour
    				// Create instance
 				TranslationEntry entry = (TranslationEntry)ScriptableObject.CreateInstance("TranslationEntry");
 				
-				entry.originalText = translationProperties[0];
-				entry.translatedText = translationProperties[1];
+				entry.originalText = WWW.UnEscapeURL(translationProperties[0]);
+				entry.translatedText = WWW.UnEscapeURL(translationProperties[1]);
 				entry.dateTime = DateTime.ParseExact(translationProperties[2], "ddd dd MMM h:mm tt yyyy", CultureInfo.InvariantCulture);
 				entry.source = translationProperties[3];
 				
@@ -157,14 +156,15 @@ public class TranslationController: MonoBehaviour
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
 			
-            // Load the incoming response into de XmlDocument
-            xmlDoc.LoadXml(www.text);
+            // Load the incoming response into de XmlDocument; a failed request or an answer that
+            // is not XML leaves it empty, so no entries are read
+            try { xmlDoc.LoadXml(www.text); } catch (Exception e) { print(e.Message); }
             
             // Get the root element
             XmlElement root = xmlDoc.DocumentElement;
             
             // Create a TextReader with textFile.text
-            reader = new StringReader(root.InnerText);
+            reader = new StringReader(root != null ? root.InnerText : string.Empty);
 		}
 		else
 		{
@@ -180,10 +180,8 @@ public class TranslationController: MonoBehaviour
 			// Read a line and assign it to text. Check text is not null
 			while ((line = reader.ReadLine()) != null)
 			{	
-				// Decode the line
-				line = WWW.UnEscapeURL(line);
-				
-				// Parse the key and the value
+				// Parse the key and the value; the texts are decoded after the split, so an escaped
+				// '=' or '|' in them stays text
 				string[] keyValue = line.Split('=');
 				
 				if (keyValue.Length != 2)
@@ -206,8 +204,8 @@ public class TranslationController: MonoBehaviour
    				// Create instance
 				TranslationEntry entry = (TranslationEntry)ScriptableObject.CreateInstance("TranslationEntry");
 				
-				entry.originalText = translationProperties[0];
-				entry.translatedText = translationProperties[1];
+				entry.originalText = WWW.UnEscapeURL(translationProperties[0]);
+				entry.translatedText = WWW.UnEscapeURL(translationProperties[1]);
 				entry.dateTime = DateTime.ParseExact(translationProperties[2], "ddd dd MMM h:mm tt yyyy", CultureInfo.InvariantCulture);
 				entry.source = translationProperties[3];
 				
@@ -310,20 +308,20 @@ public class TranslationController: MonoBehaviour
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.XmlResolver = null;
 			
-			// Load the resulting file into de XmlDocument
-			xmlDoc.LoadXml(www.text);
+			// Load the resulting file into de XmlDocument; a failed request or an answer that is
+			// not XML keeps the untranslated value
+			try { if (www.error == null) xmlDoc.LoadXml(www.text); } catch (Exception e) { print(e.Message); }
 			
 			// Get the root element
 			XmlElement root = xmlDoc.DocumentElement;
 			
-			entry.translatedText = root.InnerText;
+			if (root != null) entry.translatedText = root.InnerText;
 			entry.source = "Google Translation API";
 			
 			Debug.Log("ADDDDDDDDDDDEDDDDDDDD");
 			
-			// The existing-key check comes before the yield, so two calls for the same key can
-			// both reach this Add, and the second throws.
-			_dictionary.Add(key, entry);	
+			// Checked again after the yield: another call for the same key may have added it
+			if (!_dictionary.ContainsKey(key)) _dictionary.Add(key, entry);	
 		}
 	}
 	
@@ -356,7 +354,7 @@ public class TranslationController: MonoBehaviour
 		{
 			return _dictionary[key];
 		}
-		else if (_defaultDictionary.ContainsKey(key))
+		else if (_defaultDictionary != null && _defaultDictionary.ContainsKey(key))
 		{
 			return _defaultDictionary[key];
 		}
