@@ -130,9 +130,7 @@ public class PMScript : MonoBehaviour {
 		Settings.GetInstance().MusicVolume = Components.Slider( new Rect(40, 130, 720, 52), GetTranslation("Music Ambience Volume"), Settings.GetInstance().MusicVolume);
 		Settings.GetInstance().SoundVolume = Components.Slider( new Rect(40, 220, 720, 52), GetTranslation("Sound FX Volume"), Settings.GetInstance().SoundVolume);
 		Settings.GetInstance().Brightness = Components.Slider( new Rect(40, 310, 720, 52), GetTranslation("Brightness"), Settings.GetInstance().Brightness);
-		// The current value is passed in inverted, so the stored flag flips on each draw unless
-		// Components.Toggle reverses it again.
-		Settings.GetInstance().IsFullScreen = Components.Toggle( new Rect(40, 390, 40, 50), GetTranslation("Full Screen"), Settings.GetInstance().IsFullScreen ? false : true);
+		Settings.GetInstance().IsFullScreen = Components.Toggle( new Rect(40, 390, 40, 50), GetTranslation("Full Screen"), Settings.GetInstance().IsFullScreen);
 		if (Components.Button( new Rect(80, 460, 175, 90), GetTranslation("Cancel"))) {
 			Settings.GetInstance().MusicVolume = _sldMusicVolume;
 			Settings.GetInstance().SoundVolume = _sldSoundVolume;

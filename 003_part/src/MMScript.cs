@@ -652,7 +652,7 @@ public class MMScript : MonoBehaviour
         Settings.GetInstance().MusicVolume = Components.Slider(new Rect(40, 120, 720, 52), GetTranslation("Music Ambience Volume"), Settings.GetInstance().MusicVolume);
         Settings.GetInstance().SoundVolume = Components.Slider(new Rect(40, 205, 720, 52), GetTranslation("Sound FX Volume"), Settings.GetInstance().SoundVolume);
         Settings.GetInstance().Brightness = Components.Slider(new Rect(40, 290, 720, 52), GetTranslation("Brightness"), Settings.GetInstance().Brightness);
-        Settings.GetInstance().IsFullScreen = Components.Toggle(new Rect(40, 360, 40, 50), GetTranslation("Full Screen"), !Settings.GetInstance().IsFullScreen);
+        Settings.GetInstance().IsFullScreen = Components.Toggle(new Rect(40, 360, 40, 50), GetTranslation("Full Screen"), Settings.GetInstance().IsFullScreen);
 
         string param = ConfigurationManager.GetInstance().GetAppSetting("isMultiLanguage");
         
