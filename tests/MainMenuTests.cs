@@ -55,6 +55,9 @@ namespace Tests
 				Assert.False(settings.IsFullScreen);
 				Assert.Equal(0.01f, Camera.main.audio.volume);
 				Assert.Equal(2, run.Log.Split("Loading dictionary").Length - 1);
+				run.Do("click 650 495", "click 360 500", "click 740 650", "frames 2");   // German before any player exists
+				Assert.Equal("DE", settings.LanguageCode);
+				Assert.Equal(-1, settings.ActivePlayerId);
 			}
 		}
 

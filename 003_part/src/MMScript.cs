@@ -682,7 +682,7 @@ public class MMScript : MonoBehaviour
 
             _sldBrightness = Settings.GetInstance().Brightness;
 
-            if (languages[_selectedLanguageIndex].code != Settings.GetInstance().LanguageCode)
+            if (languages[_selectedLanguageIndex].code != Settings.GetInstance().LanguageCode && Settings.GetInstance().ActivePlayerId > -1)
             {
                 PlayerProfile playerProfile = Settings.GetInstance().ActivePlayerProfile;
                 playerProfile.LastLevelSaved = string.Empty;
