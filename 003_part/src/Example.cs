@@ -100,6 +100,7 @@ public class Example : MonoBehaviour
 		GUILayout.Space(10);
 		if (GUILayout.Button("EncodeEnum"))
         {
+			if (myClass == null) myClass = new OwnClasses();
             myClass.id = 5;
 			myClass.ids = new int[]{145};
 			myClass.enums = OwnEnum.Second;

@@ -264,6 +264,10 @@ public class MMScript : MonoBehaviour
         else
         {
             _cheatWord += Input.inputString;
+            if (_cheatWord.Length > 5)
+            {
+                _cheatWord = _cheatWord.Substring(_cheatWord.Length - 5);
+            }
             if (_cheatWord.Length == 5)
             {
                 if (_cheatWord.Substring(0, 5) == "ghoul")

@@ -30,8 +30,8 @@ public class TrailerScript : MonoBehaviour
 
     void Update()
     {
-        // Runs once, on the first frame the video is no longer playing.
-        if(movieTexture.isPlaying == false && _requestDone == false)
+        // Runs once, on the first frame the video is no longer playing or is missing.
+        if((movieTexture == null || movieTexture.isPlaying == false) && _requestDone == false)
         {
             // Set before reading so a missing or unreadable file is logged once, not retried every
             // frame.
@@ -40,7 +40,8 @@ public class TrailerScript : MonoBehaviour
 			try{
 				StreamReader reader = new StreamReader(Application.dataPath+"/url.txt");
 				// Only the first line of the file is used as the address.
-				string url = reader.ReadLine();
+				string url;
+				using (reader) url = reader.ReadLine();
 				Application.OpenURL(url);
 				
 				// Force quit
