@@ -264,6 +264,10 @@ public class MMScript : MonoBehaviour
         else
         {
             _cheatWord += Input.inputString;
+            if (_cheatWord.Length > 5)
+            {
+                _cheatWord = _cheatWord.Substring(_cheatWord.Length - 5);
+            }
             if (_cheatWord.Length == 5)
             {
                 if (_cheatWord.Substring(0, 5) == "ghoul")
@@ -652,7 +656,7 @@ public class MMScript : MonoBehaviour
         Settings.GetInstance().MusicVolume = Components.Slider(new Rect(40, 120, 720, 52), GetTranslation("Music Ambience Volume"), Settings.GetInstance().MusicVolume);
         Settings.GetInstance().SoundVolume = Components.Slider(new Rect(40, 205, 720, 52), GetTranslation("Sound FX Volume"), Settings.GetInstance().SoundVolume);
         Settings.GetInstance().Brightness = Components.Slider(new Rect(40, 290, 720, 52), GetTranslation("Brightness"), Settings.GetInstance().Brightness);
-        Settings.GetInstance().IsFullScreen = Components.Toggle(new Rect(40, 360, 40, 50), GetTranslation("Full Screen"), !Settings.GetInstance().IsFullScreen);
+        Settings.GetInstance().IsFullScreen = Components.Toggle(new Rect(40, 360, 40, 50), GetTranslation("Full Screen"), Settings.GetInstance().IsFullScreen);
 
         string param = ConfigurationManager.GetInstance().GetAppSetting("isMultiLanguage");
         
@@ -682,7 +686,7 @@ public class MMScript : MonoBehaviour
 
             _sldBrightness = Settings.GetInstance().Brightness;
 
-            if (languages[_selectedLanguageIndex].code != Settings.GetInstance().LanguageCode)
+            if (languages[_selectedLanguageIndex].code != Settings.GetInstance().LanguageCode && Settings.GetInstance().ActivePlayerId > -1)
             {
                 PlayerProfile playerProfile = Settings.GetInstance().ActivePlayerProfile;
                 playerProfile.LastLevelSaved = string.Empty;
