@@ -7,10 +7,10 @@ namespace Tests
 	public class LevelTests
 	{
 		/// <summary>The main menu with a player made through Settings, as its New Player dialog makes one.</summary>
-		static Run MainMenuWithPlayer(string level)
+		static Run MainMenuWithPlayer(string level, int difficulty = 2)
 		{
 			Run run = new Run("A002_MainMenu");
-			Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Name = "Ann", Level = level, Difficulty = 2 });
+			Settings.GetInstance().SavePlayerProfile(new PlayerProfile { Name = "Ann", Level = level, Difficulty = difficulty });
 			Settings.GetInstance().SelectedPlayerIndex = 0;
 			return run;
 		}
@@ -32,6 +32,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OnEasyThePlainItemsComeIntoTheListBeforeTheHiddenOnes()
+		{
+			using (Run run = MainMenuWithPlayer("ZAAA_End", 1))
+			{
+				ZAAA_Enddefs.leveldata.notinlist[6] = 0;   // Layer2, a plain item, joins the list
+				ZAAA_Enddefs.leveldata.itemhiddenitem[7] = 0;   // dummyitem is hidden behind door 0
+				Assert.Contains("] Layer2", run.Do("seconds 1", "click 522 695", "seconds 6", "screen"));
+			}
+		}
+
+		[Fact]
 		public void QuickMissesBlockTheMouseTheHintPointsAtTheItemAndFindingItEndsTheRound()
 		{
 			using (Run run = new Run("ZAAA_End"))
@@ -43,7 +54,9 @@ namespace Tests
 				screen = run.Do("seconds 2", "click 50 708", "seconds 2", "screen");
 				Assert.Contains("guitexture crosshairs ", screen);
 				Assert.Contains("Click here", screen);
-				screen = run.Do("click 400 108", "frames 2", "screen");
+				run.Do("click 400 108");
+				Assert.Equal(defs.NoFading, GameObject.Find("crosshairs shine").GetComponent<GOScript>().getFade());   // the crosshairs fade out: their shine's own fade stops
+				screen = run.Do("frames 2", "screen");
 				Assert.DoesNotContain("SCORE: 0", screen);
 				Assert.Contains("guitexture foundeffect", screen);
 				Assert.True(GameObject.Find("dummyitem").GetComponent<GOScript>().found);
@@ -97,6 +110,7 @@ namespace Tests
 		}
 
 		const string Flow = "LEVELSTART\tQBAA_Church_Cemetry_door\nAddToInventory\ttablet\n" +
+			"Move\tX\tInto the church\t1\t\tOneShot\t200\nPlaySound\tInto the church\tcustom1\nSoundFade\tOut\tInto the church\t200\tAsync\n" +
 			"CreateString\ts\nCreateString\tch\nCreateString\tlog\nSetString\ts\tab\nConcatString\t>s\tx\ts\nGetChar\ts\t2\tch\n" +
 			"Jump\ton\nSetString\ts\tskipped\nLabel\ton\n" +
 			"If\tVisible\tHiddenSwitch door\nConcatString\t>log\tV\tlog\nEndIf\n" +
@@ -118,7 +132,13 @@ namespace Tests
 			}))
 			using (services)
 			{
+				GOScript church = GameObject.Find("Into the church").GetComponent<GOScript>();
+				church.clip_custom1 = new AudioClip { name = "bell", length = 0.1f };   // it ends before its fade-out
 				run.Do("seconds 1");
+				Assert.InRange(church.position.x, 543f, 741f);   // the one-shot move is still on its way to 200 to the right
+				church.playsound("custom1");
+				run.Do("frames 2");
+				Assert.True(church.soundplaying());   // the ended fade-out does not stop the next sound
 				GameflowStrings strings = GameObject.Find("GameLogic").GetComponent<GameflowStrings>();
 				Assert.Equal("abx", strings.getValue("s"));
 				Assert.Equal("x", strings.getValue("ch"));

@@ -601,6 +601,7 @@ public class GOScript : MonoBehaviour
 		if ((Fademode == value) || ((Fademode == defs.FadeSwitchOff) && (value == defs.FadeOut))) return;
 	
 		if (value == defs.NoFading) {
+			Fademode = value;
 			setTp(0.5f);
 			FadeRotationCounter = 0;
 		} else {
@@ -903,11 +904,9 @@ public class GOScript : MonoBehaviour
 		}//FadeOut
 		
 		if (SoundFademode == defs.FadeSwitchOff) {
-			if (soundplaying()) {
-				stopsound();
-				SoundFademode = defs.NoFading;
-				setsoundvolume(1);
-			}
+			if (soundplaying()) stopsound();
+			SoundFademode = defs.NoFading;
+			setsoundvolume(1);
 		}//FadeSwitchOff
 	}//soundfading
 
@@ -1064,12 +1063,12 @@ public class GOScript : MonoBehaviour
 			// it does not swing back.
 			if (oneShot) {
 				if ( ( (v.y < 0) && (position.y < targetposition.y) ) ||
-					 ( (v.y > 0) && !(position.y >= targetposition.y)) )  {
+					 ( (v.y > 0) && (position.y > targetposition.y)) )  {
 					position.y = targetposition.y;
 					v.y = 0;
 				}//if
 				if ( ( (v.x < 0) && (position.x < targetposition.x) ) ||
-					 ( (v.x > 0) && !(position.x >= targetposition.x)) )  {
+					 ( (v.x > 0) && (position.x > targetposition.x)) )  {
 					position.x = targetposition.x;
 					v.x = 0;
 				}//if

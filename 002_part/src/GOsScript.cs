@@ -2188,10 +2188,9 @@ public class GOsScript : MonoBehaviour
 				i = i + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < (Extensions.get_length((Array)GOs))) {
 				// The top 30% by index (widest) score as skill level 1 items, up to 80% as level
-				// 2, and the rest as level 3. The loop stops at length-1, so the last entry of ar
-				// keeps its previous scoreId.
+				// 2, and the rest as level 3.
 				if ((i <= (Extensions.get_length((Array)GOs)) * 0.3f)) {
 					((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).scoreId = defs.idSkillLevel1Item;
 				}
@@ -2239,9 +2238,9 @@ public class GOsScript : MonoBehaviour
 				while (i < (Extensions.get_length((Array)GOs)) - 1) {
 					j = 0;
 					while (j < (Extensions.get_length((Array)GOs)) - 1) {
-						// Easy mode bubbles items with hiddenitem == 0 ahead of hidden ones. Hard
-						// mode, below, does the reverse.
-						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != 0 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem == 0)) {
+						// Easy mode bubbles plain items (hiddenitem == -1) ahead of hidden ones.
+						// Hard mode, below, does the reverse.
+						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem == -1)) {
 							tmp = ar[j];
 							ar[j] = ar[(int)(j + 1)];
 							ar[(int)(j + 1)] = tmp;
@@ -2256,7 +2255,7 @@ public class GOsScript : MonoBehaviour
 				while (i < (Extensions.get_length((Array)GOs)) - 1) {
 					j = 0;
 					while (j < (Extensions.get_length((Array)GOs)) - 1) {
-						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == 0 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem != 0)) {
+						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem != -1)) {
 							tmp = ar[j];
 							ar[j] = ar[(int)(j + 1)];
 							ar[(int)(j + 1)] = tmp;
