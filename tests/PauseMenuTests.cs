@@ -62,6 +62,14 @@ namespace Tests
 				Assert.False(GL.paused);
 				Assert.Contains("SCORE: 500", run.Do("click 494 412", "seconds 1", "screen"));
 				Assert.Equal("ZAAA_End", run.Do("seconds 16") + Application.loadedLevelName);   // the Gameflow went on
+				GameflowStrings twin = new GameObject("GameLogic").AddComponent<GameflowStrings>();   // a second object of that name
+				twin.addVariable("t");
+				twin.setValue("t", "saved");
+				SerializationScript serializer = GameObject.Find("Serializer").GetComponent<SerializationScript>();
+				serializer.Save();
+				twin.setValue("t", "changed");
+				serializer.Load();
+				Assert.Equal("saved", twin.getValue("t"));
 			}
 		}
 
@@ -109,6 +117,10 @@ namespace Tests
 				run.Do("click 20 36");   // Load
 				Assert.Equal(0, GL.score);
 				Assert.Equal("WAAA_Church_open_Altar", GL.levelName);
+				new GameObject("GameLogic").AddComponent<GLScript>().enabled = false;   // a second script of that name
+				File.Delete(Path.Combine(run.Data, "temp", "saves", "Them_01.avt"));
+				run.Do("click 20 10");
+				Assert.True(File.Exists(Path.Combine(run.Data, "temp", "saves", "Them_01.avt")));
 			}
 		}
 	}

@@ -53,11 +53,14 @@ public class GameLogic : MonoBehaviour {
 			string data = sr.ReadToEnd();
 			// Decode is expected to return the same name-to-variables Hashtable that GetScripts
 			// produced; any other result becomes null and SetScripts throws inside the try, so the
-			// load is dropped without a message.
+			// load is dropped and only logged.
 			SetScripts(serializer.Decode(data) as Hashtable);
-			sr.Close();
 		}
-		catch (Exception) {
+		catch (Exception e) {
+			Debug.Log(e);
+		}
+		finally {
+			if (sr != null) sr.Close();
 		}
 	}
 
@@ -71,8 +74,9 @@ public class GameLogic : MonoBehaviour {
 
 		// Für jedes gefundene Script wird
 		for(int i = 0; i < scripts.Length; i++){
-			// ein hash Tabelle angelegt
-			hashtable.Add(scripts[i].name, GetScriptVariables(scripts[i]));
+			// ein hash Tabelle angelegt; of scripts sharing a name only the first is kept, the one
+			// SetScriptVariables finds again on load.
+			if(!hashtable.ContainsKey(scripts[i].name)) hashtable.Add(scripts[i].name, GetScriptVariables(scripts[i]));
 		}
 
 		// und die erste zurückgegeben.

@@ -77,9 +77,8 @@ public class	SerializationScript : MonoBehaviour
 				int			index;
 				index = 0;
 				string	tableName;
-				// Keys take the form "name|n"; objects with the same name get n = 0, 1, 2 in the
-				// order returned, so restoring depends on that order matching the component order
-				// on a found object.
+				// Keys take the form "name|n"; scripts on objects with the same name get n = 0, 1, 2
+				// in the order returned, and restoring counts them in that same order.
 				tableName = string.Format("{0}|{1}", scripts[i].name, index);
 				
 				while (table.ContainsKey(tableName))
@@ -194,10 +193,12 @@ public class	SerializationScript : MonoBehaviour
 				index++;
 				line = reader.ReadLine();
 			}
-			reader.Close();
 			Debug.Log("INFO : Values loaded");
 		} catch (Exception e) {
 			Debug.Log(e);
+		} finally {
+			if (reader != null)
+				reader.Close();
 		}
 	}
 
@@ -224,15 +225,15 @@ public class	SerializationScript : MonoBehaviour
 	public virtual void	SetScriptVariables(string goName, int componentId, Hashtable table, Type scriptType)
 	{
 		GameObject	go;
-		// GameObject.Find returns only the first active object with that name, so every same-named
-		// "name|n" entry is applied to that one object.
+		// GameObject.Find returns only the first active object with that name; the n-th script is
+		// counted over all same-named objects, in the order Save numbered them.
 		go = GameObject.Find(goName);
 
 		if (go != null)
 		{
 			try {
 				Component[]	components;
-				components = go.GetComponents(scriptType) as Component[];
+				components = Array.FindAll(FindObjectsOfType(scriptType) as Component[], delegate(Component c) { return c.name == goName; });
 
 				// An index beyond the found components throws and is only logged; the entry is
 				// lost.
