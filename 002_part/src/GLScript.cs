@@ -195,10 +195,10 @@ public class GLScript : MonoBehaviour {
 	/// </summary>
 	public int getLevelstartidx (string levelName) {
 		int ind = 0;
-		while ((ind < gameFlowItems.length) && (((gameFlowItems[ind*10] as string) != "LEVELSTART") || ((gameFlowItems[ind*10+1] as string) != levelName))) {
+		while ((ind*10 < gameFlowItems.length) && (((gameFlowItems[ind*10] as string) != "LEVELSTART") || ((gameFlowItems[ind*10+1] as string) != levelName))) {
 			ind ++;
 		}
-		if (ind == gameFlowItems.length) Debug.Log("Level "+ levelName + " not found in Gameflow");
+		if (ind*10 >= gameFlowItems.length) Debug.Log("Level "+ levelName + " not found in Gameflow");
 		return ind;
 	}
 
@@ -315,7 +315,7 @@ public class GLScript : MonoBehaviour {
 		float soundvolume = CheckForZero(Settings.GetInstance().SoundVolume);
 
 		AudioSource a = Camera.main.gameObject.GetComponent("AudioSource") as AudioSource;
-		a.volume = musicvolume;
+		a.volume = musicvolume*musicVolume;
 
 		int ind;
 		for (ind=0 ; ind < Items.GOs.Length ; ind++) {
@@ -1516,7 +1516,7 @@ public class GLScript : MonoBehaviour {
 							break;
 							
 						case "SetShader":
-							GOScript goscript = (GOScript)Items.GOs[Items.GetItemindex(gfs(1))].GetComponent(typeof(GOScript));
+							GOScript goscript = Items.GetScript(gfs(1));
 							if (goscript) goscript.setShader(gfs(2));
 							NextGameflowItem(0);
 							break;
@@ -1857,7 +1857,7 @@ public class GLScript : MonoBehaviour {
 							break;									
 						
 						case "Shift":
-							goscript = (GOScript)Items.GOs[Items.GetItemindex(gfs(2))].GetComponent(typeof(GOScript));
+							goscript = Items.GetScript(gfs(2));
 							if (goscript) {
 								// Shift adds the offset to the current position, while SetPos sets
 								// it outright. Any axis other than "X" means Y.
@@ -1877,7 +1877,7 @@ public class GLScript : MonoBehaviour {
 							break;
 						
 						case "SetPos":
-							goscript = (GOScript)Items.GOs[Items.GetItemindex(gfs(2))].GetComponent(typeof(GOScript));
+							goscript = Items.GetScript(gfs(2));
 							if (goscript) {
 								if (gfs(1) == "X") {
 									goscript.setPositionX(float.Parse(gfs(3)));
@@ -1890,7 +1890,7 @@ public class GLScript : MonoBehaviour {
 						
 						case "PlayAnim":
 							string itemname = gfs(1);
-							goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript));
+							goscript = Items.GetScript(itemname);
 							if (goscript) {
 								goscript.anicounter = 1;
 								goscript.animode = 0;
@@ -1907,7 +1907,7 @@ public class GLScript : MonoBehaviour {
 						
 						case "Move":
 							itemname = gfs(2);
-							goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript));
+							goscript = Items.GetScript(itemname);
 							if (goscript) {
 								goscript.toMove = true;
 								goscript.Reibung = 1;
@@ -1928,7 +1928,7 @@ public class GLScript : MonoBehaviour {
 
 						case "Fade":
 							itemname = gfs(2);
-							goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript));
+							goscript = Items.GetScript(itemname);
 							if (goscript) {
 								wait = float.Parse(gfs(3)); // milliseconds of wait, show fading
 								// 10/wait per tick. A wait of 0 keeps the item's previous fade
@@ -1941,7 +1941,7 @@ public class GLScript : MonoBehaviour {
 							
 						case "MenuFade":
 							itemname = gfs(2);
-							goscript = (GOScript)MenuItems.GOs[MenuItems.GetItemindex(itemname)].GetComponent(typeof(GOScript));
+							goscript = MenuItems.GetScript(itemname);
 							if (goscript) {
 								wait = float.Parse(gfs(3)); // milliseconds of wait, show fading
 								if (wait > 0) goscript.Fadespeed = 10 / wait;
@@ -1953,7 +1953,7 @@ public class GLScript : MonoBehaviour {
 						case "PlayMovie":
 							itemname = gfs(1);
 							// The name "back" addresses the background object rather than an item.
-							if (itemname != "back") goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript)); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
+							if (itemname != "back") goscript = Items.GetScript(itemname); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
 							if (goscript) {
 								int looped;
 								if (gfs(2) == "looped") looped = 1; else looped=0;
@@ -1964,7 +1964,7 @@ public class GLScript : MonoBehaviour {
 							
 						case "PlaySound":
 							itemname = gfs(1);
-							if (itemname != "back") goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript)); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
+							if (itemname != "back") goscript = Items.GetScript(itemname); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
 							if (goscript) {
 								if (gfs(3) == "") goscript.playsound(gfs(2));
 								if (gfs(3) == "looped") goscript.playsound(gfs(2), 1);
@@ -1975,7 +1975,7 @@ public class GLScript : MonoBehaviour {
 							
 						case "PlayMenuSound":
 							itemname = gfs(1);
-							goscript = (GOScript)MenuItems.GOs[MenuItems.GetItemindex(itemname)].GetComponent(typeof(GOScript));
+							goscript = MenuItems.GetScript(itemname);
 							if (goscript) {
 								if (gfs(3) == "") goscript.playsound(gfs(2));
 								if (gfs(3) == "looped") goscript.playsound(gfs(2), 1);
@@ -1986,21 +1986,21 @@ public class GLScript : MonoBehaviour {
 							
 						case "StopSound":
 							itemname = gfs(1);
-							if (itemname != "back") goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript)); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
+							if (itemname != "back") goscript = Items.GetScript(itemname); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
 							if (goscript) goscript.stopsound();
 							NextGameflowItem(0);
 							break;
 							
 						case "SoundVolume":
 							itemname = gfs(1);
-							if (itemname != "back") goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript)); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
+							if (itemname != "back") goscript = Items.GetScript(itemname); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
 							if (goscript) goscript.setsoundvolume(float.Parse(gfs(2)));
 							NextGameflowItem(0);
 							break;
 							
 						case "SoundFade":
 							itemname = gfs(2);
-							if (itemname != "back") goscript = (GOScript)Items.GOs[Items.GetItemindex(itemname)].GetComponent(typeof(GOScript)); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
+							if (itemname != "back") goscript = Items.GetScript(itemname); else goscript = (GOScript)back.GetComponent(typeof(GOScript));
 							if (goscript) {
 								wait = float.Parse(gfs(3)); // milliseconds of wait, show fading
 								if (wait > 0) goscript.SoundFadespeed = 20 / wait;
@@ -2271,6 +2271,7 @@ public class GLScript : MonoBehaviour {
 					if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.W)) Items.RoundIsFinished = true;
 				} else {
 					cheatword = cheatword + Input.inputString;
+					if (cheatword.Length > 6) cheatword = cheatword.Substring(cheatword.Length-6);
 					if ((cheatword.Length == 6) && (cheatword.Substring(0,6) == "zorbix")) cheatActive = true;
 				}
 			}
