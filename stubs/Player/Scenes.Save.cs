@@ -1,4 +1,4 @@
-// The Player's scene for GameLogic (002_part), the debug Save and Load buttons: a level with the buttons on an object of their own.
+// The Player's scene for GameLogic (the level engine), the debug Save and Load buttons: a level with the buttons on an object of their own.
 using UnityEngine;
 
 namespace Player
