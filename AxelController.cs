@@ -72,26 +72,26 @@ public class AxelController : MonoBehaviour {
         var alignAxelIndex = -1;
         foreach (GameObject axel in _axels)
         {
-            var index = axel.GetComponent<AxelController>();
-            if (index.index >0) {
+            var ac = axel.GetComponent<AxelController>();
+            if (ac.index >0) {
                 //when is cog attached to this axel
-                if (index.attachedCog == c)
+                if (ac.attachedCog == c)
                 {
                     // This is cleared before the distance test, so a cog dropped back on its own
                     // axel finds it free and snaps to it again.
-                    index.attachedCog = null;
+                    ac.attachedCog = null;
                 }
 
                 if (Vector2.Distance(axel.transform.position, c.transform.position) < 0.3 &&
-                    index.attachedCog == null)
+                    ac.attachedCog == null)
                 {
                     c.transform.position = axel.transform.position;
                     cs.cogShadow.position = new Vector3(c.transform.position.x + 0.02f, c.transform.position.y - 0.02f,
                                                         10.16f);
                     cs.isConnected = true;
-                    index.attachedCog = c;
-                    alignAxelIndex = index.index;
-                    cs.direction = index.direction;
+                    ac.attachedCog = c;
+                    alignAxelIndex = ac.index;
+                    cs.direction = ac.direction;
                     c.audio.Play();
                 }
             }
