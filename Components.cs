@@ -242,7 +242,7 @@ public class Components
 		Rect tableSizeRectangle = new Rect(tableRectangle.x, tableRectangle.y, tableRectangle.width, tableRectangle.height);
 		// Height allows Length / columns + 1 rows. For example, 7 pictures in 3 columns give 3
 		// rows.
-		Rect scrollRectangle = new Rect(0, 0, tableRectangle.width - 16, Mathf.Ceil(((int)(tableData.Length / numberOfColumns) + 1)) * pictureRectangle.height);
+		Rect scrollRectangle = new Rect(0, 0, tableRectangle.width - 16, Mathf.Ceil(tableData.Length / numberOfColumns + 1) * pictureRectangle.height);
 		// Tested before BeginScrollView, in the caller's coordinates, so clicks outside the
 		// visible area cannot pick hidden pictures.
 		bool mouseInTable = tableSizeRectangle.Contains(pollEvent.mousePosition); //Calculate if mouse position is contained within the table
@@ -250,8 +250,8 @@ public class Components
 		for (int i = 0; i < tableData.Length; i++)
 		{
 			//Calculate x and y coordinates of picture for each row
-			pictureRectangle.x = (int)(i % numberOfColumns) * pictureRectangle.width;
-			pictureRectangle.y = (int)(i / numberOfColumns) * pictureRectangle.height;
+			pictureRectangle.x = (i % numberOfColumns) * pictureRectangle.width;
+			pictureRectangle.y = (i / numberOfColumns) * pictureRectangle.height;
 			GUI.DrawTexture(pictureRectangle, tableData[i]);
 			//If mouse is inside the table and left mouse button was released
 			if (pollEvent.button == 0 && pollEvent.type == EventType.MouseUp && mouseInTable && pictureRectangle.Contains(pollEvent.mousePosition)) //If left mouse click

@@ -197,7 +197,7 @@ public class Definitions : ScriptableObject
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         bool inBlock = false;
         int c = -1;
-        while ((c = reader.Read()) != (int)-1)
+        while ((c = reader.Read()) != -1)
         {
             if ((char)c == '"')
             {
