@@ -39,7 +39,6 @@ public class Components
 	//Called to draw simple text(not button text)
 	public static void Label(Rect textRectangle, string text, GUIStyle guiStyle, bool hasOutline, bool hasShadow)
 	{
-		GUIStyle storageGUIStyle = guiStyle;
 		Color storageTextColor = guiStyle.normal.textColor;
 		//Depending on the parameters, draw current text with outline, shadow, both
 		if (hasOutline)
@@ -55,13 +54,11 @@ public class Components
 		guiStyle.normal.textColor = storageTextColor;
 		// Drawn last so the text sits on top of its outline and shadow.
 		GUI.Label(textRectangle, text, guiStyle);
-		guiStyle = storageGUIStyle;
 	}
 
 	//Draw text outline
 	static void DrawOutline(Rect textRectangle, string text, GUIStyle guiStyle)
 	{
-		GUIStyle storageGUIStyle = guiStyle;
 		Color textColor = guiStyle.hover.textColor; //Take hover text color as baseline
 		// This colour stays on the shared style until Label restores it.
 		guiStyle.normal.textColor = textColor;
@@ -81,13 +78,11 @@ public class Components
 		textRectangle.y += 2;
 		GUI.Label(textRectangle, text, guiStyle);
 		textRectangle.y--;
-		guiStyle = storageGUIStyle;
 	}
 
 	//Draw text shadow
 	static void DrawShadow(Rect textRectangle, string text, GUIStyle guiStyle, int shadowDepth)
 	{
-		GUIStyle storageGUIStyle = guiStyle;
 		textRectangle.x += shadowDepth;
 		textRectangle.y += shadowDepth;
 		// With depth 4 the copies land at offsets 3, 2, 1 and 0 with alpha 0.4, 0.3, 0.2 and 0.1,
@@ -99,7 +94,6 @@ public class Components
 			textRectangle.y--;
 			GUI.Label(textRectangle, text, guiStyle);
 		}
-		guiStyle = storageGUIStyle;
 	}
 
 	//Draw text outline with default button style
