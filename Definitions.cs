@@ -60,128 +60,128 @@ public class Definitions : ScriptableObject
         while ((line = reader.ReadLine()) != null)
         {
             // Splits on every '=', so only the text up to the second '=' reaches the value; a
-            // known key with no '=' throws IndexOutOfRangeException on land[1].
-            string[] land = line.Split('=');
-            switch (land[0].Trim())
+            // known key with no '=' throws IndexOutOfRangeException on keyValue[1].
+            string[] keyValue = line.Split('=');
+            switch (keyValue[0].Trim())
             {
                 case "leveldir":
-                    this.levelDir = land[1].Trim();
+                    this.levelDir = keyValue[1].Trim();
                     break;
                 case "levelwidth":
                     // Int32.Parse throws FormatException on empty or non-numeric text, which
                     // aborts the whole parse.
-                    this.levelWidth = Int32.Parse(land[1].Trim());
+                    this.levelWidth = Int32.Parse(keyValue[1].Trim());
                     break;
                 case "levelheight":
-                    this.levelHeight = Int32.Parse(land[1].Trim());
+                    this.levelHeight = Int32.Parse(keyValue[1].Trim());
                     break;
                 case "itemstosearchperround":
-                    this.itemsToSearchPerRound = ConvertToIntArray(land[1].Trim());
+                    this.itemsToSearchPerRound = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemnames":
-                    this.itemNames = ConvertToCommaStringArray(land[1].Trim());
+                    this.itemNames = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "itemx":
-                    this.itemX = ConvertToIntArray(land[1].Trim());
+                    this.itemX = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemy":
-                    this.itemY = ConvertToIntArray(land[1].Trim());
+                    this.itemY = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemb":
-                    this.itemB = ConvertToIntArray(land[1].Trim());
+                    this.itemB = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemh":
-                    this.itemH = ConvertToIntArray(land[1].Trim());
+                    this.itemH = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "boundingboxx":
-                    this.boundingBoxX = ConvertToIntArray(land[1].Trim());
+                    this.boundingBoxX = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "boundingboxy":
-                    this.boundingBoxY = ConvertToIntArray(land[1].Trim());
+                    this.boundingBoxY = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "boundingboxb":
-                    this.boundingBoxB = ConvertToIntArray(land[1].Trim());
+                    this.boundingBoxB = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "boundingboxh":
-                    this.boundingBoxH = ConvertToIntArray(land[1].Trim());
+                    this.boundingBoxH = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "anisourceb":
-                    this.aniSourceB = ConvertToIntArray(land[1].Trim());
+                    this.aniSourceB = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "anisourceh":
-                    this.aniSourceH = ConvertToIntArray(land[1].Trim());
+                    this.aniSourceH = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemlayer":
-                    this.itemLayer = ConvertToIntArray(land[1].Trim());
+                    this.itemLayer = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemswitch":
-                    this.itemSwitch = ConvertToIntArray(land[1].Trim());
+                    this.itemSwitch = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemdoor":
-                    this.itemDoor = ConvertToIntArray(land[1].Trim());
+                    this.itemDoor = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "itemhiddenitem":
-                    this.itemHiddenItem = ConvertToIntArray(land[1].Trim());
+                    this.itemHiddenItem = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "anicount":
-                    this.aniCount = ConvertToIntArray(land[1].Trim());
+                    this.aniCount = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "anidefs":
-                    this.aniDefs = ConvertToCommaStringArray(land[1].Trim());
+                    this.aniDefs = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "notinlist":
-                    this.notInList = ConvertToIntArray(land[1].Trim());
+                    this.notInList = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "inventory":
-                    this.inventory = ConvertToIntArray(land[1].Trim());
+                    this.inventory = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "bonusinventory":
-                    this.bonusInventory = ConvertToIntArray(land[1].Trim());
+                    this.bonusInventory = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "inventoryicon":
-                    this.inventoryIcon = ConvertToIntArray(land[1].Trim());
+                    this.inventoryIcon = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "usewith":
-                    this.useWith = ConvertToCommaStringArray(land[1].Trim());
+                    this.useWith = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "timestouse":
-                    this.timesToUse = ConvertToCommaStringArray(land[1].Trim());
+                    this.timesToUse = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "bonusitem":
-                    this.bonusItem = ConvertToIntArray(land[1].Trim());
+                    this.bonusItem = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "fadeonmouseover":
-                    this.fadeOnMouseOver = ConvertToIntArray(land[1].Trim());
+                    this.fadeOnMouseOver = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "moveable":
-                    this.moveable = ConvertToIntArray(land[1].Trim());
+                    this.moveable = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "targetpositionof":
-                    this.targetPositionOf = ConvertToCommaStringArray(land[1].Trim());
+                    this.targetPositionOf = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "li":
-                    this.li = ConvertToCommaStringArray(land[1].Trim());
+                    this.li = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "keepopen":
-                    this.keepOpen = ConvertToIntArray(land[1].Trim());
+                    this.keepOpen = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "toggle":
-                    this.toggle = ConvertToCommaStringArray(land[1].Trim());
+                    this.toggle = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "ambient":
-                    this.ambient = ConvertToIntArray(land[1].Trim());
+                    this.ambient = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "invisible":
-                    this.invisible = ConvertToIntArray(land[1].Trim());
+                    this.invisible = ConvertToIntArray(keyValue[1].Trim());
                     break;
                 case "anispeed":
-                    this.aniSpeed = ConvertToCommaStringArray(land[1].Trim());
+                    this.aniSpeed = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "animation":
-                    this.animation = ConvertToCommaStringArray(land[1].Trim());
+                    this.animation = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
                 case "centrumof":
-                    this.centrumof = ConvertToCommaStringArray(land[1].Trim());
+                    this.centrumof = ConvertToCommaStringArray(keyValue[1].Trim());
                     break;
             }
         }
