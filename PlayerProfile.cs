@@ -20,7 +20,7 @@ public class PlayerProfile
 	private string[] _inventoryItems;
 	private string[] _unlockedLevels;
 	private string[] _visitedLevels;
-	private string _levelLevelSaved;
+	private string _lastLevelSaved;
 	private string _levelData;
 	
 	/// <summary>
@@ -119,11 +119,11 @@ public class PlayerProfile
 	{
 		get
 		{
-			return _levelLevelSaved;
+			return _lastLevelSaved;
 		}
 		set
 		{
-			_levelLevelSaved = value;
+			_lastLevelSaved = value;
 		}
 	}
 	
