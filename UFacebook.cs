@@ -43,7 +43,7 @@ public class UFacebook : MonoBehaviour{
 			
 			Facebook.FacebookAPI fb_app = new Facebook.FacebookAPI(MagicToken);
 			
-			Facebook.JSONObject obj = fb_app.Post("/" + user + "/feed", prop);
+			fb_app.Post("/" + user + "/feed", prop);
 		}
 		catch(Exception ex){
 			Debug.Log(ex.Message);
