@@ -892,7 +892,7 @@ public class MMScript : MonoBehaviour
         {
             PlayerProfile newItem = new PlayerProfile();
             newItem.Name = _txtPlayerName;
-            newItem.Gender = _chkMale ? 0 : 1;
+            newItem.Gender = _chkMale ? PLAYER_GENDER.MALE : PLAYER_GENDER.FEMALE;
             newItem.Level = "AAAA_Player_Home";
             newItem.Difficulty = _chkMedium ? 2 : 1;
             Settings.GetInstance().SavePlayerProfile(newItem);
@@ -963,7 +963,7 @@ public class MMScript : MonoBehaviour
         if (Components.Button(new Rect(365, 230, 175, 90), GetTranslation("OK")))
         {
             _playerProfiles[Settings.GetInstance().SelectedPlayerIndex].Name = _txtPlayerName;
-            _playerProfiles[Settings.GetInstance().SelectedPlayerIndex].Gender = _chkMale ? 0 : 1;
+            _playerProfiles[Settings.GetInstance().SelectedPlayerIndex].Gender = _chkMale ? PLAYER_GENDER.MALE : PLAYER_GENDER.FEMALE;
             Settings.GetInstance().SavePlayerProfile(_playerProfiles[Settings.GetInstance().SelectedPlayerIndex]);
             _playerProfiles = Settings.GetInstance().LoadPlayerProfiles();
             _txtPlayerName = string.Empty;
