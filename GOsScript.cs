@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
-using Array = System.Array;
 
 [Serializable]
 public class GOsScript : MonoBehaviour
@@ -358,7 +357,7 @@ public class GOsScript : MonoBehaviour
 		int minclicktime = 2;
 		if (!(d >= minclicktime) && !noMouseDeactivator) {
 			if ((!(itemfound))) {
-				if ((itemselected >= 0 && itemselected < (Extensions.get_length((Array)GL.Items.GOs)))) {
+				if ((itemselected >= 0 && itemselected < GL.Items.GOs.Length)) {
 					go = (GOScript)GL.Items.GOs[itemselected].GetComponent(typeof(GOScript));
 				}
 				else
@@ -514,7 +513,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void Animate()
 	{
 		int o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			((GOScript)GOs[o].GetComponent(typeof(GOScript))).Animate();
 			o = o + 1;
 		}
@@ -523,7 +522,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void flushVars()
 	{
 		int nObj = 0;
-		while (nObj < (Extensions.get_length((Array)GOs))) {
+		while (nObj < GOs.Length) {
 			((GOScript)GOs[nObj].GetComponent(typeof(GOScript))).flushVars();
 			nObj = nObj + 1;
 		}
@@ -533,7 +532,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int o = 0;
 		GOScript go = null;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
 			go.Move();
 			o++;
@@ -565,7 +564,7 @@ public class GOsScript : MonoBehaviour
 		// goout is never set, so once c reaches n the loop keeps running but fnd stays the same.
 		// Only the 1000-step limit ends it.
 		while (goout == false && i > 0) {
-			if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < (Extensions.get_length((Array)GOs)))) {
+			if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < GOs.Length)) {
 				go = GetScript(((GOScript)GOs[ItemsToFind[ItemsToFindIndex]].GetComponent(typeof(GOScript))).name);
 			}
 			else
@@ -580,7 +579,7 @@ public class GOsScript : MonoBehaviour
 			}
 			else {
 				ItemsToFindIndex = ItemsToFindIndex + 1;
-				if (ItemsToFindIndex == (Extensions.get_length((Array)ItemsToFind))) {
+				if (ItemsToFindIndex == ItemsToFind.Length) {
 					ItemsToFindIndex = 0;
 				}
 			}
@@ -591,7 +590,7 @@ public class GOsScript : MonoBehaviour
 			i = 1000;
 			ItemsToFindIndex = 0;;
 			while (goout == false && i > 0) {
-				if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < (Extensions.get_length((Array)GOs)))) {
+				if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < GOs.Length)) {
 					go = GetScript(((GOScript)GOs[ItemsToFind[ItemsToFindIndex]].GetComponent(typeof(GOScript))).name);
 				}
 				else
@@ -604,7 +603,7 @@ public class GOsScript : MonoBehaviour
 				}
 				else {
 					ItemsToFindIndex = ItemsToFindIndex + 1;
-					if (ItemsToFindIndex == (Extensions.get_length((Array)ItemsToFind))) {
+					if (ItemsToFindIndex == ItemsToFind.Length) {
 						ItemsToFindIndex = 0;
 					}
 				}
@@ -678,14 +677,14 @@ public class GOsScript : MonoBehaviour
 			if (CrosshairsGocounter == 0 && CrosshairsGolist[0].x != -1) {
 				chs.targetposition = CrosshairsGolist[0];
 				CrosshairsGocounter = 50;
-				if (Extensions.get_length((Array)CrosshairsGolist) > 1) {
+				if (CrosshairsGolist.Length > 1) {
 					int i = 0;
-					while (i < Extensions.get_length((Array)CrosshairsGolist) - 1) {
+					while (i < CrosshairsGolist.Length - 1) {
 						CrosshairsGolist[i] = CrosshairsGolist[i + 1];
 						i = i + 1;
 					}
 				}
-				CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].x = -1;
+				CrosshairsGolist[CrosshairsGolist.Length - 1].x = -1;
 			}
 			Vector2 pos;
 			if (CrosshairsGocounter > 0) {
@@ -760,7 +759,7 @@ public class GOsScript : MonoBehaviour
 		bool inventory_flag = true;
 		bool found = false;
 		int cnt = 0;
-		while (cnt < (Extensions.get_length((Array)GOs))) {
+		while (cnt < GOs.Length) {
 			// An inventory icon is named "ib <item>". The name+"icon" test matches only when the
 			// icon name itself ends that way.
 			if (((GOScript)GOs[cnt].GetComponent(typeof(GOScript))).inventoryicon == inventory_flag && GOs[cnt].name + "icon" == "ib " + inventoryname) {
@@ -794,7 +793,7 @@ public class GOsScript : MonoBehaviour
 	{
 		GOScript go = null;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.dragging)) {
 				Vector2 rel = default(Vector2);
@@ -813,7 +812,7 @@ public class GOsScript : MonoBehaviour
 	{
 		GOScript go = null;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.dragging)) {
 				go.dragging = false;
@@ -840,7 +839,7 @@ public class GOsScript : MonoBehaviour
 		mousePosition.y = (int)768 - mousePosition.y;
 		GOScript go = null;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.fadeonmouseover)) {
 				if ((PointInRect((mousePosition), (go.getBoundingrect()), 0))) {
@@ -875,7 +874,7 @@ public class GOsScript : MonoBehaviour
 		Debug.Log("VisitedLevels returned " + ln);
 		if ((ln != null)) {
 			int i = 0;
-			while (i < (Extensions.get_length((Array)ln))) {
+			while (i < ln.Length) {
 				HighlightMapItem(ln[i], highlight);
 				i = i + 1;
 			}
@@ -972,17 +971,17 @@ public class GOsScript : MonoBehaviour
 					ch.setPositionX((go.position.x + go.offset.x + GL.camx));
 					// The queue gets random decoy points, with the real target placed last, where
 					// HandleCrosshairs treats it as the target.
-					if (Extensions.get_length((Array)CrosshairsGolist) > 1) {
+					if (CrosshairsGolist.Length > 1) {
 						i = 0;
-						while (i < Extensions.get_length((Array)CrosshairsGolist) - 1) {
+						while (i < CrosshairsGolist.Length - 1) {
 							CrosshairsGolist[i] = GetRandomPos();
 							CrosshairsGolist[i].z = ch.position.z;
 							i = i + 1;
 						}
 					}
-					CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].x = pos.x;
-					CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].y = pos.y;
-					CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].z = ch.position.z;
+					CrosshairsGolist[CrosshairsGolist.Length - 1].x = pos.x;
+					CrosshairsGolist[CrosshairsGolist.Length - 1].y = pos.y;
+					CrosshairsGolist[CrosshairsGolist.Length - 1].z = ch.position.z;
 					CrosshairsGocounter = 0;
 					SwitchOn("crosshairs");
 					ch.setMovemode((1));
@@ -1014,7 +1013,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int fnd = -1;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			if (id == ((GOScript)GOs[i].GetComponent(typeof(GOScript))).itemswitch) {
 				fnd = i;
 			}
@@ -1078,7 +1077,7 @@ public class GOsScript : MonoBehaviour
 		else
 			shakeValue = -2;
 		if (shakeItemsToFind) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 				if (ItemInSearchlist(i) > -1) {
 					go.setPositionX((go.position.x + shakeValue));
@@ -1091,7 +1090,7 @@ public class GOsScript : MonoBehaviour
 	{
 		GOScript go = null;
 		if (shakeBonusItems) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 				if ((go.bonusitem)) {
 					go.setPositionY((go.position.y + shakeValue));
@@ -1123,7 +1122,7 @@ public class GOsScript : MonoBehaviour
 		if ((dragname == string.Empty && go.usewith == string.Empty || (GL.MenuItems.cursorName != string.Empty && GL.MenuItems.cursorName == go.usewith || (dragname != string.Empty && dragname == go.usewith || dragname != string.Empty && dragname == go.targetpositionof)))) {
 			if ((go.itemswitch != -1)) {
 				i = 0;
-				while (i < (Extensions.get_length((Array)GOs))) {
+				while (i < GOs.Length) {
 					go2 = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 					// Only doors, and hidden items not yet found, react to a switch. Found hidden
 					// items stay put.
@@ -1161,7 +1160,7 @@ public class GOsScript : MonoBehaviour
 							}
 							if ((go2.hiddenitem != -1)) {
 								int a = 0;
-								while (a < (Extensions.get_length((Array)GOs))) {
+								while (a < GOs.Length) {
 									// Hides a hidden item whose own door just closed, unless that
 									// door keeps open.
 									if ((go2.hiddenitem == ((GOScript)GOs[a].GetComponent(typeof(GOScript))).door && ((GOScript)GOs[a].GetComponent(typeof(GOScript))).keepopen == false)) {
@@ -1178,7 +1177,7 @@ public class GOsScript : MonoBehaviour
 			else if ((go.door != -1)) {
 				if (go.keepopen == false) {
 					i = 0;
-					while (i < (Extensions.get_length((Array)GOs))) {
+					while (i < GOs.Length) {
 						go2 = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 						// Closing a door hides everything behind it that has the same id.
 						if ((go2.hiddenitem == go.door)) {
@@ -1286,13 +1285,13 @@ public class GOsScript : MonoBehaviour
 	{
 		int fnd = -1;
 		if (((GOScript)GOs[itemindex].GetComponent(typeof(GOScript))).bonusitem) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				if (((GOScript)GOs[i].GetComponent(typeof(GOScript))).firstbonusitem) {
 					itemindex = i;
 				}
 			}
 		}
-		for (int i = 0; i < Extensions.get_length((Array)ItemsToFind); i++) {
+		for (int i = 0; i < ItemsToFind.Length; i++) {
 			if (itemindex == ItemsToFind[i]) {
 				fnd = i;
 			}
@@ -1304,13 +1303,13 @@ public class GOsScript : MonoBehaviour
 	{
 		bool fnd = false;
 		if (((GOScript)GOs[itemindex].GetComponent(typeof(GOScript))).bonusitem) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				if (((GOScript)GOs[i].GetComponent(typeof(GOScript))).firstbonusitem) {
 					itemindex = i;
 				}
 			}
 		}
-		for (int i = 0; i < Extensions.get_length((Array)AdItemsToFind); i++) {
+		for (int i = 0; i < AdItemsToFind.Length; i++) {
 			if (itemindex == AdItemsToFind[i]) {
 				fnd = true;
 			}
@@ -1322,7 +1321,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.bonusitem && !go.found)) {
 				count = count + 1;
@@ -1335,7 +1334,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((ItemInSearchlist(i) > -1 || ItemInAdlist(i))) {
 				if (go.found == false) {
@@ -1350,7 +1349,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.moveable && go.visible)) {
 				count = count + 1;
@@ -1395,7 +1394,7 @@ public class GOsScript : MonoBehaviour
 			// Picks the k-th unfound bonus item in GOs order. rand(0, itcnt-1) selects k, and the
 			// position is set when the counter passes -1.
 			foundindex = RuntimeServices.UnboxInt32(tools.rand(0, itcnt - 1));
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 				if ((go.bonusitem && go.found == false)) {
 					foundindex = foundindex - 1;
@@ -1412,7 +1411,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.bonusitem)) {
 				count = count + 1;
@@ -1437,7 +1436,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void SetAllLayers( int value )
 	{
 		int o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			GOScript go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
 			go.setPositionZ((int)value);
 			o = o + 1;
@@ -1460,7 +1459,7 @@ public class GOsScript : MonoBehaviour
 	public virtual int GetItemindex( string name )
 	{
 		int fnd = -1;
-		for (int i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			if ((((GOScript)GOs[i].GetComponent(typeof(GOScript))).name == name)) {
 				fnd = i;
 			}
@@ -1527,7 +1526,7 @@ public class GOsScript : MonoBehaviour
 	public virtual bool Searched( int itemindex )
 	{
 		bool fnd = false;
-		if ((itemindex >= 0 && itemindex < (Extensions.get_length((Array)GOs)))) {
+		if ((itemindex >= 0 && itemindex < GOs.Length)) {
 			GOScript go = GetScript(((GOScript)GOs[itemindex].GetComponent(typeof(GOScript))).name);
 			if ((go.found == false)) {
 				if ((ItemInSearchlist(itemindex) > -1 || go.bonusitem)) {
@@ -1546,7 +1545,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void MakeOverlappingItemsTransparent( int itemToSee )
 	{
 		int o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			if (((GOScript)GOs[o].GetComponent(typeof(GOScript))).getTp() == 0.01f) {
 				((GOScript)GOs[o].GetComponent(typeof(GOScript))).setTp((0.5f));
 			}
@@ -1568,7 +1567,7 @@ public class GOsScript : MonoBehaviour
 		d.x = r.x + r.width;
 		d.y = r.y + r.height;
 		o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			if (o != itemToSee) {
 				GOScript aa = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
 				Rect ab = aa.getBoundingrect();
@@ -1592,7 +1591,7 @@ public class GOsScript : MonoBehaviour
 		int z = -100000;
 		int fnd = -1;
 		Color c = default(Color);
-		for (int o = 0; o < (Extensions.get_length((Array)GOs)); o++) {
+		for (int o = 0; o < GOs.Length; o++) {
 			GOScript go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
 			Rect r = go.getBoundingrect();
 			if (!searchedcheck || (searchedcheck && Searched(o))) {
@@ -1645,7 +1644,7 @@ public class GOsScript : MonoBehaviour
 		string nam = string.Empty;
 		int z = -100000;
 		int fnd = -1;
-		for (int o = 0; o < (Extensions.get_length((Array)GOs)); o++) {
+		for (int o = 0; o < GOs.Length; o++) {
 			GOScript go = ((GOScript)GOs[o].GetComponent(typeof(GOScript)));
 			if (!(go.ambient) && !(go.visible)) {
 				// Only targets for the item being dragged count, found among invisible spots with
@@ -1668,7 +1667,7 @@ public class GOsScript : MonoBehaviour
 	public virtual string GetItemName( int itemnumber )
 	{
 		string nam = string.Empty;
-		if (itemnumber >= 0 && itemnumber < (Extensions.get_length((Array)GOs)))
+		if (itemnumber >= 0 && itemnumber < GOs.Length)
 			 {
 			string lnim;
 			lnim = GL.levelName + "_$_" + GOs[itemnumber].name;
@@ -1684,7 +1683,7 @@ public class GOsScript : MonoBehaviour
 	{
 		string nam = string.Empty;
 		int c;
-		if (itemnumber >= 0 && itemnumber < (Extensions.get_length((Array)GOs))) {
+		if (itemnumber >= 0 && itemnumber < GOs.Length) {
 			GOScript go = ((GOScript)GOs[itemnumber].GetComponent(typeof(GOScript)));
 			if ((go.firstbonusitem)) {
 				c = countBonusitemsToFind();
@@ -1922,13 +1921,13 @@ public class GOsScript : MonoBehaviour
 		}
 		// Recomputed every frame so the item names slide along with the menu bar.
 		menubardy = GL.MenuItems.menubarup - GL.MenuItems.bar.position.y + 0.5f;
-		for (int i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (int i = 0; i < ItemsToFind.Length; i++) {
 			DisplayItemName(i, false);
 		}
 		// GUI.tooltip is set by the labels drawn above, so this runs after them. The "N" prefix is
 		// followed by a slot index.
 		if (GUI.tooltip != string.Empty && GUI.tooltip.Substring(0, 1) == "N") {
-			DisplayItemName(int.Parse((GUI.tooltip.Substring(1, Extensions.get_length(GUI.tooltip) - 1))), true);
+			DisplayItemName(int.Parse((GUI.tooltip.Substring(1, GUI.tooltip.Length - 1))), true);
 		}
 	}
 	
@@ -2005,7 +2004,7 @@ public class GOsScript : MonoBehaviour
 		string ts = string.Empty;
 		// A "T" tooltip from the item-name labels takes priority over the item under the mouse.
 		if ((GUI.tooltip != string.Empty && GUI.tooltip.Substring(0, 1) == "T")) {
-			ts = GUI.tooltip.Substring(1, Extensions.get_length(GUI.tooltip) - 1);
+			ts = GUI.tooltip.Substring(1, GUI.tooltip.Length - 1);
 		}
 		else {
 			Vector2 p;
@@ -2027,8 +2026,8 @@ public class GOsScript : MonoBehaviour
 	
 	public virtual void ClearListForcedInfo()
 	{
-		if ((Extensions.get_length((Array)GOs) > 0)) {
-			for (int i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+		if ((GOs.Length > 0)) {
+			for (int i = 0; i < GOs.Length; i++) {
 				GOScript go = ((GOScript)GOs[i].GetComponent(typeof(GOScript)));
 				go.forcedToAppearInList = false;
 				go.forcedToIgnoreInList = false;
@@ -2043,7 +2042,7 @@ public class GOsScript : MonoBehaviour
 	public virtual int GetItemindexFromAdItemsToFindList()
 	{
 		int i = AdItemsToFind[0];
-		for (int o = 0; o < (Extensions.get_length((Array)AdItemsToFind) - 1); o++) {
+		for (int o = 0; o < (AdItemsToFind.Length - 1); o++) {
 			AdItemsToFind[o] = (int)AdItemsToFind[o + 1];
 		}
 		return i;
@@ -2098,8 +2097,8 @@ public class GOsScript : MonoBehaviour
 		}
 		if (Namewidth[index] > slotwd) {
 			int ctr = 0;
-			while (ctr < 100 && Extensions.get_length(nm) > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm + "...")).x > slotwd) {
-				nm = nm.Remove((int)(Extensions.get_length(nm) - 1));
+			while (ctr < 100 && nm.Length > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm + "...")).x > slotwd) {
+				nm = nm.Remove((int)(nm.Length - 1));
 				ctr = ctr + 1;
 			}
 			nm = nm + "...";
@@ -2122,7 +2121,7 @@ public class GOsScript : MonoBehaviour
 		}
 		int n = 2;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)ItemsToFind); i++) {
+		for (int i = 0; i < ItemsToFind.Length; i++) {
 			if ((ItemsToFind[i] > -1)) {
 				go = GetScript(((GOScript)GOs[ItemsToFind[i]].GetComponent(typeof(GOScript))).name);
 				if (go.found && !(Time.time - go.foundTime <= n)) {
@@ -2149,20 +2148,20 @@ public class GOsScript : MonoBehaviour
 		UnityScript.Lang.Array ar;
 		int maxn, ai;
 		GOScript go;
-		if (Extensions.get_length((Array)GOs) > 0) {
-			ar = new UnityScript.Lang.Array(Extensions.get_length((Array)GOs));
+		if (GOs.Length > 0) {
+			ar = new UnityScript.Lang.Array(GOs.Length);
 			i = 0;
-			while (i < Extensions.get_length((Array)GOs)) {
+			while (i < GOs.Length) {
 				ar[i] = i;
 				i = i + 1;
 			}
 			j = 0;
 			while (j < 1000) {
-				idx1 = RuntimeServices.UnboxInt32(tools.rand(0, (Extensions.get_length((Array)GOs)) - 1));
+				idx1 = RuntimeServices.UnboxInt32(tools.rand(0, GOs.Length - 1));
 				if (idx1 > ar.length - 1) {
 					idx1 = ar.length - 1;
 				}
-				idx2 = RuntimeServices.UnboxInt32(tools.rand(0, (Extensions.get_length((Array)GOs)) - 1));
+				idx2 = RuntimeServices.UnboxInt32(tools.rand(0, GOs.Length - 1));
 				if (idx2 > ar.length - 1) {
 					idx2 = ar.length - 1;
 				}
@@ -2172,9 +2171,9 @@ public class GOsScript : MonoBehaviour
 				j = j + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < GOs.Length - 1) {
 				j = 0;
-				while (j < (Extensions.get_length((Array)GOs)) - 1) {
+				while (j < GOs.Length - 1) {
 					// Bubble sort by squared boundingboxb, descending, so the widest items come
 					// first. The earlier random shuffle only decides the order among items of
 					// equal width.
@@ -2188,13 +2187,13 @@ public class GOsScript : MonoBehaviour
 				i = i + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs))) {
+			while (i < GOs.Length) {
 				// The top 30% by index (widest) score as skill level 1 items, up to 80% as level
 				// 2, and the rest as level 3.
-				if ((i <= (Extensions.get_length((Array)GOs)) * 0.3f)) {
+				if ((i <= GOs.Length * 0.3f)) {
 					((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).scoreId = defs.idSkillLevel1Item;
 				}
-				else if ((i <= (Extensions.get_length((Array)GOs)) * 0.8f)) {
+				else if ((i <= GOs.Length * 0.8f)) {
 					((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).scoreId = defs.idSkillLevel2Item;
 				}
 				else {
@@ -2207,13 +2206,13 @@ public class GOsScript : MonoBehaviour
 			case 1:
 				// Easy mode shuffles only within the widest 30%. With 40 objects, maxn is 12, so
 				// rand(0,11) mixes just the first 12 entries, keeping large items at the front.
-				maxn = (int)((Extensions.get_length((Array)GOs)) * 0.3f);
+				maxn = (int)(GOs.Length * 0.3f);
 				break;
 			case 2:
-				maxn = (int)((Extensions.get_length((Array)GOs)) * 1f);
+				maxn = (int)(GOs.Length * 1f);
 				break;
 			case 3:
-				maxn = (int)((Extensions.get_length((Array)GOs)) * 1f);
+				maxn = (int)(GOs.Length * 1f);
 				break;
 			}
 			j = 0;
@@ -2235,9 +2234,9 @@ public class GOsScript : MonoBehaviour
 			}
 			if (skillLevel == 1) {
 				i = 0;
-				while (i < (Extensions.get_length((Array)GOs)) - 1) {
+				while (i < GOs.Length - 1) {
 					j = 0;
-					while (j < (Extensions.get_length((Array)GOs)) - 1) {
+					while (j < GOs.Length - 1) {
 						// Easy mode bubbles plain items (hiddenitem == -1) ahead of hidden ones.
 						// Hard mode, below, does the reverse.
 						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem == -1)) {
@@ -2252,9 +2251,9 @@ public class GOsScript : MonoBehaviour
 			}
 			if ((skillLevel == 3)) {
 				i = 0;
-				while (i < (Extensions.get_length((Array)GOs)) - 1) {
+				while (i < GOs.Length - 1) {
 					j = 0;
-					while (j < (Extensions.get_length((Array)GOs)) - 1) {
+					while (j < GOs.Length - 1) {
 						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem != -1)) {
 							tmp = ar[j];
 							ar[j] = ar[(int)(j + 1)];
@@ -2266,9 +2265,9 @@ public class GOsScript : MonoBehaviour
 				}
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < GOs.Length - 1) {
 				j = 0;
-				while (j < (Extensions.get_length((Array)GOs)) - 1) {
+				while (j < GOs.Length - 1) {
 					// These stable bubble passes run in order, so the last one dominates. Forced
 					// items come first, then inventory items among them, then the earlier
 					// ordering.
@@ -2282,9 +2281,9 @@ public class GOsScript : MonoBehaviour
 				i = i + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < GOs.Length - 1) {
 				j = 0;
-				while (j < (Extensions.get_length((Array)GOs)) - 1) {
+				while (j < GOs.Length - 1) {
 					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).forcedToAppearInList) && (((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).forcedToAppearInList))) {
 						tmp = ar[j];
 						ar[j] = ar[(int)(j + 1)];
@@ -2321,13 +2320,13 @@ public class GOsScript : MonoBehaviour
 			}
 			go = null;
 			Debug.Log("itemsCount: " + itemsCount + " HOGSize: " + HOGSize);
-			for (i = 0; i < Extensions.get_length((Array)ItemsToFind); i++) {
+			for (i = 0; i < ItemsToFind.Length; i++) {
 				ItemsToFind[i] = -1;
 			}
-			for (i = 0; i < Extensions.get_length((Array)AdItemsToFind); i++) {
+			for (i = 0; i < AdItemsToFind.Length; i++) {
 				AdItemsToFind[i] = -1;
 			}
-			for (i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+			for (i = 0; i < GOs.Length; i++) {
 				if (ai < itemsCount) {
 					go = GetScript(((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).name);
 					// isListItem filters as it goes, so ai counts accepted items rather than
@@ -2366,7 +2365,7 @@ public class GOsScript : MonoBehaviour
 			}
 		}
 		int[] ItemsToFindTemplist = new int[ItemsToFindCount];
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFindTemplist)); i++) {
+		for (i = 0; i < ItemsToFindTemplist.Length; i++) {
 			ItemsToFindTemplist[i] = -1;
 		}
 		int rest;
@@ -2462,16 +2461,16 @@ public class GOsScript : MonoBehaviour
 				ItemsToFindTemplist[9] = (int)ItemsToFind[5];
 				break;
 			default:
-				for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+				for (i = 0; i < ItemsToFind.Length; i++) {
 					ItemsToFindTemplist[i] = (int)ItemsToFind[i];
 				}
 				break;
 			}
 		}
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (i = 0; i < ItemsToFind.Length; i++) {
 			ItemsToFind[i] = (int)ItemsToFindTemplist[i];
 		}
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (i = 0; i < ItemsToFind.Length; i++) {
 			if (ItemsToFind[i] > -1) {
 				nm2 = GetItemName((ItemsToFind[i])) + GetItemCountappendix((ItemsToFind[i]));
 				sz2 = GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2));
@@ -2484,7 +2483,7 @@ public class GOsScript : MonoBehaviour
 		int lwnb;
 		int rgnb;
 		int biggerWidth;
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (i = 0; i < ItemsToFind.Length; i++) {
 			if (ItemsToFind[i] > -1) {
 				nm2 = GetItemName((ItemsToFind[i])) + GetItemCountappendix((ItemsToFind[i]));
 				DisplayTooltip[i] = nm2;
@@ -2509,8 +2508,8 @@ public class GOsScript : MonoBehaviour
 					// Removes one character at a time until the name plus "..." fits, with at most
 					// 100 passes so an oversized ellipsis can't loop forever. The full name stays
 					// in DisplayTooltip only when it was cut.
-					while (ctr < 100 && Extensions.get_length(nm2) > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2 + "...")).x > slotwd) {
-						nm2 = nm2.Remove((int)(Extensions.get_length(nm2) - 1));
+					while (ctr < 100 && nm2.Length > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2 + "...")).x > slotwd) {
+						nm2 = nm2.Remove((int)(nm2.Length - 1));
 						ctr = ctr + 1;
 					}
 					nm2 = nm2 + "...";
@@ -2687,7 +2686,7 @@ public class GOsScript : MonoBehaviour
 		((GOScript)GOs[GetItemindex("bonusstar")].GetComponent(typeof(GOScript))).camPosRespective = (true);
 		((GOScript)GOs[GetItemindex("itemstar")].GetComponent(typeof(GOScript))).anispeed = (1);
 		((GOScript)GOs[GetItemindex("itemstar")].GetComponent(typeof(GOScript))).camPosRespective = (true);
-		for (int i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			if (((GOScript)GOs[i].GetComponent(typeof(GOScript))).inventoryicon == inventory_flag) {
 				itemname = RemoveInventoryIDFromName(GOs[i].name);
 				((GOScript)GOs[i].GetComponent(typeof(GOScript))).tooltip = GL.GetTranslation("Inventory " + itemname);
@@ -2792,7 +2791,7 @@ public class GOsScript : MonoBehaviour
 		}
 		itemname = string.Empty;
 		bonusItemName = string.Empty;
-		for (int i = 0; i < (Extensions.get_length((Array)GL.Items.GOs)); i++) {
+		for (int i = 0; i < GL.Items.GOs.Length; i++) {
 			if (((GOScript)GL.Items.GOs[i].GetComponent(typeof(GOScript))).firstbonusitem) {
 				bonusItemName = GL.GetTranslation(GL.levelName + "_$_" + GL.Items.GOs[i].name);
 				Debug.Log("Bonusitems are " + bonusItemName);

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript and Boo runtime pieces that the converted scripts call:
-// UnityScript.Lang.Array, Extensions, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
+// UnityScript.Lang.Array, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,12 +28,6 @@ namespace UnityScript.Lang
 
 		public void Add(object value) { _items.Add(value); }
 		public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) { return a.Length; }
-		public static int get_length(string s) { return s.Length; }
 	}
 
 	public static class UnityRuntimeServices
