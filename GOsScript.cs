@@ -298,7 +298,7 @@ public class GOsScript : MonoBehaviour
 		Vector2 pos = default(Vector2);
 		int cnt = 0;
 		GOScript go = GetScript("bonusstar");
-		if (go.visible == false && global::Boo.Lang.Runtime.RuntimeServices.ToBool(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", tools.rand(0, 1000000), 2000))) 
+		if (go.visible == false && System.Convert.ToDouble(tools.rand(0, 1000000)) < 2000) 
 		{
 			cnt = (GL.Items.countBonusitemsToFind());
 			if ((cnt > 0)) 
@@ -318,7 +318,7 @@ public class GOsScript : MonoBehaviour
 		if (!(Time.time <= (GL.lastFoundTime + GL.waitForItemHintTime))) 
 		{
 			go = GetScript("itemstar");
-			if (go.visible == false && global::Boo.Lang.Runtime.RuntimeServices.ToBool(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", tools.rand(0, 1000000), 1000))) 
+			if (go.visible == false && System.Convert.ToDouble(tools.rand(0, 1000000)) < 1000) 
 			{
 				cnt = (GL.Items.countItemsToFind());
 				if ((cnt > 0)) 

@@ -75,13 +75,6 @@ namespace Boo.Lang.Runtime
 			return a.Equals(b);
 		}
 
-		/// <summary>Boo's operators on boxed numbers; the scripts only call op_LessThan.</summary>
-		public static object InvokeBinaryOperator(string op, object a, object b)
-		{
-			if (op == "op_LessThan") return Convert.ToDouble(a) < Convert.ToDouble(b);
-			throw new NotSupportedException(op);
-		}
-
 		public static bool ToBool(object o)
 		{
 			if (o == null) return false;
