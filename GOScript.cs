@@ -405,9 +405,8 @@ public class GOScript : MonoBehaviour
 			else tex = guiTexture.texture as Texture2D;
 		
 			int xt = (int)(mousePosition.x - (position.x - b/2 + offset.x));
-			// The 768 converts the game's downward y into the texture's upward y on a
-			// 768-pixel-high screen.
-			int yt = (int)(mousePosition.y - (768 + (-position.y - h/2 + offset.y)));			
+			// Adding the screen height converts the game's downward y into the texture's upward y.
+			int yt = (int)(mousePosition.y - (globals.screenheight + (-position.y - h/2 + offset.y)));			
 		
 			return tex.GetPixel(xt,yt);
 		}//isMovie-else

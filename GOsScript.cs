@@ -488,13 +488,13 @@ public class GOsScript : MonoBehaviour
 			int w = (int)cl.b;
 			int h = (int)cl.h;
 			cl = (GOScript)GOs[GetItemindex("lampoutside")].GetComponent(typeof(GOScript));
-			cl.b = 1024;
+			cl.b = globals.screenwidth;
 			cl.h = mousepos.y - h / 2;
 			cl.setPositionX((float)512);
 			cl.setPositionY((mousepos.y - h / 2) / 2);
 			cl = (GOScript)GOs[GetItemindex("lampoutsideu")].GetComponent(typeof(GOScript));
-			cl.b = 1024;
-			cl.h = 768 - (mousepos.y + h / 2);
+			cl.b = globals.screenwidth;
+			cl.h = globals.screenheight - (mousepos.y + h / 2);
 			cl.setPositionX((float)512);
 			cl.setPositionY(mousepos.y + h / 2 + cl.h / 2);
 			cl = (GOScript)GOs[GetItemindex("lampoutsidel")].GetComponent(typeof(GOScript));
@@ -503,7 +503,7 @@ public class GOsScript : MonoBehaviour
 			cl.setPositionX((mousepos.x - w / 2) / 2);
 			cl.setPositionY(mousepos.y);
 			cl = (GOScript)GOs[GetItemindex("lampoutsider")].GetComponent(typeof(GOScript));
-			cl.b = 1024 - (mousepos.x + w / 2);
+			cl.b = globals.screenwidth - (mousepos.x + w / 2);
 			cl.h = h;
 			cl.setPositionX(mousepos.x + w / 2 + cl.b / 2);
 			cl.setPositionY(mousepos.y);
@@ -618,8 +618,8 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 pos = default(Vector3);
 		int border = 200;
-		pos.x = RuntimeServices.UnboxSingle(tools.rand(border, 1024 - border));
-		pos.y = RuntimeServices.UnboxSingle(tools.rand(border, 768 - border));
+		pos.x = RuntimeServices.UnboxSingle(tools.rand(border, globals.screenwidth - border));
+		pos.y = RuntimeServices.UnboxSingle(tools.rand(border, globals.screenheight - border));
 		pos.z = 0;
 		return pos;
 	}
@@ -836,7 +836,7 @@ public class GOsScript : MonoBehaviour
 	/// </summary>
 	public virtual void HandleFadeOnMouseOverItems( Vector2 mousePosition )
 	{
-		mousePosition.y = (int)768 - mousePosition.y;
+		mousePosition.y = globals.screenheight - mousePosition.y;
 		GOScript go = null;
 		int i = 0;
 		while (i < GOs.Length) {
@@ -1510,7 +1510,7 @@ public class GOsScript : MonoBehaviour
 	/// </summary>
 	public virtual bool PointInRect( Vector2 p, Rect r, float minxy )
 	{
-		r.y = 768 + r.y;
+		r.y = globals.screenheight + r.y;
 		if (r.width < minxy) {
 			r.x = r.x - (minxy - r.width) / 2;
 			r.width = minxy;
@@ -1553,7 +1553,7 @@ public class GOsScript : MonoBehaviour
 		}
 		GOScript go = GetScript(((GOScript)GOs[itemToSee].GetComponent(typeof(GOScript))).name);
 		Rect r = go.getBoundingrect();
-		r.y = r.y + 768;
+		r.y = r.y + globals.screenheight;
 		Vector2 a = default(Vector2);
 		a.x = r.x;
 		a.y = r.y;
@@ -2011,7 +2011,7 @@ public class GOsScript : MonoBehaviour
 			GOScript go;
 			p = mousepos;
 			// The mouse y is flipped to bottom-left before HitTest, which PointInRect requires.
-			p.y = 768 - mousepos.y;
+			p.y = globals.screenheight - mousepos.y;
 			int c = HitTest(p, _minClickArea, true, false);
 			if (c != -1) {
 				go = ((GOScript)GOs[c].GetComponent(typeof(GOScript)));
