@@ -377,7 +377,7 @@ public class GOsScript : MonoBehaviour
 		// Updated on every click, hits included, so the next interval is measured from this click.
 		lastClickTime = t;
 		if (timeBarrel > 1) {
-			Camera cam = (Camera)Camera.main;
+			Camera cam = Camera.main;
 			BlurEffect blur = cam.GetComponent("BlurEffect") as BlurEffect;
 			// Starts the blur only if it is not already running, so a running cycle is not reset.
 			if (!(blur.enabled)) {
@@ -400,7 +400,7 @@ public class GOsScript : MonoBehaviour
 		if (!(timeBarrel >= 0)) {
 			timeBarrel = 0;
 		}
-		Camera cam = (Camera)Camera.main;
+		Camera cam = Camera.main;
 		BlurEffect blur = cam.GetComponent("BlurEffect") as BlurEffect;
 		if (!(timeBarrel >= 1)) {
 			if (blur.enabled) {
@@ -786,7 +786,7 @@ public class GOsScript : MonoBehaviour
 		if (rm3d) {
 			go.position.z = 1;
 		}
-		go.setDragRel(new Vector2((int)0, (int)0));
+		go.setDragRel(new Vector2(0, 0));
 	}
 	
 	public virtual void HandleDragging( Vector2 mousepos )
@@ -817,7 +817,7 @@ public class GOsScript : MonoBehaviour
 			if ((go.dragging)) {
 				go.dragging = false;
 				dragging = false;
-				go.setDragRel(new Vector2((int)0, (int)0));
+				go.setDragRel(new Vector2(0, 0));
 				if ((rm3d)) {
 					go.setPositionZ((go.oldlayer));
 				}
@@ -890,8 +890,8 @@ public class GOsScript : MonoBehaviour
 			float y;
 			x = ((GOScript)GOs[k].GetComponent(typeof(GOScript))).position.x - 400 - 14;
 			y = ((GOScript)GOs[k].GetComponent(typeof(GOScript))).position.y - ((GOScript)GOs[k].GetComponent(typeof(GOScript))).h / 2;
-			int w = (int)400;
-			int h = (int)40;
+			int w = 400;
+			int h = 40;
 			GUI.skin = GL.itemNamesSkin;
 			GUIContent ct = new GUIContent(GL.GetTranslation(ln));
 			Rect r = new Rect(x, y, w, h);
@@ -1206,7 +1206,7 @@ public class GOsScript : MonoBehaviour
 					go.foundTime = Time.time;
 					hit = true;
 					RoundIsFinished = CheckIfRoundIsFinished();
-					GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), ((GOScript)GOs[GetItemindex(go.targetpositionof)].GetComponent(typeof(GOScript))).scoreId));
+					GL.StartCoroutine(GL.AddScore(mousepos, ((GOScript)GOs[GetItemindex(go.targetpositionof)].GetComponent(typeof(GOScript))).scoreId));
 				}
 			}
 			else {
@@ -1239,18 +1239,18 @@ public class GOsScript : MonoBehaviour
 						GL.MenuItems.foundeffect(go.getSolidPos3(), go.getSolidSize());
 						if ((go.inventory || go.bonusinventory)) {
 							((GOScript)GOs[GetItemindex(GOs[itemselected].name + "icon")].GetComponent(typeof(GOScript))).jumpToInventory();
-							GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), defs.idInventoryItem));
+							GL.StartCoroutine(GL.AddScore(mousepos, defs.idInventoryItem));
 						}
 						else {
 							if (go.hiddenitem != -1) {
-								GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), defs.idHiddenItem));
+								GL.StartCoroutine(GL.AddScore(mousepos, defs.idHiddenItem));
 							}
 							else {
 								if (go.bonusitem) {
-									GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), defs.idBonusItem));
+									GL.StartCoroutine(GL.AddScore(mousepos, defs.idBonusItem));
 								}
 								else {
-									GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), ((GOScript)GOs[itemselected].GetComponent(typeof(GOScript))).scoreId));
+									GL.StartCoroutine(GL.AddScore(mousepos, ((GOScript)GOs[itemselected].GetComponent(typeof(GOScript))).scoreId));
 								}
 							}
 						}
@@ -1438,7 +1438,7 @@ public class GOsScript : MonoBehaviour
 		int o = 0;
 		while (o < GOs.Length) {
 			GOScript go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
-			go.setPositionZ((int)value);
+			go.setPositionZ(value);
 			o = o + 1;
 		}
 	}
@@ -1448,7 +1448,7 @@ public class GOsScript : MonoBehaviour
 		int k = GetItemindex(name);
 		if (k > -1) {
 			GOScript go = GetScript(((GOScript)GOs[k].GetComponent(typeof(GOScript))).name);
-			go.setPositionZ((int)value);
+			go.setPositionZ(value);
 		}
 	}
 	
@@ -1627,11 +1627,11 @@ public class GOsScript : MonoBehaviour
 	/// </summary>
 	public virtual int HitTest( Vector2 mousePosition )
 	{
-		int fnd = HitTest((Vector2)mousePosition, _minClickArea, true, false);
+		int fnd = HitTest(mousePosition, _minClickArea, true, false);
 		if (GL.ItemHitCheckOnPixelOnly == false && fnd == -1) {
 			int last;
 			last = fnd;
-			fnd = HitTest((Vector2)mousePosition, _minClickArea2, false, true);
+			fnd = HitTest(mousePosition, _minClickArea2, false, true);
 			if (fnd == -1) {
 				fnd = last;
 			}
@@ -1811,15 +1811,15 @@ public class GOsScript : MonoBehaviour
 			if (a == 3) {
 			sklvl = "Skill Level 3 (hard)";
 		}
-		r = new Rect(x, (int)(y + h * 0), w, h);
+		r = new Rect(x, y + h * 0, w, h);
 		GUI.Label(r, "CTRL-I: Inventory", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 1), w, h);
+		r = new Rect(x, y + h * 1, w, h);
 		GUI.Label(r, "CTRL-U: Shake Items", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 2), w, h);
+		r = new Rect(x, y + h * 2, w, h);
 		GUI.Label(r, "CTRL-L: Shake Bonusitems", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 3), w, h);
+		r = new Rect(x, y + h * 3, w, h);
 		GUI.Label(r, "CTRL-W: Skip Hog", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 4), w, h);
+		r = new Rect(x, y + h * 4, w, h);
 		GUI.Label(r, sklvl, GUI.skin.GetStyle("DebugInfo"));
 	}
 	
@@ -1895,23 +1895,23 @@ public class GOsScript : MonoBehaviour
 		GUI.skin = GL.timeSkin;
 		ct = new GUIContent(string.Empty);
 		ct.text = "TIME:";
-		GUI.Label(new Rect((int)(x - 50), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 50, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = tens_hrs.ToString();
-		GUI.Label(new Rect((int)(x - 3 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 3 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = unit_hrs.ToString();
-		GUI.Label(new Rect((int)(x - 2 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 2 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = ":";
-		GUI.Label(new Rect((int)(x - 1 * ofsy - 3), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 1 * ofsy - 3, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = tens_mins.ToString();
-		GUI.Label(new Rect((int)(x + 0 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 0 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = unit_mins.ToString();
-		GUI.Label(new Rect((int)(x + 1 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 1 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = ":";
-		GUI.Label(new Rect((int)(x + 2 * ofsy - 4), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 2 * ofsy - 4, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = tens_sec.ToString();
-		GUI.Label(new Rect((int)(x + 3 * ofsy - ofsx), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 3 * ofsy - ofsx, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = unit_sec.ToString();
-		GUI.Label(new Rect((int)(x + 4 * ofsy - ofsx), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 4 * ofsy - ofsx, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 	}
 	
 	public virtual void DisplayItemNames()
@@ -2043,7 +2043,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int i = AdItemsToFind[0];
 		for (int o = 0; o < (AdItemsToFind.Length - 1); o++) {
-			AdItemsToFind[o] = (int)AdItemsToFind[o + 1];
+			AdItemsToFind[o] = AdItemsToFind[o + 1];
 		}
 		return i;
 	}
@@ -2086,19 +2086,19 @@ public class GOsScript : MonoBehaviour
 			slotwd = maxwd;
 		}
 		else {
-			lwnb = Namewidth[(int)(index - 2)];
-			rgnb = Namewidth[(int)(index + 2)];
+			lwnb = Namewidth[index - 2];
+			rgnb = Namewidth[index + 2];
 			if (lwnb > rgnb) {
 				biggerWidth = lwnb;
 			}
 			else
 				biggerWidth = rgnb;
-			slotwd = (int)((NameGridx - 4) * 2 - biggerWidth);
+			slotwd = (NameGridx - 4) * 2 - biggerWidth;
 		}
 		if (Namewidth[index] > slotwd) {
 			int ctr = 0;
 			while (ctr < 100 && nm.Length > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm + "...")).x > slotwd) {
-				nm = nm.Remove((int)(nm.Length - 1));
+				nm = nm.Remove(nm.Length - 1);
 				ctr = ctr + 1;
 			}
 			nm = nm + "...";
@@ -2125,7 +2125,7 @@ public class GOsScript : MonoBehaviour
 			if ((ItemsToFind[i] > -1)) {
 				go = GetScript(((GOScript)GOs[ItemsToFind[i]].GetComponent(typeof(GOScript))).name);
 				if (go.found && !(Time.time - go.foundTime <= n)) {
-					SetNewItemToSearchlist((int)i, GetItemindexFromAdItemsToFindList());
+					SetNewItemToSearchlist(i, GetItemindexFromAdItemsToFindList());
 				}
 			}
 		}
@@ -2177,10 +2177,10 @@ public class GOsScript : MonoBehaviour
 					// Bubble sort by squared boundingboxb, descending, so the widest items come
 					// first. The earlier random shuffle only decides the order among items of
 					// equal width.
-					if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb < ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).boundingboxb)) {
+					if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb < ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).boundingboxb)) {
 						tmp = ar[j];
-						ar[j] = ar[(int)(j + 1)];
-						ar[(int)(j + 1)] = tmp;
+						ar[j] = ar[j + 1];
+						ar[j + 1] = tmp;
 					}
 					j = j + 1;
 				}
@@ -2239,10 +2239,10 @@ public class GOsScript : MonoBehaviour
 					while (j < GOs.Length - 1) {
 						// Easy mode bubbles plain items (hiddenitem == -1) ahead of hidden ones.
 						// Hard mode, below, does the reverse.
-						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem == -1)) {
+						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != -1 && ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).hiddenitem == -1)) {
 							tmp = ar[j];
-							ar[j] = ar[(int)(j + 1)];
-							ar[(int)(j + 1)] = tmp;
+							ar[j] = ar[j + 1];
+							ar[j + 1] = tmp;
 						}
 						j = j + 1;
 					}
@@ -2254,10 +2254,10 @@ public class GOsScript : MonoBehaviour
 				while (i < GOs.Length - 1) {
 					j = 0;
 					while (j < GOs.Length - 1) {
-						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem != -1)) {
+						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == -1 && ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).hiddenitem != -1)) {
 							tmp = ar[j];
-							ar[j] = ar[(int)(j + 1)];
-							ar[(int)(j + 1)] = tmp;
+							ar[j] = ar[j + 1];
+							ar[j + 1] = tmp;
 						}
 						j = j + 1;
 					}
@@ -2271,10 +2271,10 @@ public class GOsScript : MonoBehaviour
 					// These stable bubble passes run in order, so the last one dominates. Forced
 					// items come first, then inventory items among them, then the earlier
 					// ordering.
-					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).inventory) && (((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).inventory))) {
+					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).inventory) && (((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).inventory))) {
 						tmp = ar[j];
-						ar[j] = ar[(int)(j + 1)];
-						ar[(int)(j + 1)] = tmp;
+						ar[j] = ar[j + 1];
+						ar[j + 1] = tmp;
 					}
 					j = j + 1;
 				}
@@ -2284,10 +2284,10 @@ public class GOsScript : MonoBehaviour
 			while (i < GOs.Length - 1) {
 				j = 0;
 				while (j < GOs.Length - 1) {
-					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).forcedToAppearInList) && (((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).forcedToAppearInList))) {
+					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).forcedToAppearInList) && (((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).forcedToAppearInList))) {
 						tmp = ar[j];
-						ar[j] = ar[(int)(j + 1)];
-						ar[(int)(j + 1)] = tmp;
+						ar[j] = ar[j + 1];
+						ar[j + 1] = tmp;
 					}
 					j = j + 1;
 				}
@@ -2333,12 +2333,12 @@ public class GOsScript : MonoBehaviour
 					// scanned ones. Slots with no item stay -1.
 					if ((go.isListItem(true))) {
 						if (ai < HOGSize) {
-							ItemsToFind[ai] = System.Convert.ToInt32((int)ar[i]);
+							ItemsToFind[ai] = (int)ar[i];
 						}
 						else {
 							// AdItemsToFind has 100 entries, so itemsCount - HOGSize must stay at
 							// or below 100.
-							AdItemsToFind[ai - HOGSize] = System.Convert.ToInt32((int)ar[i]);
+							AdItemsToFind[ai - HOGSize] = (int)ar[i];
 						}
 						ai = ai + 1;
 					}
@@ -2376,13 +2376,13 @@ public class GOsScript : MonoBehaviour
 			if (itemsCount > 1) {
 				for (i = 0; i < itemsCount - 1; i++) {
 					for (j = 0; j < itemsCount - 1; j++) {
-						if ((Namewidth[j] > Namewidth[(int)(j + 1)])) {
-							n = (int)ItemsToFind[j];
-							ItemsToFind[j] = (int)ItemsToFind[(int)(j + 1)];
-							ItemsToFind[(int)(j + 1)] = n;
-							n = (int)Namewidth[j];
-							Namewidth[j] = (int)Namewidth[(int)(j + 1)];
-							Namewidth[(int)(j + 1)] = n;
+						if ((Namewidth[j] > Namewidth[j + 1])) {
+							n = ItemsToFind[j];
+							ItemsToFind[j] = ItemsToFind[j + 1];
+							ItemsToFind[j + 1] = n;
+							n = Namewidth[j];
+							Namewidth[j] = Namewidth[j + 1];
+							Namewidth[j + 1] = n;
 						}
 					}
 				}
@@ -2390,36 +2390,36 @@ public class GOsScript : MonoBehaviour
 			for (i = 0; i < itemsCount; i++) {
 				// Copies from the end backwards, so source and destination can overlap without
 				// overwriting an entry that has not been moved yet.
-				ItemsToFind[(int)(ItemsToFindCount - 1 - i)] = ItemsToFind[itemsCount - 1 - i];
+				ItemsToFind[ItemsToFindCount - 1 - i] = ItemsToFind[itemsCount - 1 - i];
 			}
-			for (i = 0; i < (int)(ItemsToFindCount - itemsCount); i++) {
+			for (i = 0; i < ItemsToFindCount - itemsCount; i++) {
 				ItemsToFind[i] = -1;
 			}
 			if (overcnt > 2) {
 				// These fixed permutations assume ItemsToFindCount is 10. Each source slot 0 to 9
 				// is used exactly once.
-				ItemsToFindTemplist[0] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[1] = (int)ItemsToFind[4];
-				ItemsToFindTemplist[2] = (int)ItemsToFind[9];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[8];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[7];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[6];
-				ItemsToFindTemplist[8] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[9] = (int)ItemsToFind[5];
+				ItemsToFindTemplist[0] = ItemsToFind[1];
+				ItemsToFindTemplist[1] = ItemsToFind[4];
+				ItemsToFindTemplist[2] = ItemsToFind[9];
+				ItemsToFindTemplist[3] = ItemsToFind[8];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
+				ItemsToFindTemplist[5] = ItemsToFind[3];
+				ItemsToFindTemplist[6] = ItemsToFind[7];
+				ItemsToFindTemplist[7] = ItemsToFind[6];
+				ItemsToFindTemplist[8] = ItemsToFind[2];
+				ItemsToFindTemplist[9] = ItemsToFind[5];
 			}
 			else {
-				ItemsToFindTemplist[0] = (int)ItemsToFind[7];
-				ItemsToFindTemplist[1] = (int)ItemsToFind[5];
-				ItemsToFindTemplist[2] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[9];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[8];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[8] = (int)ItemsToFind[6];
-				ItemsToFindTemplist[9] = (int)ItemsToFind[4];
+				ItemsToFindTemplist[0] = ItemsToFind[7];
+				ItemsToFindTemplist[1] = ItemsToFind[5];
+				ItemsToFindTemplist[2] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[2];
+				ItemsToFindTemplist[4] = ItemsToFind[9];
+				ItemsToFindTemplist[5] = ItemsToFind[8];
+				ItemsToFindTemplist[6] = ItemsToFind[1];
+				ItemsToFindTemplist[7] = ItemsToFind[3];
+				ItemsToFindTemplist[8] = ItemsToFind[6];
+				ItemsToFindTemplist[9] = ItemsToFind[4];
 			}
 		}
 		else {
@@ -2428,47 +2428,47 @@ public class GOsScript : MonoBehaviour
 			rest = itemsCount;
 			switch (rest) {
 			case 1:
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
 				break;
 			case 2:
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[1];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
+				ItemsToFindTemplist[5] = ItemsToFind[1];
 				break;
 			case 3:
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[2];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[1];
+				ItemsToFindTemplist[7] = ItemsToFind[2];
 				break;
 			case 4:
-				ItemsToFindTemplist[2] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[3];
+				ItemsToFindTemplist[2] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[1];
+				ItemsToFindTemplist[6] = ItemsToFind[2];
+				ItemsToFindTemplist[7] = ItemsToFind[3];
 				break;
 			case 5:
-				ItemsToFindTemplist[2] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[4];
+				ItemsToFindTemplist[2] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[1];
+				ItemsToFindTemplist[6] = ItemsToFind[2];
+				ItemsToFindTemplist[7] = ItemsToFind[3];
+				ItemsToFindTemplist[4] = ItemsToFind[4];
 				break;
 			case 6:
-				ItemsToFindTemplist[0] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[1] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[8] = (int)ItemsToFind[4];
-				ItemsToFindTemplist[9] = (int)ItemsToFind[5];
+				ItemsToFindTemplist[0] = ItemsToFind[0];
+				ItemsToFindTemplist[1] = ItemsToFind[1];
+				ItemsToFindTemplist[4] = ItemsToFind[2];
+				ItemsToFindTemplist[5] = ItemsToFind[3];
+				ItemsToFindTemplist[8] = ItemsToFind[4];
+				ItemsToFindTemplist[9] = ItemsToFind[5];
 				break;
 			default:
 				for (i = 0; i < ItemsToFind.Length; i++) {
-					ItemsToFindTemplist[i] = (int)ItemsToFind[i];
+					ItemsToFindTemplist[i] = ItemsToFind[i];
 				}
 				break;
 			}
 		}
 		for (i = 0; i < ItemsToFind.Length; i++) {
-			ItemsToFind[i] = (int)ItemsToFindTemplist[i];
+			ItemsToFind[i] = ItemsToFindTemplist[i];
 		}
 		for (i = 0; i < ItemsToFind.Length; i++) {
 			if (ItemsToFind[i] > -1) {
@@ -2494,14 +2494,14 @@ public class GOsScript : MonoBehaviour
 					slotwd = maxwd;
 				}
 				else {
-					lwnb = Namewidth[(int)(i - 2)];
-					rgnb = Namewidth[(int)(i + 2)];
+					lwnb = Namewidth[i - 2];
+					rgnb = Namewidth[i + 2];
 					if (lwnb > rgnb) {
 						biggerWidth = lwnb;
 					}
 					else
 						biggerWidth = rgnb;
-					slotwd = (int)((NameGridx - 4) * 2 - biggerWidth);
+					slotwd = (NameGridx - 4) * 2 - biggerWidth;
 				}
 				if (Namewidth[i] > slotwd) {
 					int ctr = 0;
@@ -2509,7 +2509,7 @@ public class GOsScript : MonoBehaviour
 					// 100 passes so an oversized ellipsis can't loop forever. The full name stays
 					// in DisplayTooltip only when it was cut.
 					while (ctr < 100 && nm2.Length > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2 + "...")).x > slotwd) {
-						nm2 = nm2.Remove((int)(nm2.Length - 1));
+						nm2 = nm2.Remove(nm2.Length - 1);
 						ctr = ctr + 1;
 					}
 					nm2 = nm2 + "...";
@@ -2557,7 +2557,7 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 targetPosition;
 		if (itsup == false) {
-			targetPosition = (Vector3)bar.position;
+			targetPosition = bar.position;
 			targetPosition.y = menubarup;
 			bar.targetposition = targetPosition;
 			itsup = true;
@@ -2570,7 +2570,7 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 targetPosition;
 		if ((itsup)) {
-			targetPosition = (Vector3)bar.position;
+			targetPosition = bar.position;
 			targetPosition.y = (float)menubardown;
 			bar.targetposition = targetPosition;
 			itsup = false;
@@ -2587,8 +2587,8 @@ public class GOsScript : MonoBehaviour
 	{
 		if (itsup == false && setDownAtOnce) {
 			setDownAtOnce = false;
-			Vector3 targetPosition = (Vector3)bar.position;
-			targetPosition.y = (int)menubarup;
+			Vector3 targetPosition = bar.position;
+			targetPosition.y = menubarup;
 			bar.setPosition((targetPosition));
 			itsup = true;
 			FadeStartScore(defs.FadeIn, 0.5f);
@@ -2604,8 +2604,8 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 targetPosition;
 		if ((itsup)) {
-			targetPosition = (Vector3)bar.position;
-			targetPosition.y = (int)menubardown;
+			targetPosition = bar.position;
+			targetPosition.y = menubardown;
 			bar.setPosition((targetPosition));
 			itsup = false;
 			FadeStartScore(defs.FadeOut, 0.5f);
@@ -2648,7 +2648,7 @@ public class GOsScript : MonoBehaviour
 		int bcnt = GL.Items.countBonusitems();
 		bonusitemsToFind = GL.Items.countBonusitemsToFind();
 		Debug.Log("bin=" + bcnt + " tofind=" + bonusitemsToFind);
-		((GOScript)GOs[GetItemindex("bonusitemsstarOFF")].GetComponent(typeof(GOScript))).tooltip = GL.GetTranslation("Bonus items OFF tooltip") + " " + ((int)(bcnt - bonusitemsToFind)).ToString() + " / " + bcnt.ToString();
+		((GOScript)GOs[GetItemindex("bonusitemsstarOFF")].GetComponent(typeof(GOScript))).tooltip = GL.GetTranslation("Bonus items OFF tooltip") + " " + (bcnt - bonusitemsToFind).ToString() + " / " + bcnt.ToString();
 	}
 	
 	/// <summary>
@@ -2727,7 +2727,7 @@ public class GOsScript : MonoBehaviour
 			bar.AddChild((GetItemindex("bonusitemsstarON")));
 			// The bar starts hidden, and menubardy stores how far it is moved from the up
 			// position.
-			bar.setPositionY((int)menubardown);
+			bar.setPositionY(menubardown);
 			menubardy = menubarup - bar.position.y;
 		}
 		GOScript hg = GetScript("hint");
