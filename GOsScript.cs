@@ -144,9 +144,9 @@ public class GOsScript : MonoBehaviour
 			value = 0;
 		}
 		float val = value * 2;
-		Color val_b = skin.customStyles[0].normal.textColor;
-		val_b.a = val;
-		skin.customStyles[0].normal.textColor = val_b;
+		Color textcolor = skin.customStyles[0].normal.textColor;
+		textcolor.a = val;
+		skin.customStyles[0].normal.textColor = textcolor;
 	}
 	
 	public virtual void StartScoreFading()
@@ -737,13 +737,13 @@ public class GOsScript : MonoBehaviour
 			float a;
 			float tp;
 			a = (csk.getTp() * 2);
-			Color val_h = NamesSkin.customStyles[3].normal.textColor;
-			val_h.a = a;
-			NamesSkin.customStyles[3].normal.textColor = val_h;
+			Color textcolor3 = NamesSkin.customStyles[3].normal.textColor;
+			textcolor3.a = a;
+			NamesSkin.customStyles[3].normal.textColor = textcolor3;
 			tp = (csk.getTp() * 2);
-			Color val_k = NamesSkin.customStyles[4].normal.textColor;
-			val_k.a = tp;
-			NamesSkin.customStyles[4].normal.textColor = val_k;
+			Color textcolor4 = NamesSkin.customStyles[4].normal.textColor;
+			textcolor4.a = tp;
+			NamesSkin.customStyles[4].normal.textColor = textcolor4;
 		}
 		else if (fadestate == 99 && chs.visible == false) {
 			fadestate = 0;
