@@ -1569,11 +1569,11 @@ public class GOsScript : MonoBehaviour
 		o = 0;
 		while (o < GOs.Length) {
 			if (o != itemToSee) {
-				GOScript aa = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
-				Rect ab = aa.getBoundingrect();
-				if ((aa.visible) && (aa.position.z > go.position.z)) {
-					if ((PointInRect((a), (ab), 0)) || (PointInRect((b), (ab), 0)) || (PointInRect((c), (ab), 0)) || (PointInRect((d), (ab), 0))) {
-						aa.setTp((0.01f));
+				GOScript other = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
+				Rect otherrect = other.getBoundingrect();
+				if ((other.visible) && (other.position.z > go.position.z)) {
+					if ((PointInRect((a), (otherrect), 0)) || (PointInRect((b), (otherrect), 0)) || (PointInRect((c), (otherrect), 0)) || (PointInRect((d), (otherrect), 0))) {
+						other.setTp((0.01f));
 					}
 				}
 			}
