@@ -233,7 +233,7 @@ public class GOsScript : MonoBehaviour
 		if (fm == defs.FadeIn) {
 			// Runs only while alpha is below 0.5. setTp clamps, so the == 0.5 check below is
 			// reached.
-			if (!(!(getTp(skin) < 0.5f))) {
+			if (getTp(skin) < 0.5f) {
 				setTp(skin, getTp(skin) + fs);
 				if (getTp(skin) == 0.5f) {
 					if (ir && rc <= 15) {
@@ -248,7 +248,7 @@ public class GOsScript : MonoBehaviour
 		// Checked after fade-in, so a rotation that just switched to FadeOut starts fading in the
 		// same call.
 		if (fm == defs.FadeOut) {
-			if (!(!(getTp(skin) > 0))) {
+			if (getTp(skin) > 0) {
 				setTp(skin, getTp(skin) - fs);
 				if (getTp(skin) == 0) {
 					if (ir) {
