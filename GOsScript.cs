@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Boo.Lang.Runtime;
-using UnityScript.Lang;
-using Array = System.Array;
 
 [Serializable]
 public class GOsScript : MonoBehaviour
@@ -145,9 +143,9 @@ public class GOsScript : MonoBehaviour
 			value = 0;
 		}
 		float val = value * 2;
-		Color val_b = skin.customStyles[0].normal.textColor;
-		val_b.a = val;
-		skin.customStyles[0].normal.textColor = val_b;
+		Color textcolor = skin.customStyles[0].normal.textColor;
+		textcolor.a = val;
+		skin.customStyles[0].normal.textColor = textcolor;
 	}
 	
 	public virtual void StartScoreFading()
@@ -234,7 +232,7 @@ public class GOsScript : MonoBehaviour
 		if (fm == defs.FadeIn) {
 			// Runs only while alpha is below 0.5. setTp clamps, so the == 0.5 check below is
 			// reached.
-			if (!(!(getTp(skin) < 0.5f))) {
+			if (getTp(skin) < 0.5f) {
 				setTp(skin, getTp(skin) + fs);
 				if (getTp(skin) == 0.5f) {
 					if (ir && rc <= 15) {
@@ -249,7 +247,7 @@ public class GOsScript : MonoBehaviour
 		// Checked after fade-in, so a rotation that just switched to FadeOut starts fading in the
 		// same call.
 		if (fm == defs.FadeOut) {
-			if (!(!(getTp(skin) > 0))) {
+			if (getTp(skin) > 0) {
 				setTp(skin, getTp(skin) - fs);
 				if (getTp(skin) == 0) {
 					if (ir) {
@@ -299,7 +297,7 @@ public class GOsScript : MonoBehaviour
 		Vector2 pos = default(Vector2);
 		int cnt = 0;
 		GOScript go = GetScript("bonusstar");
-		if (go.visible == false && global::Boo.Lang.Runtime.RuntimeServices.ToBool(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", tools.rand(0, 1000000), 2000))) 
+		if (go.visible == false && System.Convert.ToDouble(tools.rand(0, 1000000)) < 2000) 
 		{
 			cnt = (GL.Items.countBonusitemsToFind());
 			if ((cnt > 0)) 
@@ -319,7 +317,7 @@ public class GOsScript : MonoBehaviour
 		if (!(Time.time <= (GL.lastFoundTime + GL.waitForItemHintTime))) 
 		{
 			go = GetScript("itemstar");
-			if (go.visible == false && global::Boo.Lang.Runtime.RuntimeServices.ToBool(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", tools.rand(0, 1000000), 1000))) 
+			if (go.visible == false && System.Convert.ToDouble(tools.rand(0, 1000000)) < 1000) 
 			{
 				cnt = (GL.Items.countItemsToFind());
 				if ((cnt > 0)) 
@@ -358,7 +356,7 @@ public class GOsScript : MonoBehaviour
 		int minclicktime = 2;
 		if (!(d >= minclicktime) && !noMouseDeactivator) {
 			if ((!(itemfound))) {
-				if ((itemselected >= 0 && itemselected < (Extensions.get_length((Array)GL.Items.GOs)))) {
+				if ((itemselected >= 0 && itemselected < GL.Items.GOs.Length)) {
 					go = (GOScript)GL.Items.GOs[itemselected].GetComponent(typeof(GOScript));
 				}
 				else
@@ -378,7 +376,7 @@ public class GOsScript : MonoBehaviour
 		// Updated on every click, hits included, so the next interval is measured from this click.
 		lastClickTime = t;
 		if (timeBarrel > 1) {
-			Camera cam = (Camera)Camera.main;
+			Camera cam = Camera.main;
 			BlurEffect blur = cam.GetComponent("BlurEffect") as BlurEffect;
 			// Starts the blur only if it is not already running, so a running cycle is not reset.
 			if (!(blur.enabled)) {
@@ -401,7 +399,7 @@ public class GOsScript : MonoBehaviour
 		if (!(timeBarrel >= 0)) {
 			timeBarrel = 0;
 		}
-		Camera cam = (Camera)Camera.main;
+		Camera cam = Camera.main;
 		BlurEffect blur = cam.GetComponent("BlurEffect") as BlurEffect;
 		if (!(timeBarrel >= 1)) {
 			if (blur.enabled) {
@@ -489,13 +487,13 @@ public class GOsScript : MonoBehaviour
 			int w = (int)cl.b;
 			int h = (int)cl.h;
 			cl = (GOScript)GOs[GetItemindex("lampoutside")].GetComponent(typeof(GOScript));
-			cl.b = 1024;
+			cl.b = globals.screenwidth;
 			cl.h = mousepos.y - h / 2;
 			cl.setPositionX((float)512);
 			cl.setPositionY((mousepos.y - h / 2) / 2);
 			cl = (GOScript)GOs[GetItemindex("lampoutsideu")].GetComponent(typeof(GOScript));
-			cl.b = 1024;
-			cl.h = 768 - (mousepos.y + h / 2);
+			cl.b = globals.screenwidth;
+			cl.h = globals.screenheight - (mousepos.y + h / 2);
 			cl.setPositionX((float)512);
 			cl.setPositionY(mousepos.y + h / 2 + cl.h / 2);
 			cl = (GOScript)GOs[GetItemindex("lampoutsidel")].GetComponent(typeof(GOScript));
@@ -504,7 +502,7 @@ public class GOsScript : MonoBehaviour
 			cl.setPositionX((mousepos.x - w / 2) / 2);
 			cl.setPositionY(mousepos.y);
 			cl = (GOScript)GOs[GetItemindex("lampoutsider")].GetComponent(typeof(GOScript));
-			cl.b = 1024 - (mousepos.x + w / 2);
+			cl.b = globals.screenwidth - (mousepos.x + w / 2);
 			cl.h = h;
 			cl.setPositionX(mousepos.x + w / 2 + cl.b / 2);
 			cl.setPositionY(mousepos.y);
@@ -514,7 +512,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void Animate()
 	{
 		int o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			((GOScript)GOs[o].GetComponent(typeof(GOScript))).Animate();
 			o = o + 1;
 		}
@@ -523,7 +521,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void flushVars()
 	{
 		int nObj = 0;
-		while (nObj < (Extensions.get_length((Array)GOs))) {
+		while (nObj < GOs.Length) {
 			((GOScript)GOs[nObj].GetComponent(typeof(GOScript))).flushVars();
 			nObj = nObj + 1;
 		}
@@ -533,7 +531,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int o = 0;
 		GOScript go = null;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
 			go.Move();
 			o++;
@@ -565,7 +563,7 @@ public class GOsScript : MonoBehaviour
 		// goout is never set, so once c reaches n the loop keeps running but fnd stays the same.
 		// Only the 1000-step limit ends it.
 		while (goout == false && i > 0) {
-			if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < (Extensions.get_length((Array)GOs)))) {
+			if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < GOs.Length)) {
 				go = GetScript(((GOScript)GOs[ItemsToFind[ItemsToFindIndex]].GetComponent(typeof(GOScript))).name);
 			}
 			else
@@ -580,7 +578,7 @@ public class GOsScript : MonoBehaviour
 			}
 			else {
 				ItemsToFindIndex = ItemsToFindIndex + 1;
-				if (ItemsToFindIndex == (Extensions.get_length((Array)ItemsToFind))) {
+				if (ItemsToFindIndex == ItemsToFind.Length) {
 					ItemsToFindIndex = 0;
 				}
 			}
@@ -591,7 +589,7 @@ public class GOsScript : MonoBehaviour
 			i = 1000;
 			ItemsToFindIndex = 0;;
 			while (goout == false && i > 0) {
-				if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < (Extensions.get_length((Array)GOs)))) {
+				if ((ItemsToFind[ItemsToFindIndex] > -1 && ItemsToFind[ItemsToFindIndex] < GOs.Length)) {
 					go = GetScript(((GOScript)GOs[ItemsToFind[ItemsToFindIndex]].GetComponent(typeof(GOScript))).name);
 				}
 				else
@@ -604,7 +602,7 @@ public class GOsScript : MonoBehaviour
 				}
 				else {
 					ItemsToFindIndex = ItemsToFindIndex + 1;
-					if (ItemsToFindIndex == (Extensions.get_length((Array)ItemsToFind))) {
+					if (ItemsToFindIndex == ItemsToFind.Length) {
 						ItemsToFindIndex = 0;
 					}
 				}
@@ -619,8 +617,8 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 pos = default(Vector3);
 		int border = 200;
-		pos.x = RuntimeServices.UnboxSingle(tools.rand(border, 1024 - border));
-		pos.y = RuntimeServices.UnboxSingle(tools.rand(border, 768 - border));
+		pos.x = RuntimeServices.UnboxSingle(tools.rand(border, globals.screenwidth - border));
+		pos.y = RuntimeServices.UnboxSingle(tools.rand(border, globals.screenheight - border));
 		pos.z = 0;
 		return pos;
 	}
@@ -678,14 +676,14 @@ public class GOsScript : MonoBehaviour
 			if (CrosshairsGocounter == 0 && CrosshairsGolist[0].x != -1) {
 				chs.targetposition = CrosshairsGolist[0];
 				CrosshairsGocounter = 50;
-				if (Extensions.get_length((Array)CrosshairsGolist) > 1) {
+				if (CrosshairsGolist.Length > 1) {
 					int i = 0;
-					while (i < Extensions.get_length((Array)CrosshairsGolist) - 1) {
+					while (i < CrosshairsGolist.Length - 1) {
 						CrosshairsGolist[i] = CrosshairsGolist[i + 1];
 						i = i + 1;
 					}
 				}
-				CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].x = -1;
+				CrosshairsGolist[CrosshairsGolist.Length - 1].x = -1;
 			}
 			Vector2 pos;
 			if (CrosshairsGocounter > 0) {
@@ -738,13 +736,13 @@ public class GOsScript : MonoBehaviour
 			float a;
 			float tp;
 			a = (csk.getTp() * 2);
-			Color val_h = NamesSkin.customStyles[3].normal.textColor;
-			val_h.a = a;
-			NamesSkin.customStyles[3].normal.textColor = val_h;
+			Color textcolor3 = NamesSkin.customStyles[3].normal.textColor;
+			textcolor3.a = a;
+			NamesSkin.customStyles[3].normal.textColor = textcolor3;
 			tp = (csk.getTp() * 2);
-			Color val_k = NamesSkin.customStyles[4].normal.textColor;
-			val_k.a = tp;
-			NamesSkin.customStyles[4].normal.textColor = val_k;
+			Color textcolor4 = NamesSkin.customStyles[4].normal.textColor;
+			textcolor4.a = tp;
+			NamesSkin.customStyles[4].normal.textColor = textcolor4;
 		}
 		else if (fadestate == 99 && chs.visible == false) {
 			fadestate = 0;
@@ -760,7 +758,7 @@ public class GOsScript : MonoBehaviour
 		bool inventory_flag = true;
 		bool found = false;
 		int cnt = 0;
-		while (cnt < (Extensions.get_length((Array)GOs))) {
+		while (cnt < GOs.Length) {
 			// An inventory icon is named "ib <item>". The name+"icon" test matches only when the
 			// icon name itself ends that way.
 			if (((GOScript)GOs[cnt].GetComponent(typeof(GOScript))).inventoryicon == inventory_flag && GOs[cnt].name + "icon" == "ib " + inventoryname) {
@@ -787,14 +785,14 @@ public class GOsScript : MonoBehaviour
 		if (rm3d) {
 			go.position.z = 1;
 		}
-		go.setDragRel(new Vector2((int)0, (int)0));
+		go.setDragRel(new Vector2(0, 0));
 	}
 	
 	public virtual void HandleDragging( Vector2 mousepos )
 	{
 		GOScript go = null;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.dragging)) {
 				Vector2 rel = default(Vector2);
@@ -813,12 +811,12 @@ public class GOsScript : MonoBehaviour
 	{
 		GOScript go = null;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.dragging)) {
 				go.dragging = false;
 				dragging = false;
-				go.setDragRel(new Vector2((int)0, (int)0));
+				go.setDragRel(new Vector2(0, 0));
 				if ((rm3d)) {
 					go.setPositionZ((go.oldlayer));
 				}
@@ -837,10 +835,10 @@ public class GOsScript : MonoBehaviour
 	/// </summary>
 	public virtual void HandleFadeOnMouseOverItems( Vector2 mousePosition )
 	{
-		mousePosition.y = (int)768 - mousePosition.y;
+		mousePosition.y = globals.screenheight - mousePosition.y;
 		GOScript go = null;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.fadeonmouseover)) {
 				if ((PointInRect((mousePosition), (go.getBoundingrect()), 0))) {
@@ -875,7 +873,7 @@ public class GOsScript : MonoBehaviour
 		Debug.Log("VisitedLevels returned " + ln);
 		if ((ln != null)) {
 			int i = 0;
-			while (i < (Extensions.get_length((Array)ln))) {
+			while (i < ln.Length) {
 				HighlightMapItem(ln[i], highlight);
 				i = i + 1;
 			}
@@ -891,8 +889,8 @@ public class GOsScript : MonoBehaviour
 			float y;
 			x = ((GOScript)GOs[k].GetComponent(typeof(GOScript))).position.x - 400 - 14;
 			y = ((GOScript)GOs[k].GetComponent(typeof(GOScript))).position.y - ((GOScript)GOs[k].GetComponent(typeof(GOScript))).h / 2;
-			int w = (int)400;
-			int h = (int)40;
+			int w = 400;
+			int h = 40;
 			GUI.skin = GL.itemNamesSkin;
 			GUIContent ct = new GUIContent(GL.GetTranslation(ln));
 			Rect r = new Rect(x, y, w, h);
@@ -972,17 +970,17 @@ public class GOsScript : MonoBehaviour
 					ch.setPositionX((go.position.x + go.offset.x + GL.camx));
 					// The queue gets random decoy points, with the real target placed last, where
 					// HandleCrosshairs treats it as the target.
-					if (Extensions.get_length((Array)CrosshairsGolist) > 1) {
+					if (CrosshairsGolist.Length > 1) {
 						i = 0;
-						while (i < Extensions.get_length((Array)CrosshairsGolist) - 1) {
+						while (i < CrosshairsGolist.Length - 1) {
 							CrosshairsGolist[i] = GetRandomPos();
 							CrosshairsGolist[i].z = ch.position.z;
 							i = i + 1;
 						}
 					}
-					CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].x = pos.x;
-					CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].y = pos.y;
-					CrosshairsGolist[Extensions.get_length((Array)CrosshairsGolist) - 1].z = ch.position.z;
+					CrosshairsGolist[CrosshairsGolist.Length - 1].x = pos.x;
+					CrosshairsGolist[CrosshairsGolist.Length - 1].y = pos.y;
+					CrosshairsGolist[CrosshairsGolist.Length - 1].z = ch.position.z;
 					CrosshairsGocounter = 0;
 					SwitchOn("crosshairs");
 					ch.setMovemode((1));
@@ -1014,7 +1012,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int fnd = -1;
 		int i = 0;
-		while (i < (Extensions.get_length((Array)GOs))) {
+		while (i < GOs.Length) {
 			if (id == ((GOScript)GOs[i].GetComponent(typeof(GOScript))).itemswitch) {
 				fnd = i;
 			}
@@ -1078,7 +1076,7 @@ public class GOsScript : MonoBehaviour
 		else
 			shakeValue = -2;
 		if (shakeItemsToFind) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 				if (ItemInSearchlist(i) > -1) {
 					go.setPositionX((go.position.x + shakeValue));
@@ -1091,7 +1089,7 @@ public class GOsScript : MonoBehaviour
 	{
 		GOScript go = null;
 		if (shakeBonusItems) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 				if ((go.bonusitem)) {
 					go.setPositionY((go.position.y + shakeValue));
@@ -1123,7 +1121,7 @@ public class GOsScript : MonoBehaviour
 		if ((dragname == string.Empty && go.usewith == string.Empty || (GL.MenuItems.cursorName != string.Empty && GL.MenuItems.cursorName == go.usewith || (dragname != string.Empty && dragname == go.usewith || dragname != string.Empty && dragname == go.targetpositionof)))) {
 			if ((go.itemswitch != -1)) {
 				i = 0;
-				while (i < (Extensions.get_length((Array)GOs))) {
+				while (i < GOs.Length) {
 					go2 = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 					// Only doors, and hidden items not yet found, react to a switch. Found hidden
 					// items stay put.
@@ -1161,7 +1159,7 @@ public class GOsScript : MonoBehaviour
 							}
 							if ((go2.hiddenitem != -1)) {
 								int a = 0;
-								while (a < (Extensions.get_length((Array)GOs))) {
+								while (a < GOs.Length) {
 									// Hides a hidden item whose own door just closed, unless that
 									// door keeps open.
 									if ((go2.hiddenitem == ((GOScript)GOs[a].GetComponent(typeof(GOScript))).door && ((GOScript)GOs[a].GetComponent(typeof(GOScript))).keepopen == false)) {
@@ -1178,7 +1176,7 @@ public class GOsScript : MonoBehaviour
 			else if ((go.door != -1)) {
 				if (go.keepopen == false) {
 					i = 0;
-					while (i < (Extensions.get_length((Array)GOs))) {
+					while (i < GOs.Length) {
 						go2 = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 						// Closing a door hides everything behind it that has the same id.
 						if ((go2.hiddenitem == go.door)) {
@@ -1207,7 +1205,7 @@ public class GOsScript : MonoBehaviour
 					go.foundTime = Time.time;
 					hit = true;
 					RoundIsFinished = CheckIfRoundIsFinished();
-					GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), ((GOScript)GOs[GetItemindex(go.targetpositionof)].GetComponent(typeof(GOScript))).scoreId));
+					GL.StartCoroutine(GL.AddScore(mousepos, ((GOScript)GOs[GetItemindex(go.targetpositionof)].GetComponent(typeof(GOScript))).scoreId));
 				}
 			}
 			else {
@@ -1240,18 +1238,18 @@ public class GOsScript : MonoBehaviour
 						GL.MenuItems.foundeffect(go.getSolidPos3(), go.getSolidSize());
 						if ((go.inventory || go.bonusinventory)) {
 							((GOScript)GOs[GetItemindex(GOs[itemselected].name + "icon")].GetComponent(typeof(GOScript))).jumpToInventory();
-							GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), defs.idInventoryItem));
+							GL.StartCoroutine(GL.AddScore(mousepos, defs.idInventoryItem));
 						}
 						else {
 							if (go.hiddenitem != -1) {
-								GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), defs.idHiddenItem));
+								GL.StartCoroutine(GL.AddScore(mousepos, defs.idHiddenItem));
 							}
 							else {
 								if (go.bonusitem) {
-									GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), defs.idBonusItem));
+									GL.StartCoroutine(GL.AddScore(mousepos, defs.idBonusItem));
 								}
 								else {
-									GL.StartCoroutine(GL.AddScore(((Vector2)mousepos), ((GOScript)GOs[itemselected].GetComponent(typeof(GOScript))).scoreId));
+									GL.StartCoroutine(GL.AddScore(mousepos, ((GOScript)GOs[itemselected].GetComponent(typeof(GOScript))).scoreId));
 								}
 							}
 						}
@@ -1286,13 +1284,13 @@ public class GOsScript : MonoBehaviour
 	{
 		int fnd = -1;
 		if (((GOScript)GOs[itemindex].GetComponent(typeof(GOScript))).bonusitem) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				if (((GOScript)GOs[i].GetComponent(typeof(GOScript))).firstbonusitem) {
 					itemindex = i;
 				}
 			}
 		}
-		for (int i = 0; i < Extensions.get_length((Array)ItemsToFind); i++) {
+		for (int i = 0; i < ItemsToFind.Length; i++) {
 			if (itemindex == ItemsToFind[i]) {
 				fnd = i;
 			}
@@ -1304,13 +1302,13 @@ public class GOsScript : MonoBehaviour
 	{
 		bool fnd = false;
 		if (((GOScript)GOs[itemindex].GetComponent(typeof(GOScript))).bonusitem) {
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				if (((GOScript)GOs[i].GetComponent(typeof(GOScript))).firstbonusitem) {
 					itemindex = i;
 				}
 			}
 		}
-		for (int i = 0; i < Extensions.get_length((Array)AdItemsToFind); i++) {
+		for (int i = 0; i < AdItemsToFind.Length; i++) {
 			if (itemindex == AdItemsToFind[i]) {
 				fnd = true;
 			}
@@ -1322,7 +1320,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.bonusitem && !go.found)) {
 				count = count + 1;
@@ -1335,7 +1333,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((ItemInSearchlist(i) > -1 || ItemInAdlist(i))) {
 				if (go.found == false) {
@@ -1350,7 +1348,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.moveable && go.visible)) {
 				count = count + 1;
@@ -1395,7 +1393,7 @@ public class GOsScript : MonoBehaviour
 			// Picks the k-th unfound bonus item in GOs order. rand(0, itcnt-1) selects k, and the
 			// position is set when the counter passes -1.
 			foundindex = RuntimeServices.UnboxInt32(tools.rand(0, itcnt - 1));
-			for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+			for (int i = 0; i < GOs.Length; i++) {
 				go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 				if ((go.bonusitem && go.found == false)) {
 					foundindex = foundindex - 1;
@@ -1412,7 +1410,7 @@ public class GOsScript : MonoBehaviour
 	{
 		int count = 0;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)GOs); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			go = GetScript(((GOScript)GOs[i].GetComponent(typeof(GOScript))).name);
 			if ((go.bonusitem)) {
 				count = count + 1;
@@ -1437,9 +1435,9 @@ public class GOsScript : MonoBehaviour
 	public virtual void SetAllLayers( int value )
 	{
 		int o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			GOScript go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
-			go.setPositionZ((int)value);
+			go.setPositionZ(value);
 			o = o + 1;
 		}
 	}
@@ -1449,7 +1447,7 @@ public class GOsScript : MonoBehaviour
 		int k = GetItemindex(name);
 		if (k > -1) {
 			GOScript go = GetScript(((GOScript)GOs[k].GetComponent(typeof(GOScript))).name);
-			go.setPositionZ((int)value);
+			go.setPositionZ(value);
 		}
 	}
 	
@@ -1460,7 +1458,7 @@ public class GOsScript : MonoBehaviour
 	public virtual int GetItemindex( string name )
 	{
 		int fnd = -1;
-		for (int i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			if ((((GOScript)GOs[i].GetComponent(typeof(GOScript))).name == name)) {
 				fnd = i;
 			}
@@ -1511,7 +1509,7 @@ public class GOsScript : MonoBehaviour
 	/// </summary>
 	public virtual bool PointInRect( Vector2 p, Rect r, float minxy )
 	{
-		r.y = 768 + r.y;
+		r.y = globals.screenheight + r.y;
 		if (r.width < minxy) {
 			r.x = r.x - (minxy - r.width) / 2;
 			r.width = minxy;
@@ -1527,7 +1525,7 @@ public class GOsScript : MonoBehaviour
 	public virtual bool Searched( int itemindex )
 	{
 		bool fnd = false;
-		if ((itemindex >= 0 && itemindex < (Extensions.get_length((Array)GOs)))) {
+		if ((itemindex >= 0 && itemindex < GOs.Length)) {
 			GOScript go = GetScript(((GOScript)GOs[itemindex].GetComponent(typeof(GOScript))).name);
 			if ((go.found == false)) {
 				if ((ItemInSearchlist(itemindex) > -1 || go.bonusitem)) {
@@ -1546,7 +1544,7 @@ public class GOsScript : MonoBehaviour
 	public virtual void MakeOverlappingItemsTransparent( int itemToSee )
 	{
 		int o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			if (((GOScript)GOs[o].GetComponent(typeof(GOScript))).getTp() == 0.01f) {
 				((GOScript)GOs[o].GetComponent(typeof(GOScript))).setTp((0.5f));
 			}
@@ -1554,7 +1552,7 @@ public class GOsScript : MonoBehaviour
 		}
 		GOScript go = GetScript(((GOScript)GOs[itemToSee].GetComponent(typeof(GOScript))).name);
 		Rect r = go.getBoundingrect();
-		r.y = r.y + 768;
+		r.y = r.y + globals.screenheight;
 		Vector2 a = default(Vector2);
 		a.x = r.x;
 		a.y = r.y;
@@ -1568,13 +1566,13 @@ public class GOsScript : MonoBehaviour
 		d.x = r.x + r.width;
 		d.y = r.y + r.height;
 		o = 0;
-		while (o < (Extensions.get_length((Array)GOs))) {
+		while (o < GOs.Length) {
 			if (o != itemToSee) {
-				GOScript aa = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
-				Rect ab = aa.getBoundingrect();
-				if ((aa.visible) && (aa.position.z > go.position.z)) {
-					if ((PointInRect((a), (ab), 0)) || (PointInRect((b), (ab), 0)) || (PointInRect((c), (ab), 0)) || (PointInRect((d), (ab), 0))) {
-						aa.setTp((0.01f));
+				GOScript other = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
+				Rect otherrect = other.getBoundingrect();
+				if ((other.visible) && (other.position.z > go.position.z)) {
+					if ((PointInRect((a), (otherrect), 0)) || (PointInRect((b), (otherrect), 0)) || (PointInRect((c), (otherrect), 0)) || (PointInRect((d), (otherrect), 0))) {
+						other.setTp((0.01f));
 					}
 				}
 			}
@@ -1592,7 +1590,7 @@ public class GOsScript : MonoBehaviour
 		int z = -100000;
 		int fnd = -1;
 		Color c = default(Color);
-		for (int o = 0; o < (Extensions.get_length((Array)GOs)); o++) {
+		for (int o = 0; o < GOs.Length; o++) {
 			GOScript go = GetScript(((GOScript)GOs[o].GetComponent(typeof(GOScript))).name);
 			Rect r = go.getBoundingrect();
 			if (!searchedcheck || (searchedcheck && Searched(o))) {
@@ -1628,11 +1626,11 @@ public class GOsScript : MonoBehaviour
 	/// </summary>
 	public virtual int HitTest( Vector2 mousePosition )
 	{
-		int fnd = HitTest((Vector2)mousePosition, _minClickArea, true, false);
+		int fnd = HitTest(mousePosition, _minClickArea, true, false);
 		if (GL.ItemHitCheckOnPixelOnly == false && fnd == -1) {
 			int last;
 			last = fnd;
-			fnd = HitTest((Vector2)mousePosition, _minClickArea2, false, true);
+			fnd = HitTest(mousePosition, _minClickArea2, false, true);
 			if (fnd == -1) {
 				fnd = last;
 			}
@@ -1645,7 +1643,7 @@ public class GOsScript : MonoBehaviour
 		string nam = string.Empty;
 		int z = -100000;
 		int fnd = -1;
-		for (int o = 0; o < (Extensions.get_length((Array)GOs)); o++) {
+		for (int o = 0; o < GOs.Length; o++) {
 			GOScript go = ((GOScript)GOs[o].GetComponent(typeof(GOScript)));
 			if (!(go.ambient) && !(go.visible)) {
 				// Only targets for the item being dragged count, found among invisible spots with
@@ -1668,7 +1666,7 @@ public class GOsScript : MonoBehaviour
 	public virtual string GetItemName( int itemnumber )
 	{
 		string nam = string.Empty;
-		if (itemnumber >= 0 && itemnumber < (Extensions.get_length((Array)GOs)))
+		if (itemnumber >= 0 && itemnumber < GOs.Length)
 			 {
 			string lnim;
 			lnim = GL.levelName + "_$_" + GOs[itemnumber].name;
@@ -1684,7 +1682,7 @@ public class GOsScript : MonoBehaviour
 	{
 		string nam = string.Empty;
 		int c;
-		if (itemnumber >= 0 && itemnumber < (Extensions.get_length((Array)GOs))) {
+		if (itemnumber >= 0 && itemnumber < GOs.Length) {
 			GOScript go = ((GOScript)GOs[itemnumber].GetComponent(typeof(GOScript)));
 			if ((go.firstbonusitem)) {
 				c = countBonusitemsToFind();
@@ -1812,15 +1810,15 @@ public class GOsScript : MonoBehaviour
 			if (a == 3) {
 			sklvl = "Skill Level 3 (hard)";
 		}
-		r = new Rect(x, (int)(y + h * 0), w, h);
+		r = new Rect(x, y + h * 0, w, h);
 		GUI.Label(r, "CTRL-I: Inventory", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 1), w, h);
+		r = new Rect(x, y + h * 1, w, h);
 		GUI.Label(r, "CTRL-U: Shake Items", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 2), w, h);
+		r = new Rect(x, y + h * 2, w, h);
 		GUI.Label(r, "CTRL-L: Shake Bonusitems", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 3), w, h);
+		r = new Rect(x, y + h * 3, w, h);
 		GUI.Label(r, "CTRL-W: Skip Hog", GUI.skin.GetStyle("DebugInfo"));
-		r = new Rect(x, (int)(y + h * 4), w, h);
+		r = new Rect(x, y + h * 4, w, h);
 		GUI.Label(r, sklvl, GUI.skin.GetStyle("DebugInfo"));
 	}
 	
@@ -1896,23 +1894,23 @@ public class GOsScript : MonoBehaviour
 		GUI.skin = GL.timeSkin;
 		ct = new GUIContent(string.Empty);
 		ct.text = "TIME:";
-		GUI.Label(new Rect((int)(x - 50), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 50, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = tens_hrs.ToString();
-		GUI.Label(new Rect((int)(x - 3 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 3 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = unit_hrs.ToString();
-		GUI.Label(new Rect((int)(x - 2 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 2 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = ":";
-		GUI.Label(new Rect((int)(x - 1 * ofsy - 3), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x - 1 * ofsy - 3, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = tens_mins.ToString();
-		GUI.Label(new Rect((int)(x + 0 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 0 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = unit_mins.ToString();
-		GUI.Label(new Rect((int)(x + 1 * ofsy), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 1 * ofsy, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = ":";
-		GUI.Label(new Rect((int)(x + 2 * ofsy - 4), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 2 * ofsy - 4, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = tens_sec.ToString();
-		GUI.Label(new Rect((int)(x + 3 * ofsy - ofsx), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 3 * ofsy - ofsx, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 		ct.text = unit_sec.ToString();
-		GUI.Label(new Rect((int)(x + 4 * ofsy - ofsx), y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
+		GUI.Label(new Rect(x + 4 * ofsy - ofsx, y, w, h), ct.text, GUI.skin.GetStyle("levelTime"));
 	}
 	
 	public virtual void DisplayItemNames()
@@ -1922,13 +1920,13 @@ public class GOsScript : MonoBehaviour
 		}
 		// Recomputed every frame so the item names slide along with the menu bar.
 		menubardy = GL.MenuItems.menubarup - GL.MenuItems.bar.position.y + 0.5f;
-		for (int i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (int i = 0; i < ItemsToFind.Length; i++) {
 			DisplayItemName(i, false);
 		}
 		// GUI.tooltip is set by the labels drawn above, so this runs after them. The "N" prefix is
 		// followed by a slot index.
 		if (GUI.tooltip != string.Empty && GUI.tooltip.Substring(0, 1) == "N") {
-			DisplayItemName(int.Parse((GUI.tooltip.Substring(1, Extensions.get_length(GUI.tooltip) - 1))), true);
+			DisplayItemName(int.Parse((GUI.tooltip.Substring(1, GUI.tooltip.Length - 1))), true);
 		}
 	}
 	
@@ -2005,14 +2003,14 @@ public class GOsScript : MonoBehaviour
 		string ts = string.Empty;
 		// A "T" tooltip from the item-name labels takes priority over the item under the mouse.
 		if ((GUI.tooltip != string.Empty && GUI.tooltip.Substring(0, 1) == "T")) {
-			ts = GUI.tooltip.Substring(1, Extensions.get_length(GUI.tooltip) - 1);
+			ts = GUI.tooltip.Substring(1, GUI.tooltip.Length - 1);
 		}
 		else {
 			Vector2 p;
 			GOScript go;
 			p = mousepos;
 			// The mouse y is flipped to bottom-left before HitTest, which PointInRect requires.
-			p.y = 768 - mousepos.y;
+			p.y = globals.screenheight - mousepos.y;
 			int c = HitTest(p, _minClickArea, true, false);
 			if (c != -1) {
 				go = ((GOScript)GOs[c].GetComponent(typeof(GOScript)));
@@ -2027,8 +2025,8 @@ public class GOsScript : MonoBehaviour
 	
 	public virtual void ClearListForcedInfo()
 	{
-		if ((Extensions.get_length((Array)GOs) > 0)) {
-			for (int i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+		if ((GOs.Length > 0)) {
+			for (int i = 0; i < GOs.Length; i++) {
 				GOScript go = ((GOScript)GOs[i].GetComponent(typeof(GOScript)));
 				go.forcedToAppearInList = false;
 				go.forcedToIgnoreInList = false;
@@ -2043,8 +2041,8 @@ public class GOsScript : MonoBehaviour
 	public virtual int GetItemindexFromAdItemsToFindList()
 	{
 		int i = AdItemsToFind[0];
-		for (int o = 0; o < (Extensions.get_length((Array)AdItemsToFind) - 1); o++) {
-			AdItemsToFind[o] = (int)AdItemsToFind[o + 1];
+		for (int o = 0; o < (AdItemsToFind.Length - 1); o++) {
+			AdItemsToFind[o] = AdItemsToFind[o + 1];
 		}
 		return i;
 	}
@@ -2087,19 +2085,19 @@ public class GOsScript : MonoBehaviour
 			slotwd = maxwd;
 		}
 		else {
-			lwnb = Namewidth[(int)(index - 2)];
-			rgnb = Namewidth[(int)(index + 2)];
+			lwnb = Namewidth[index - 2];
+			rgnb = Namewidth[index + 2];
 			if (lwnb > rgnb) {
 				biggerWidth = lwnb;
 			}
 			else
 				biggerWidth = rgnb;
-			slotwd = (int)((NameGridx - 4) * 2 - biggerWidth);
+			slotwd = (NameGridx - 4) * 2 - biggerWidth;
 		}
 		if (Namewidth[index] > slotwd) {
 			int ctr = 0;
-			while (ctr < 100 && Extensions.get_length(nm) > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm + "...")).x > slotwd) {
-				nm = nm.Remove((int)(Extensions.get_length(nm) - 1));
+			while (ctr < 100 && nm.Length > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm + "...")).x > slotwd) {
+				nm = nm.Remove(nm.Length - 1);
 				ctr = ctr + 1;
 			}
 			nm = nm + "...";
@@ -2122,11 +2120,11 @@ public class GOsScript : MonoBehaviour
 		}
 		int n = 2;
 		GOScript go = null;
-		for (int i = 0; i < Extensions.get_length((Array)ItemsToFind); i++) {
+		for (int i = 0; i < ItemsToFind.Length; i++) {
 			if ((ItemsToFind[i] > -1)) {
 				go = GetScript(((GOScript)GOs[ItemsToFind[i]].GetComponent(typeof(GOScript))).name);
 				if (go.found && !(Time.time - go.foundTime <= n)) {
-					SetNewItemToSearchlist((int)i, GetItemindexFromAdItemsToFindList());
+					SetNewItemToSearchlist(i, GetItemindexFromAdItemsToFindList());
 				}
 			}
 		}
@@ -2149,20 +2147,20 @@ public class GOsScript : MonoBehaviour
 		UnityScript.Lang.Array ar;
 		int maxn, ai;
 		GOScript go;
-		if (Extensions.get_length((Array)GOs) > 0) {
-			ar = new UnityScript.Lang.Array(Extensions.get_length((Array)GOs));
+		if (GOs.Length > 0) {
+			ar = new UnityScript.Lang.Array(GOs.Length);
 			i = 0;
-			while (i < Extensions.get_length((Array)GOs)) {
+			while (i < GOs.Length) {
 				ar[i] = i;
 				i = i + 1;
 			}
 			j = 0;
 			while (j < 1000) {
-				idx1 = RuntimeServices.UnboxInt32(tools.rand(0, (Extensions.get_length((Array)GOs)) - 1));
+				idx1 = RuntimeServices.UnboxInt32(tools.rand(0, GOs.Length - 1));
 				if (idx1 > ar.length - 1) {
 					idx1 = ar.length - 1;
 				}
-				idx2 = RuntimeServices.UnboxInt32(tools.rand(0, (Extensions.get_length((Array)GOs)) - 1));
+				idx2 = RuntimeServices.UnboxInt32(tools.rand(0, GOs.Length - 1));
 				if (idx2 > ar.length - 1) {
 					idx2 = ar.length - 1;
 				}
@@ -2172,29 +2170,29 @@ public class GOsScript : MonoBehaviour
 				j = j + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < GOs.Length - 1) {
 				j = 0;
-				while (j < (Extensions.get_length((Array)GOs)) - 1) {
+				while (j < GOs.Length - 1) {
 					// Bubble sort by squared boundingboxb, descending, so the widest items come
 					// first. The earlier random shuffle only decides the order among items of
 					// equal width.
-					if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb < ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).boundingboxb)) {
+					if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).boundingboxb < ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).boundingboxb * ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).boundingboxb)) {
 						tmp = ar[j];
-						ar[j] = ar[(int)(j + 1)];
-						ar[(int)(j + 1)] = tmp;
+						ar[j] = ar[j + 1];
+						ar[j + 1] = tmp;
 					}
 					j = j + 1;
 				}
 				i = i + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs))) {
+			while (i < GOs.Length) {
 				// The top 30% by index (widest) score as skill level 1 items, up to 80% as level
 				// 2, and the rest as level 3.
-				if ((i <= (Extensions.get_length((Array)GOs)) * 0.3f)) {
+				if ((i <= GOs.Length * 0.3f)) {
 					((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).scoreId = defs.idSkillLevel1Item;
 				}
-				else if ((i <= (Extensions.get_length((Array)GOs)) * 0.8f)) {
+				else if ((i <= GOs.Length * 0.8f)) {
 					((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).scoreId = defs.idSkillLevel2Item;
 				}
 				else {
@@ -2207,13 +2205,13 @@ public class GOsScript : MonoBehaviour
 			case 1:
 				// Easy mode shuffles only within the widest 30%. With 40 objects, maxn is 12, so
 				// rand(0,11) mixes just the first 12 entries, keeping large items at the front.
-				maxn = (int)((Extensions.get_length((Array)GOs)) * 0.3f);
+				maxn = (int)(GOs.Length * 0.3f);
 				break;
 			case 2:
-				maxn = (int)((Extensions.get_length((Array)GOs)) * 1f);
+				maxn = (int)(GOs.Length * 1f);
 				break;
 			case 3:
-				maxn = (int)((Extensions.get_length((Array)GOs)) * 1f);
+				maxn = (int)(GOs.Length * 1f);
 				break;
 			}
 			j = 0;
@@ -2235,15 +2233,15 @@ public class GOsScript : MonoBehaviour
 			}
 			if (skillLevel == 1) {
 				i = 0;
-				while (i < (Extensions.get_length((Array)GOs)) - 1) {
+				while (i < GOs.Length - 1) {
 					j = 0;
-					while (j < (Extensions.get_length((Array)GOs)) - 1) {
+					while (j < GOs.Length - 1) {
 						// Easy mode bubbles plain items (hiddenitem == -1) ahead of hidden ones.
 						// Hard mode, below, does the reverse.
-						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem == -1)) {
+						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem != -1 && ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).hiddenitem == -1)) {
 							tmp = ar[j];
-							ar[j] = ar[(int)(j + 1)];
-							ar[(int)(j + 1)] = tmp;
+							ar[j] = ar[j + 1];
+							ar[j + 1] = tmp;
 						}
 						j = j + 1;
 					}
@@ -2252,13 +2250,13 @@ public class GOsScript : MonoBehaviour
 			}
 			if ((skillLevel == 3)) {
 				i = 0;
-				while (i < (Extensions.get_length((Array)GOs)) - 1) {
+				while (i < GOs.Length - 1) {
 					j = 0;
-					while (j < (Extensions.get_length((Array)GOs)) - 1) {
-						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == -1 && ((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).hiddenitem != -1)) {
+					while (j < GOs.Length - 1) {
+						if ((((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).hiddenitem == -1 && ((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).hiddenitem != -1)) {
 							tmp = ar[j];
-							ar[j] = ar[(int)(j + 1)];
-							ar[(int)(j + 1)] = tmp;
+							ar[j] = ar[j + 1];
+							ar[j + 1] = tmp;
 						}
 						j = j + 1;
 					}
@@ -2266,29 +2264,29 @@ public class GOsScript : MonoBehaviour
 				}
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < GOs.Length - 1) {
 				j = 0;
-				while (j < (Extensions.get_length((Array)GOs)) - 1) {
+				while (j < GOs.Length - 1) {
 					// These stable bubble passes run in order, so the last one dominates. Forced
 					// items come first, then inventory items among them, then the earlier
 					// ordering.
-					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).inventory) && (((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).inventory))) {
+					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).inventory) && (((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).inventory))) {
 						tmp = ar[j];
-						ar[j] = ar[(int)(j + 1)];
-						ar[(int)(j + 1)] = tmp;
+						ar[j] = ar[j + 1];
+						ar[j + 1] = tmp;
 					}
 					j = j + 1;
 				}
 				i = i + 1;
 			}
 			i = 0;
-			while (i < (Extensions.get_length((Array)GOs)) - 1) {
+			while (i < GOs.Length - 1) {
 				j = 0;
-				while (j < (Extensions.get_length((Array)GOs)) - 1) {
-					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).forcedToAppearInList) && (((GOScript)GOs[(int)ar[(int)(j + 1)]].GetComponent(typeof(GOScript))).forcedToAppearInList))) {
+				while (j < GOs.Length - 1) {
+					if ((!(((GOScript)GOs[(int)ar[j]].GetComponent(typeof(GOScript))).forcedToAppearInList) && (((GOScript)GOs[(int)ar[j + 1]].GetComponent(typeof(GOScript))).forcedToAppearInList))) {
 						tmp = ar[j];
-						ar[j] = ar[(int)(j + 1)];
-						ar[(int)(j + 1)] = tmp;
+						ar[j] = ar[j + 1];
+						ar[j + 1] = tmp;
 					}
 					j = j + 1;
 				}
@@ -2321,25 +2319,25 @@ public class GOsScript : MonoBehaviour
 			}
 			go = null;
 			Debug.Log("itemsCount: " + itemsCount + " HOGSize: " + HOGSize);
-			for (i = 0; i < Extensions.get_length((Array)ItemsToFind); i++) {
+			for (i = 0; i < ItemsToFind.Length; i++) {
 				ItemsToFind[i] = -1;
 			}
-			for (i = 0; i < Extensions.get_length((Array)AdItemsToFind); i++) {
+			for (i = 0; i < AdItemsToFind.Length; i++) {
 				AdItemsToFind[i] = -1;
 			}
-			for (i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+			for (i = 0; i < GOs.Length; i++) {
 				if (ai < itemsCount) {
 					go = GetScript(((GOScript)GOs[(int)ar[i]].GetComponent(typeof(GOScript))).name);
 					// isListItem filters as it goes, so ai counts accepted items rather than
 					// scanned ones. Slots with no item stay -1.
 					if ((go.isListItem(true))) {
 						if (ai < HOGSize) {
-							ItemsToFind[ai] = System.Convert.ToInt32((int)ar[i]);
+							ItemsToFind[ai] = (int)ar[i];
 						}
 						else {
 							// AdItemsToFind has 100 entries, so itemsCount - HOGSize must stay at
 							// or below 100.
-							AdItemsToFind[ai - HOGSize] = System.Convert.ToInt32((int)ar[i]);
+							AdItemsToFind[ai - HOGSize] = (int)ar[i];
 						}
 						ai = ai + 1;
 					}
@@ -2366,7 +2364,7 @@ public class GOsScript : MonoBehaviour
 			}
 		}
 		int[] ItemsToFindTemplist = new int[ItemsToFindCount];
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFindTemplist)); i++) {
+		for (i = 0; i < ItemsToFindTemplist.Length; i++) {
 			ItemsToFindTemplist[i] = -1;
 		}
 		int rest;
@@ -2377,13 +2375,13 @@ public class GOsScript : MonoBehaviour
 			if (itemsCount > 1) {
 				for (i = 0; i < itemsCount - 1; i++) {
 					for (j = 0; j < itemsCount - 1; j++) {
-						if ((Namewidth[j] > Namewidth[(int)(j + 1)])) {
-							n = (int)ItemsToFind[j];
-							ItemsToFind[j] = (int)ItemsToFind[(int)(j + 1)];
-							ItemsToFind[(int)(j + 1)] = n;
-							n = (int)Namewidth[j];
-							Namewidth[j] = (int)Namewidth[(int)(j + 1)];
-							Namewidth[(int)(j + 1)] = n;
+						if ((Namewidth[j] > Namewidth[j + 1])) {
+							n = ItemsToFind[j];
+							ItemsToFind[j] = ItemsToFind[j + 1];
+							ItemsToFind[j + 1] = n;
+							n = Namewidth[j];
+							Namewidth[j] = Namewidth[j + 1];
+							Namewidth[j + 1] = n;
 						}
 					}
 				}
@@ -2391,36 +2389,36 @@ public class GOsScript : MonoBehaviour
 			for (i = 0; i < itemsCount; i++) {
 				// Copies from the end backwards, so source and destination can overlap without
 				// overwriting an entry that has not been moved yet.
-				ItemsToFind[(int)(ItemsToFindCount - 1 - i)] = ItemsToFind[itemsCount - 1 - i];
+				ItemsToFind[ItemsToFindCount - 1 - i] = ItemsToFind[itemsCount - 1 - i];
 			}
-			for (i = 0; i < (int)(ItemsToFindCount - itemsCount); i++) {
+			for (i = 0; i < ItemsToFindCount - itemsCount; i++) {
 				ItemsToFind[i] = -1;
 			}
 			if (overcnt > 2) {
 				// These fixed permutations assume ItemsToFindCount is 10. Each source slot 0 to 9
 				// is used exactly once.
-				ItemsToFindTemplist[0] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[1] = (int)ItemsToFind[4];
-				ItemsToFindTemplist[2] = (int)ItemsToFind[9];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[8];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[7];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[6];
-				ItemsToFindTemplist[8] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[9] = (int)ItemsToFind[5];
+				ItemsToFindTemplist[0] = ItemsToFind[1];
+				ItemsToFindTemplist[1] = ItemsToFind[4];
+				ItemsToFindTemplist[2] = ItemsToFind[9];
+				ItemsToFindTemplist[3] = ItemsToFind[8];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
+				ItemsToFindTemplist[5] = ItemsToFind[3];
+				ItemsToFindTemplist[6] = ItemsToFind[7];
+				ItemsToFindTemplist[7] = ItemsToFind[6];
+				ItemsToFindTemplist[8] = ItemsToFind[2];
+				ItemsToFindTemplist[9] = ItemsToFind[5];
 			}
 			else {
-				ItemsToFindTemplist[0] = (int)ItemsToFind[7];
-				ItemsToFindTemplist[1] = (int)ItemsToFind[5];
-				ItemsToFindTemplist[2] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[9];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[8];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[8] = (int)ItemsToFind[6];
-				ItemsToFindTemplist[9] = (int)ItemsToFind[4];
+				ItemsToFindTemplist[0] = ItemsToFind[7];
+				ItemsToFindTemplist[1] = ItemsToFind[5];
+				ItemsToFindTemplist[2] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[2];
+				ItemsToFindTemplist[4] = ItemsToFind[9];
+				ItemsToFindTemplist[5] = ItemsToFind[8];
+				ItemsToFindTemplist[6] = ItemsToFind[1];
+				ItemsToFindTemplist[7] = ItemsToFind[3];
+				ItemsToFindTemplist[8] = ItemsToFind[6];
+				ItemsToFindTemplist[9] = ItemsToFind[4];
 			}
 		}
 		else {
@@ -2429,49 +2427,49 @@ public class GOsScript : MonoBehaviour
 			rest = itemsCount;
 			switch (rest) {
 			case 1:
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
 				break;
 			case 2:
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[1];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
+				ItemsToFindTemplist[5] = ItemsToFind[1];
 				break;
 			case 3:
-				ItemsToFindTemplist[4] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[2];
+				ItemsToFindTemplist[4] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[1];
+				ItemsToFindTemplist[7] = ItemsToFind[2];
 				break;
 			case 4:
-				ItemsToFindTemplist[2] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[3];
+				ItemsToFindTemplist[2] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[1];
+				ItemsToFindTemplist[6] = ItemsToFind[2];
+				ItemsToFindTemplist[7] = ItemsToFind[3];
 				break;
 			case 5:
-				ItemsToFindTemplist[2] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[3] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[6] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[7] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[4];
+				ItemsToFindTemplist[2] = ItemsToFind[0];
+				ItemsToFindTemplist[3] = ItemsToFind[1];
+				ItemsToFindTemplist[6] = ItemsToFind[2];
+				ItemsToFindTemplist[7] = ItemsToFind[3];
+				ItemsToFindTemplist[4] = ItemsToFind[4];
 				break;
 			case 6:
-				ItemsToFindTemplist[0] = (int)ItemsToFind[0];
-				ItemsToFindTemplist[1] = (int)ItemsToFind[1];
-				ItemsToFindTemplist[4] = (int)ItemsToFind[2];
-				ItemsToFindTemplist[5] = (int)ItemsToFind[3];
-				ItemsToFindTemplist[8] = (int)ItemsToFind[4];
-				ItemsToFindTemplist[9] = (int)ItemsToFind[5];
+				ItemsToFindTemplist[0] = ItemsToFind[0];
+				ItemsToFindTemplist[1] = ItemsToFind[1];
+				ItemsToFindTemplist[4] = ItemsToFind[2];
+				ItemsToFindTemplist[5] = ItemsToFind[3];
+				ItemsToFindTemplist[8] = ItemsToFind[4];
+				ItemsToFindTemplist[9] = ItemsToFind[5];
 				break;
 			default:
-				for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
-					ItemsToFindTemplist[i] = (int)ItemsToFind[i];
+				for (i = 0; i < ItemsToFind.Length; i++) {
+					ItemsToFindTemplist[i] = ItemsToFind[i];
 				}
 				break;
 			}
 		}
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
-			ItemsToFind[i] = (int)ItemsToFindTemplist[i];
+		for (i = 0; i < ItemsToFind.Length; i++) {
+			ItemsToFind[i] = ItemsToFindTemplist[i];
 		}
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (i = 0; i < ItemsToFind.Length; i++) {
 			if (ItemsToFind[i] > -1) {
 				nm2 = GetItemName((ItemsToFind[i])) + GetItemCountappendix((ItemsToFind[i]));
 				sz2 = GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2));
@@ -2484,7 +2482,7 @@ public class GOsScript : MonoBehaviour
 		int lwnb;
 		int rgnb;
 		int biggerWidth;
-		for (i = 0; i < (Extensions.get_length((Array)ItemsToFind)); i++) {
+		for (i = 0; i < ItemsToFind.Length; i++) {
 			if (ItemsToFind[i] > -1) {
 				nm2 = GetItemName((ItemsToFind[i])) + GetItemCountappendix((ItemsToFind[i]));
 				DisplayTooltip[i] = nm2;
@@ -2495,22 +2493,22 @@ public class GOsScript : MonoBehaviour
 					slotwd = maxwd;
 				}
 				else {
-					lwnb = Namewidth[(int)(i - 2)];
-					rgnb = Namewidth[(int)(i + 2)];
+					lwnb = Namewidth[i - 2];
+					rgnb = Namewidth[i + 2];
 					if (lwnb > rgnb) {
 						biggerWidth = lwnb;
 					}
 					else
 						biggerWidth = rgnb;
-					slotwd = (int)((NameGridx - 4) * 2 - biggerWidth);
+					slotwd = (NameGridx - 4) * 2 - biggerWidth;
 				}
 				if (Namewidth[i] > slotwd) {
 					int ctr = 0;
 					// Removes one character at a time until the name plus "..." fits, with at most
 					// 100 passes so an oversized ellipsis can't loop forever. The full name stays
 					// in DisplayTooltip only when it was cut.
-					while (ctr < 100 && Extensions.get_length(nm2) > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2 + "...")).x > slotwd) {
-						nm2 = nm2.Remove((int)(Extensions.get_length(nm2) - 1));
+					while (ctr < 100 && nm2.Length > 0 && GUI.skin.GetStyle("OFF").CalcSize(new GUIContent(nm2 + "...")).x > slotwd) {
+						nm2 = nm2.Remove(nm2.Length - 1);
 						ctr = ctr + 1;
 					}
 					nm2 = nm2 + "...";
@@ -2558,7 +2556,7 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 targetPosition;
 		if (itsup == false) {
-			targetPosition = (Vector3)bar.position;
+			targetPosition = bar.position;
 			targetPosition.y = menubarup;
 			bar.targetposition = targetPosition;
 			itsup = true;
@@ -2571,7 +2569,7 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 targetPosition;
 		if ((itsup)) {
-			targetPosition = (Vector3)bar.position;
+			targetPosition = bar.position;
 			targetPosition.y = (float)menubardown;
 			bar.targetposition = targetPosition;
 			itsup = false;
@@ -2588,8 +2586,8 @@ public class GOsScript : MonoBehaviour
 	{
 		if (itsup == false && setDownAtOnce) {
 			setDownAtOnce = false;
-			Vector3 targetPosition = (Vector3)bar.position;
-			targetPosition.y = (int)menubarup;
+			Vector3 targetPosition = bar.position;
+			targetPosition.y = menubarup;
 			bar.setPosition((targetPosition));
 			itsup = true;
 			FadeStartScore(defs.FadeIn, 0.5f);
@@ -2605,8 +2603,8 @@ public class GOsScript : MonoBehaviour
 	{
 		Vector3 targetPosition;
 		if ((itsup)) {
-			targetPosition = (Vector3)bar.position;
-			targetPosition.y = (int)menubardown;
+			targetPosition = bar.position;
+			targetPosition.y = menubardown;
 			bar.setPosition((targetPosition));
 			itsup = false;
 			FadeStartScore(defs.FadeOut, 0.5f);
@@ -2649,7 +2647,7 @@ public class GOsScript : MonoBehaviour
 		int bcnt = GL.Items.countBonusitems();
 		bonusitemsToFind = GL.Items.countBonusitemsToFind();
 		Debug.Log("bin=" + bcnt + " tofind=" + bonusitemsToFind);
-		((GOScript)GOs[GetItemindex("bonusitemsstarOFF")].GetComponent(typeof(GOScript))).tooltip = GL.GetTranslation("Bonus items OFF tooltip") + " " + ((int)(bcnt - bonusitemsToFind)).ToString() + " / " + bcnt.ToString();
+		((GOScript)GOs[GetItemindex("bonusitemsstarOFF")].GetComponent(typeof(GOScript))).tooltip = GL.GetTranslation("Bonus items OFF tooltip") + " " + (bcnt - bonusitemsToFind).ToString() + " / " + bcnt.ToString();
 	}
 	
 	/// <summary>
@@ -2687,7 +2685,7 @@ public class GOsScript : MonoBehaviour
 		((GOScript)GOs[GetItemindex("bonusstar")].GetComponent(typeof(GOScript))).camPosRespective = (true);
 		((GOScript)GOs[GetItemindex("itemstar")].GetComponent(typeof(GOScript))).anispeed = (1);
 		((GOScript)GOs[GetItemindex("itemstar")].GetComponent(typeof(GOScript))).camPosRespective = (true);
-		for (int i = 0; i < (Extensions.get_length((Array)GOs)); i++) {
+		for (int i = 0; i < GOs.Length; i++) {
 			if (((GOScript)GOs[i].GetComponent(typeof(GOScript))).inventoryicon == inventory_flag) {
 				itemname = RemoveInventoryIDFromName(GOs[i].name);
 				((GOScript)GOs[i].GetComponent(typeof(GOScript))).tooltip = GL.GetTranslation("Inventory " + itemname);
@@ -2728,7 +2726,7 @@ public class GOsScript : MonoBehaviour
 			bar.AddChild((GetItemindex("bonusitemsstarON")));
 			// The bar starts hidden, and menubardy stores how far it is moved from the up
 			// position.
-			bar.setPositionY((int)menubardown);
+			bar.setPositionY(menubardown);
 			menubardy = menubarup - bar.position.y;
 		}
 		GOScript hg = GetScript("hint");
@@ -2792,7 +2790,7 @@ public class GOsScript : MonoBehaviour
 		}
 		itemname = string.Empty;
 		bonusItemName = string.Empty;
-		for (int i = 0; i < (Extensions.get_length((Array)GL.Items.GOs)); i++) {
+		for (int i = 0; i < GL.Items.GOs.Length; i++) {
 			if (((GOScript)GL.Items.GOs[i].GetComponent(typeof(GOScript))).firstbonusitem) {
 				bonusItemName = GL.GetTranslation(GL.levelName + "_$_" + GL.Items.GOs[i].name);
 				Debug.Log("Bonusitems are " + bonusItemName);

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript and Boo runtime pieces that the converted scripts call:
-// UnityScript.Lang.Array, Extensions, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
+// UnityScript.Lang.Array, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,12 +28,6 @@ namespace UnityScript.Lang
 
 		public void Add(object value) { _items.Add(value); }
 		public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) { return a.Length; }
-		public static int get_length(string s) { return s.Length; }
 	}
 
 	public static class UnityRuntimeServices
@@ -79,13 +73,6 @@ namespace Boo.Lang.Runtime
 			if (a == null || b == null) return a == null && b == null;
 			if (a is IConvertible && b is IConvertible && !(a is string) && !(b is string)) return Convert.ToDouble(a) == Convert.ToDouble(b);
 			return a.Equals(b);
-		}
-
-		/// <summary>Boo's operators on boxed numbers; the scripts only call op_LessThan.</summary>
-		public static object InvokeBinaryOperator(string op, object a, object b)
-		{
-			if (op == "op_LessThan") return Convert.ToDouble(a) < Convert.ToDouble(b);
-			throw new NotSupportedException(op);
 		}
 
 		public static bool ToBool(object o)
