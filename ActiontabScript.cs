@@ -20,7 +20,7 @@ public class ActiontabScript : UnityEngine.MonoBehaviour
 	public float lastTimerTime = 0;
 
 	public  virtual  void  registerAClick (){  // This function registers the time of a click to make it posible to execute something after so much time has passed since the last click
-		lastClickTime = checked((int)(UnityEngine.Time.time*1000));
+		lastClickTime = (int)(UnityEngine.Time.time*1000);
 	}
 	
 	public  virtual  int  conditionmet (){
