@@ -4,8 +4,8 @@ public class Demo : UnityEngine.MonoBehaviour
 	public  virtual  void  Start (){
 
 		// Logs the volume of every AudioSource on this object once at start.
-		var aa = this.GetComponents(typeof(UnityEngine.AudioSource));
-		foreach(var a  in  aa)
+		var audioSources = this.GetComponents(typeof(UnityEngine.AudioSource));
+		foreach(var a  in  audioSources)
 			UnityEngine.Debug.Log(((UnityEngine.AudioSource)a).volume);
 	}
 	
