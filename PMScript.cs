@@ -60,7 +60,7 @@ public class PMScript : MonoBehaviour {
 		// Looks up the controllers again on every open because scene loads can replace them; the
 		// first one tagged "Untagged" wins, and if none matches the previous reference is kept.
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
-		for (int i = 0, count = ((System.Array)objects).Length; i < count; i++) {
+		for (int i = 0, count = objects.Length; i < count; i++) {
 			var go = objects[i];
 			if (go.tag == "Untagged") {
 				_glScript = go;
@@ -68,7 +68,7 @@ public class PMScript : MonoBehaviour {
 			}
 		}
 		DialogController[] objects2 = Object.FindObjectsOfType(typeof(DialogController)) as DialogController[];
-		for (int i = 0, count = ((System.Array)objects2).Length; i < count; i++) {
+		for (int i = 0, count = objects2.Length; i < count; i++) {
 			var go2 = objects2[i];
 			if (go2.tag == "Untagged") {
 				_dcScript = go2;
@@ -194,7 +194,7 @@ public class PMScript : MonoBehaviour {
 		_dcScript.ClearDialogBoxes();
 		var level = string.Empty;
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
-		for (int i = 0, count = ((System.Array)objects).Length; i < count; i++) {
+		for (int i = 0, count = objects.Length; i < count; i++) {
 			var go = objects[i];
 			// The level to reload comes from the first GLScript that is not an inner one; if none
 			// is found, an empty name is passed to the loader.

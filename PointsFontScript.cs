@@ -206,7 +206,7 @@ public class PointsFontScript : MonoBehaviour {
 		p5.guiText.text = label;
 		SetPos(transform.position);
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
-		for (int i = 0, count = ((System.Array)objects).Length; i < count; i++) {
+		for (int i = 0, count = objects.Length; i < count; i++) {
 			var go = objects[i];
 			if (go.tag == "Untagged") {
 				GL = go;
