@@ -100,7 +100,7 @@ public class PMScript : MonoBehaviour {
 				((SerializationScript)GameObject.Find("Serializer").GetComponent(typeof(SerializationScript))).Save();
 				var prof = Settings.GetInstance().ActivePlayerProfile;
 				// A post is made only when a profile exists and has a non-empty token.
-				if (!RuntimeServices.EqualityOperator(prof, null) && prof.MagicToken != string.Empty) {
+				if (prof != null && prof.MagicToken != string.Empty) {
 					UFacebook.MagicToken = prof.MagicToken;
 					// Before the last levels, Random.Range(0, 10) gives 0 to 9, and the even half
 					// picks the "currently playing" wording while the odd half picks "level
@@ -198,7 +198,7 @@ public class PMScript : MonoBehaviour {
 			var go = objects[i];
 			// The level to reload comes from the first GLScript that is not an inner one; if none
 			// is found, an empty name is passed to the loader.
-			if (!RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(go, "isInnerGL"))) {
+			if (!go.isInnerGL) {
 				level = go.levelName;
 				break;
 			}

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript and Boo runtime pieces that the converted scripts call:
-// UnityScript.Lang.Array, Extensions, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
+// UnityScript.Lang.Array, Extensions, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,20 +35,6 @@ namespace UnityScript.Lang
 		public static int get_length(System.Array a) { return a.Length; }
 		public static int get_length(string s) { return s.Length; }
 	}
-
-	public static class UnityRuntimeServices
-	{
-		/// <summary>A public field or property by name.</summary>
-		public static object GetProperty(object target, string name)
-		{
-			Type t = target.GetType();
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public);
-			if (f != null) return f.GetValue(target);
-			PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-			if (p != null) return p.GetValue(target, null);
-			throw new MissingMemberException(t.Name, name);
-		}
-	}
 }
 
 namespace Boo.Lang
@@ -71,14 +57,6 @@ namespace Boo.Lang.Runtime
 			if (best == null) throw new MissingMethodException(t.Name, name);
 			object[] converted = best.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i]) ? args[i] : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 			return best.Invoke(target is Type ? null : target, converted);
-		}
-
-		public static bool EqualityOperator(object a, object b)
-		{
-			if (a is UnityEngine.Object || b is UnityEngine.Object) return (UnityEngine.Object)a == (UnityEngine.Object)b;
-			if (a == null || b == null) return a == null && b == null;
-			if (a is IConvertible && b is IConvertible && !(a is string) && !(b is string)) return Convert.ToDouble(a) == Convert.ToDouble(b);
-			return a.Equals(b);
 		}
 
 		/// <summary>Boo's operators on boxed numbers; the scripts only call op_LessThan.</summary>
