@@ -61,17 +61,17 @@ public class PMScript : MonoBehaviour {
 		// first one tagged "Untagged" wins, and if none matches the previous reference is kept.
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
 		for (int i = 0, count = objects.Length; i < count; i++) {
-			var go = objects[i];
-			if (go.tag == "Untagged") {
-				_glScript = go;
+			var glScript = objects[i];
+			if (glScript.tag == "Untagged") {
+				_glScript = glScript;
 				break;
 			}
 		}
-		DialogController[] objects2 = Object.FindObjectsOfType(typeof(DialogController)) as DialogController[];
-		for (int i = 0, count = objects2.Length; i < count; i++) {
-			var go2 = objects2[i];
-			if (go2.tag == "Untagged") {
-				_dcScript = go2;
+		DialogController[] controllers = Object.FindObjectsOfType(typeof(DialogController)) as DialogController[];
+		for (int i = 0, count = controllers.Length; i < count; i++) {
+			var dcScript = controllers[i];
+			if (dcScript.tag == "Untagged") {
+				_dcScript = dcScript;
 				break;
 			}
 		}
@@ -195,11 +195,11 @@ public class PMScript : MonoBehaviour {
 		var level = string.Empty;
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
 		for (int i = 0, count = objects.Length; i < count; i++) {
-			var go = objects[i];
+			var glScript = objects[i];
 			// The level to reload comes from the first GLScript that is not an inner one; if none
 			// is found, an empty name is passed to the loader.
-			if (!go.isInnerGL) {
-				level = go.levelName;
+			if (!glScript.isInnerGL) {
+				level = glScript.levelName;
 				break;
 			}
 		}

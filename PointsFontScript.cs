@@ -207,9 +207,9 @@ public class PointsFontScript : MonoBehaviour {
 		SetPos(transform.position);
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
 		for (int i = 0, count = objects.Length; i < count; i++) {
-			var go = objects[i];
-			if (go.tag == "Untagged") {
-				GL = go;
+			var glScript = objects[i];
+			if (glScript.tag == "Untagged") {
+				GL = glScript;
 				break;
 			}
 		}
