@@ -50,9 +50,8 @@ public class PointsFontScript : MonoBehaviour {
 		Tp = value;
 		// Alpha is twice Tp, so the fade's range of 0 to 0.5 maps to full transparency through
 		// full opacity.
-		float tempVar = (value * 2);
 		Color tempColor = guiText.material.color;
-		tempColor.a = tempVar;
+		tempColor.a = (value * 2);
 		guiText.material.color = tempColor;
 		tempColor = p2.guiText.material.color;
 		tempColor.a = (value * 2);
@@ -68,21 +67,18 @@ public class PointsFontScript : MonoBehaviour {
 		p5.guiText.material.color = tempColor;
 	}
 	public virtual void setR ( float value  ){
-		float tempVar = value;
 		Color tempColor = guiText.material.color;
-		tempColor.r = tempVar;
+		tempColor.r = value;
 		guiText.material.color = tempColor;
 	}
 	public virtual void setG ( float value  ){
-		float tempVar = value;
 		Color tempColor = guiText.material.color;
-		tempColor.g = tempVar;
+		tempColor.g = value;
 		guiText.material.color = tempColor;
 	}
 	public virtual void setB ( float value  ){
-		float tempVar = value;
 		Color tempColor = guiText.material.color;
-		tempColor.b = tempVar;
+		tempColor.b = value;
 		guiText.material.color = tempColor;
 	}
 	public virtual float getTp (){
