@@ -1079,7 +1079,7 @@ public class GLScript : MonoBehaviour {
 		if (s == "") {
 			a = Camera.main.gameObject.audio;	// return default camera-main-audiosource
 		} else { // search with mentioned name:
-			Component[] comp = Camera.main.gameObject.GetComponents(typeof(AudioSource)) as Component[];
+			Component[] comp = Camera.main.gameObject.GetComponents(typeof(AudioSource));
 			Debug.Log("Found Audiosources:"+comp.Length);
 			foreach (Component c in comp) {
 				AudioSource acomp = c as AudioSource;
@@ -2373,7 +2373,7 @@ public class GLScript : MonoBehaviour {
 				Vector2 drawMousePosition = Event.current.mousePosition;
 				drawMousePosition.y = 768 - drawMousePosition.y;
 				Vector2 mousePosition;
-				mousePosition = (Vector2) new Vector2(0,0);
+				mousePosition = new Vector2(0,0);
 				if (c) {
 					// Level coordinates are screen x plus the camera offset at 256 pixels per
 					// unit. A camera at x 2.5 and screen x 100 give 740.
