@@ -2235,7 +2235,7 @@ public class GLScript : MonoBehaviour {
 			actmousePosition = Input.mousePosition;
 			// Input.mousePosition counts y from the bottom. This flips it to the top-down
 			// coordinates the items and menus use.
-			actmousePosition.y = 768 - actmousePosition.y;
+			actmousePosition.y = globals.screenheight - actmousePosition.y;
 			Vector2 mouseMovement;
 			mouseMovement.x = actmousePosition.x - oldmousePosition.x;
 			mouseMovement.y = actmousePosition.y - oldmousePosition.y;
@@ -2371,7 +2371,7 @@ public class GLScript : MonoBehaviour {
 			
 			if (Items.ItemsToFindArrayInitialized == false) inGUI = false; else {
 				Vector2 drawMousePosition = Event.current.mousePosition;
-				drawMousePosition.y = 768 - drawMousePosition.y;
+				drawMousePosition.y = globals.screenheight - drawMousePosition.y;
 				Vector2 mousePosition;
 				mousePosition = new Vector2(0,0);
 				if (c) {
