@@ -460,8 +460,8 @@ public class GLScript : MonoBehaviour {
 		profile.AddVisitedLevel(levelName);
 		Debug.Log("Added Level to VisitedLevels List: " + levelName);
 		Settings.GetInstance().SavePlayerProfile(profile);
-		string[] bla2 = Settings.GetInstance().ActivePlayerProfile.VisitedLevels;
-		Debug.Log("VisitedLevels returned " + bla2);
+		string[] visitedLevels = Settings.GetInstance().ActivePlayerProfile.VisitedLevels;
+		Debug.Log("VisitedLevels returned " + visitedLevels);
 	}
 	
 
