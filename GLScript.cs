@@ -733,10 +733,10 @@ public class GLScript : MonoBehaviour {
 		float d = globals.screenwidth / 10;
 		int scrollspeed = 30;
 		float scrollamount;
-		GOScript ajm = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
+		GOScript crosshairs = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
 		// Visible crosshairs drive the scrolling instead of the mouse. Their position is in level
 		// coordinates, hence the subtraction of camx.
-		if (ajm.visible) mouseX = (int) (ajm.position.x-camx);
+		if (crosshairs.visible) mouseX = (int) (crosshairs.position.x-camx);
 		
 		if (mouseX < 0) mouseX = 0;
 		if (mouseX > globals.screenwidth) mouseX = globals.screenwidth;
@@ -1295,15 +1295,15 @@ public class GLScript : MonoBehaviour {
 										Debug.Log("Translating "+Items.GOs[actItemToTranslate].name);
 										yield return dc.StartCoroutine(dc.AddDialogBox("", levelName + "_$_" + Items.GOs[actItemToTranslate].name));
 										MenuItems.fadestate = 100;
-										GOScript ajm = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
+										GOScript crosshairs = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
 										// The crosshairs mark the item being translated, and
 										// overlapping items become transparent so it stays
 										// visible.
 										Vector2 pos = ((GOScript) Items.GOs[actItemToTranslate].GetComponent(typeof(GOScript))).getSolidPos2();
-										ajm.setPositionY(pos.y);
-										ajm.setPositionX(pos.x);
+										crosshairs.setPositionY(pos.y);
+										crosshairs.setPositionX(pos.x);
 										MenuItems.SwitchOn("crosshairs");
-										ajm.setTp(0.1f);
+										crosshairs.setTp(0.1f);
 										Items.MakeOverlappingItemsTransparent(actItemToTranslate);
 									}
 		 							NextGameflowItemstep(0);
