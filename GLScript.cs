@@ -1542,17 +1542,17 @@ public class GLScript : MonoBehaviour {
 							
 						case "Vignetting":
 							c = Camera.main;
-							Vignetting ch = (c.gameObject.GetComponent("Vignetting") as Vignetting); //this should contain a Vignetting-script
-							ch.enabled = (gfs(1) != "Off");
+							Vignetting vignetting = (c.gameObject.GetComponent("Vignetting") as Vignetting); //this should contain a Vignetting-script
+							vignetting.enabled = (gfs(1) != "Off");
 							// Without a duration the effect is only switched on or off, and the
 							// flow continues at once.
 							if (gfs(2) != "") {
 								wait = float.Parse(gfs(2)); // milliseconds of wait, show fading
 								
 								if ((gfs(1) == "In") || (gfs(1) == "Cycle")) {
-									ch.vignetteIntensity = 0;
-									ch.chromaticAberrationIntensity = 0;
-									ch.blurVignette = 0;
+									vignetting.vignetteIntensity = 0;
+									vignetting.chromaticAberrationIntensity = 0;
+									vignetting.blurVignette = 0;
 									// 20/wait per tick covers 0..1 in wait ms, so 1000 ms gives
 									// 0.02 per tick.
 									vignetteSpeed = 20 / wait;
@@ -1583,11 +1583,11 @@ public class GLScript : MonoBehaviour {
 							c = Camera.main;
 							wait = float.Parse(gfs(2)); // milliseconds of wait, show fading
 							
-							TwirlEffect cd = (c.gameObject.GetComponent("TwirlEffect") as TwirlEffect);
+							TwirlEffect twirl = (c.gameObject.GetComponent("TwirlEffect") as TwirlEffect);
 							
 							if ((gfs(1) == "In") || (gfs(1) == "Cycle")) {
-								cd.radius.x = 1000;
-								cd.radius.y = 1000;
+								twirl.radius.x = 1000;
+								twirl.radius.y = 1000;
 								
 								twirlSpeed = 2000 / wait;
 								twirlCycle = gfs(1) == "Cycle";
