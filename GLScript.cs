@@ -236,19 +236,19 @@ public class GLScript : MonoBehaviour {
 			goscript.centrumboundingboxb = goscript.boundingboxb;
 			goscript.centrumboundingboxh = goscript.boundingboxh;
 		}
-		GOScript goscript2;
+		GOScript target;
 		for (i=0 ; i < Items.GOs.Length ; i++) {
 			goscript = (GOScript) Items.GOs[i].GetComponent(typeof(GOScript));
 			if (goscript.centrumof != "") {
-				goscript2 = (GOScript) Items.GOs[Items.GetItemindex(goscript.centrumof)].GetComponent(typeof(GOScript));
-				if (goscript2) {
+				target = (GOScript) Items.GOs[Items.GetItemindex(goscript.centrumof)].GetComponent(typeof(GOScript));
+				if (target) {
 					// Works with left edges, position minus half the width. With this item at x
 					// 300, width 100 and box x 10, and the target at x 200, width 200: 250 − 100 +
 					// 10 = 160.
-					goscript2.centrumboundingboxx = (int) (goscript.position.x - goscript2.position.x - goscript.b/2 + goscript2.b/2 + goscript.boundingboxx);
-					goscript2.centrumboundingboxy = (int) (goscript.position.y - goscript2.position.y - goscript.h/2 + goscript2.h/2 + goscript.boundingboxy);
-					goscript2.centrumboundingboxb = goscript.boundingboxb;
-					goscript2.centrumboundingboxh = goscript.boundingboxh;
+					target.centrumboundingboxx = (int) (goscript.position.x - target.position.x - goscript.b/2 + target.b/2 + goscript.boundingboxx);
+					target.centrumboundingboxy = (int) (goscript.position.y - target.position.y - goscript.h/2 + target.h/2 + goscript.boundingboxy);
+					target.centrumboundingboxb = goscript.boundingboxb;
+					target.centrumboundingboxh = goscript.boundingboxh;
 				}
 			}
 		}
