@@ -484,8 +484,8 @@ public class GLScript : MonoBehaviour {
 		int i=0;
 		for (i = 0 ; i < ps.Length ; i++) ps[i] = null;
 		int psi=0;
-		Vector2 mousePosition2;
-		Vector2 mousePosition3;
+		Vector2 unclampedPosition;
+		Vector2 praisePosition;
 		int l;
 		DialogController dc = null;
 		int random;
@@ -494,7 +494,7 @@ public class GLScript : MonoBehaviour {
 		
 		// set mouse-position within screen
 		mousePosition.x = mousePosition.x - camx;
-		mousePosition2 = mousePosition;
+		unclampedPosition = mousePosition;
 		
 		// Label positions are clamped: y to at most the screen height minus 40, x to at least 60
 		// px from either side.
@@ -524,10 +524,10 @@ public class GLScript : MonoBehaviour {
 			// Score-star-mover:
 			hiddenitemIndicator = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("bonusitemsstarOFF")].GetComponent(typeof(GOScript));
 			hiddenitemmover = MenuItems.GetScript("foundbonusitemstar");
-			hiddenitemmover.setPositionX(mousePosition2.x);
+			hiddenitemmover.setPositionX(unclampedPosition.x);
 			// The star mover counts y in the opposite direction, hence the flip against the screen
 			// height.
-			hiddenitemmover.setPositionY(globals.screenheight - mousePosition2.y);
+			hiddenitemmover.setPositionY(globals.screenheight - unclampedPosition.y);
 			hiddenitemmover.targetposition.x = MenuItems.bonusitemsStarTargetPos.x;
 			hiddenitemmover.targetposition.y = MenuItems.bonusitemsStarTargetPos.y;
 			hiddenitemmover.v.x = 0; hiddenitemmover.v.y=0;
@@ -594,10 +594,10 @@ public class GLScript : MonoBehaviour {
 			}
 			// Allows about 6 px per character and shifts the label so it fits on screen.
 			l = scoreText.Length * 6;
-			mousePosition3 = mousePosition;
-			if (mousePosition3.x > globals.screenwidth - l) mousePosition3.x = globals.screenwidth - l;
-			if (mousePosition3.x < l) mousePosition3.x = l;
-			ps[psi] = startScoreLabel((int) mousePosition3.x,(int) (mousePosition3.y+20-psi*20), GetTranslation(scoreText));
+			praisePosition = mousePosition;
+			if (praisePosition.x > globals.screenwidth - l) praisePosition.x = globals.screenwidth - l;
+			if (praisePosition.x < l) praisePosition.x = l;
+			ps[psi] = startScoreLabel((int) praisePosition.x,(int) (praisePosition.y+20-psi*20), GetTranslation(scoreText));
 			psi++;
 			scoreAdded = scoreAdded * 2;
 		}
