@@ -352,7 +352,7 @@ public class GLScript : MonoBehaviour {
 		score = activeProfile.Score;
 		timePlayed = activeProfile.Time;
 		playerGender = activeProfile.Gender;
-		if (playerGender == 0) {
+		if (playerGender == PLAYER_GENDER.MALE) {
 			playerName = "Cian";
 		} else {
 			playerName = "Carina";
