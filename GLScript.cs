@@ -236,19 +236,19 @@ public class GLScript : MonoBehaviour {
 			goscript.centrumboundingboxb = goscript.boundingboxb;
 			goscript.centrumboundingboxh = goscript.boundingboxh;
 		}
-		GOScript goscript2;
+		GOScript target;
 		for (i=0 ; i < Items.GOs.Length ; i++) {
 			goscript = (GOScript) Items.GOs[i].GetComponent(typeof(GOScript));
 			if (goscript.centrumof != "") {
-				goscript2 = (GOScript) Items.GOs[Items.GetItemindex(goscript.centrumof)].GetComponent(typeof(GOScript));
-				if (goscript2) {
+				target = (GOScript) Items.GOs[Items.GetItemindex(goscript.centrumof)].GetComponent(typeof(GOScript));
+				if (target) {
 					// Works with left edges, position minus half the width. With this item at x
 					// 300, width 100 and box x 10, and the target at x 200, width 200: 250 − 100 +
 					// 10 = 160.
-					goscript2.centrumboundingboxx = (int) (goscript.position.x - goscript2.position.x - goscript.b/2 + goscript2.b/2 + goscript.boundingboxx);
-					goscript2.centrumboundingboxy = (int) (goscript.position.y - goscript2.position.y - goscript.h/2 + goscript2.h/2 + goscript.boundingboxy);
-					goscript2.centrumboundingboxb = goscript.boundingboxb;
-					goscript2.centrumboundingboxh = goscript.boundingboxh;
+					target.centrumboundingboxx = (int) (goscript.position.x - target.position.x - goscript.b/2 + target.b/2 + goscript.boundingboxx);
+					target.centrumboundingboxy = (int) (goscript.position.y - target.position.y - goscript.h/2 + target.h/2 + goscript.boundingboxy);
+					target.centrumboundingboxb = goscript.boundingboxb;
+					target.centrumboundingboxh = goscript.boundingboxh;
 				}
 			}
 		}
@@ -352,7 +352,7 @@ public class GLScript : MonoBehaviour {
 		score = activeProfile.Score;
 		timePlayed = activeProfile.Time;
 		playerGender = activeProfile.Gender;
-		if (playerGender == 0) {
+		if (playerGender == PLAYER_GENDER.MALE) {
 			playerName = "Cian";
 		} else {
 			playerName = "Carina";
@@ -460,8 +460,8 @@ public class GLScript : MonoBehaviour {
 		profile.AddVisitedLevel(levelName);
 		Debug.Log("Added Level to VisitedLevels List: " + levelName);
 		Settings.GetInstance().SavePlayerProfile(profile);
-		string[] bla2 = Settings.GetInstance().ActivePlayerProfile.VisitedLevels;
-		Debug.Log("VisitedLevels returned " + bla2);
+		string[] visitedLevels = Settings.GetInstance().ActivePlayerProfile.VisitedLevels;
+		Debug.Log("VisitedLevels returned " + visitedLevels);
 	}
 	
 
@@ -484,8 +484,8 @@ public class GLScript : MonoBehaviour {
 		int i=0;
 		for (i = 0 ; i < ps.Length ; i++) ps[i] = null;
 		int psi=0;
-		Vector2 mousePosition2;
-		Vector2 mousePosition3;
+		Vector2 unclampedPosition;
+		Vector2 praisePosition;
 		int l;
 		DialogController dc = null;
 		int random;
@@ -494,7 +494,7 @@ public class GLScript : MonoBehaviour {
 		
 		// set mouse-position within screen
 		mousePosition.x = mousePosition.x - camx;
-		mousePosition2 = mousePosition;
+		unclampedPosition = mousePosition;
 		
 		// Label positions are clamped: y to at most the screen height minus 40, x to at least 60
 		// px from either side.
@@ -524,10 +524,10 @@ public class GLScript : MonoBehaviour {
 			// Score-star-mover:
 			hiddenitemIndicator = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("bonusitemsstarOFF")].GetComponent(typeof(GOScript));
 			hiddenitemmover = MenuItems.GetScript("foundbonusitemstar");
-			hiddenitemmover.setPositionX(mousePosition2.x);
+			hiddenitemmover.setPositionX(unclampedPosition.x);
 			// The star mover counts y in the opposite direction, hence the flip against the screen
 			// height.
-			hiddenitemmover.setPositionY(globals.screenheight - mousePosition2.y);
+			hiddenitemmover.setPositionY(globals.screenheight - unclampedPosition.y);
 			hiddenitemmover.targetposition.x = MenuItems.bonusitemsStarTargetPos.x;
 			hiddenitemmover.targetposition.y = MenuItems.bonusitemsStarTargetPos.y;
 			hiddenitemmover.v.x = 0; hiddenitemmover.v.y=0;
@@ -594,10 +594,10 @@ public class GLScript : MonoBehaviour {
 			}
 			// Allows about 6 px per character and shifts the label so it fits on screen.
 			l = scoreText.Length * 6;
-			mousePosition3 = mousePosition;
-			if (mousePosition3.x > globals.screenwidth - l) mousePosition3.x = globals.screenwidth - l;
-			if (mousePosition3.x < l) mousePosition3.x = l;
-			ps[psi] = startScoreLabel((int) mousePosition3.x,(int) (mousePosition3.y+20-psi*20), GetTranslation(scoreText));
+			praisePosition = mousePosition;
+			if (praisePosition.x > globals.screenwidth - l) praisePosition.x = globals.screenwidth - l;
+			if (praisePosition.x < l) praisePosition.x = l;
+			ps[psi] = startScoreLabel((int) praisePosition.x,(int) (praisePosition.y+20-psi*20), GetTranslation(scoreText));
 			psi++;
 			scoreAdded = scoreAdded * 2;
 		}
@@ -733,10 +733,10 @@ public class GLScript : MonoBehaviour {
 		float d = globals.screenwidth / 10;
 		int scrollspeed = 30;
 		float scrollamount;
-		GOScript ajm = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
+		GOScript crosshairs = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
 		// Visible crosshairs drive the scrolling instead of the mouse. Their position is in level
 		// coordinates, hence the subtraction of camx.
-		if (ajm.visible) mouseX = (int) (ajm.position.x-camx);
+		if (crosshairs.visible) mouseX = (int) (crosshairs.position.x-camx);
 		
 		if (mouseX < 0) mouseX = 0;
 		if (mouseX > globals.screenwidth) mouseX = globals.screenwidth;
@@ -1079,7 +1079,7 @@ public class GLScript : MonoBehaviour {
 		if (s == "") {
 			a = Camera.main.gameObject.audio;	// return default camera-main-audiosource
 		} else { // search with mentioned name:
-			Component[] comp = Camera.main.gameObject.GetComponents(typeof(AudioSource)) as Component[];
+			Component[] comp = Camera.main.gameObject.GetComponents(typeof(AudioSource));
 			Debug.Log("Found Audiosources:"+comp.Length);
 			foreach (Component c in comp) {
 				AudioSource acomp = c as AudioSource;
@@ -1295,15 +1295,15 @@ public class GLScript : MonoBehaviour {
 										Debug.Log("Translating "+Items.GOs[actItemToTranslate].name);
 										yield return dc.StartCoroutine(dc.AddDialogBox("", levelName + "_$_" + Items.GOs[actItemToTranslate].name));
 										MenuItems.fadestate = 100;
-										GOScript ajm = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
+										GOScript crosshairs = (GOScript) MenuItems.GOs[MenuItems.GetItemindex("crosshairs")].GetComponent(typeof(GOScript));
 										// The crosshairs mark the item being translated, and
 										// overlapping items become transparent so it stays
 										// visible.
 										Vector2 pos = ((GOScript) Items.GOs[actItemToTranslate].GetComponent(typeof(GOScript))).getSolidPos2();
-										ajm.setPositionY(pos.y);
-										ajm.setPositionX(pos.x);
+										crosshairs.setPositionY(pos.y);
+										crosshairs.setPositionX(pos.x);
 										MenuItems.SwitchOn("crosshairs");
-										ajm.setTp(0.1f);
+										crosshairs.setTp(0.1f);
 										Items.MakeOverlappingItemsTransparent(actItemToTranslate);
 									}
 		 							NextGameflowItemstep(0);
@@ -1542,17 +1542,17 @@ public class GLScript : MonoBehaviour {
 							
 						case "Vignetting":
 							c = Camera.main;
-							Vignetting ch = (c.gameObject.GetComponent("Vignetting") as Vignetting); //this should contain a Vignetting-script
-							ch.enabled = (gfs(1) != "Off");
+							Vignetting vignetting = (c.gameObject.GetComponent("Vignetting") as Vignetting); //this should contain a Vignetting-script
+							vignetting.enabled = (gfs(1) != "Off");
 							// Without a duration the effect is only switched on or off, and the
 							// flow continues at once.
 							if (gfs(2) != "") {
 								wait = float.Parse(gfs(2)); // milliseconds of wait, show fading
 								
 								if ((gfs(1) == "In") || (gfs(1) == "Cycle")) {
-									ch.vignetteIntensity = 0;
-									ch.chromaticAberrationIntensity = 0;
-									ch.blurVignette = 0;
+									vignetting.vignetteIntensity = 0;
+									vignetting.chromaticAberrationIntensity = 0;
+									vignetting.blurVignette = 0;
 									// 20/wait per tick covers 0..1 in wait ms, so 1000 ms gives
 									// 0.02 per tick.
 									vignetteSpeed = 20 / wait;
@@ -1583,11 +1583,11 @@ public class GLScript : MonoBehaviour {
 							c = Camera.main;
 							wait = float.Parse(gfs(2)); // milliseconds of wait, show fading
 							
-							TwirlEffect cd = (c.gameObject.GetComponent("TwirlEffect") as TwirlEffect);
+							TwirlEffect twirl = (c.gameObject.GetComponent("TwirlEffect") as TwirlEffect);
 							
 							if ((gfs(1) == "In") || (gfs(1) == "Cycle")) {
-								cd.radius.x = 1000;
-								cd.radius.y = 1000;
+								twirl.radius.x = 1000;
+								twirl.radius.y = 1000;
 								
 								twirlSpeed = 2000 / wait;
 								twirlCycle = gfs(1) == "Cycle";
@@ -2235,7 +2235,7 @@ public class GLScript : MonoBehaviour {
 			actmousePosition = Input.mousePosition;
 			// Input.mousePosition counts y from the bottom. This flips it to the top-down
 			// coordinates the items and menus use.
-			actmousePosition.y = 768 - actmousePosition.y;
+			actmousePosition.y = globals.screenheight - actmousePosition.y;
 			Vector2 mouseMovement;
 			mouseMovement.x = actmousePosition.x - oldmousePosition.x;
 			mouseMovement.y = actmousePosition.y - oldmousePosition.y;
@@ -2371,9 +2371,9 @@ public class GLScript : MonoBehaviour {
 			
 			if (Items.ItemsToFindArrayInitialized == false) inGUI = false; else {
 				Vector2 drawMousePosition = Event.current.mousePosition;
-				drawMousePosition.y = 768 - drawMousePosition.y;
+				drawMousePosition.y = globals.screenheight - drawMousePosition.y;
 				Vector2 mousePosition;
-				mousePosition = (Vector2) new Vector2(0,0);
+				mousePosition = new Vector2(0,0);
 				if (c) {
 					// Level coordinates are screen x plus the camera offset at 256 pixels per
 					// unit. A camera at x 2.5 and screen x 100 give 740.

@@ -60,18 +60,18 @@ public class PMScript : MonoBehaviour {
 		// Looks up the controllers again on every open because scene loads can replace them; the
 		// first one tagged "Untagged" wins, and if none matches the previous reference is kept.
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
-		for (int i = 0, count = ((System.Array)objects).Length; i < count; i++) {
-			var go = objects[i];
-			if (go.tag == "Untagged") {
-				_glScript = go;
+		for (int i = 0, count = objects.Length; i < count; i++) {
+			var glScript = objects[i];
+			if (glScript.tag == "Untagged") {
+				_glScript = glScript;
 				break;
 			}
 		}
-		DialogController[] objects2 = Object.FindObjectsOfType(typeof(DialogController)) as DialogController[];
-		for (int i = 0, count = ((System.Array)objects2).Length; i < count; i++) {
-			var go2 = objects2[i];
-			if (go2.tag == "Untagged") {
-				_dcScript = go2;
+		DialogController[] controllers = Object.FindObjectsOfType(typeof(DialogController)) as DialogController[];
+		for (int i = 0, count = controllers.Length; i < count; i++) {
+			var dcScript = controllers[i];
+			if (dcScript.tag == "Untagged") {
+				_dcScript = dcScript;
 				break;
 			}
 		}
@@ -100,7 +100,7 @@ public class PMScript : MonoBehaviour {
 				((SerializationScript)GameObject.Find("Serializer").GetComponent(typeof(SerializationScript))).Save();
 				var prof = Settings.GetInstance().ActivePlayerProfile;
 				// A post is made only when a profile exists and has a non-empty token.
-				if (!RuntimeServices.EqualityOperator(prof, null) && prof.MagicToken != string.Empty) {
+				if (prof != null && prof.MagicToken != string.Empty) {
 					UFacebook.MagicToken = prof.MagicToken;
 					// Before the last levels, Random.Range(0, 10) gives 0 to 9, and the even half
 					// picks the "currently playing" wording while the odd half picks "level
@@ -194,12 +194,12 @@ public class PMScript : MonoBehaviour {
 		_dcScript.ClearDialogBoxes();
 		var level = string.Empty;
 		GLScript[] objects = Object.FindObjectsOfType(typeof(GLScript)) as GLScript[];
-		for (int i = 0, count = ((System.Array)objects).Length; i < count; i++) {
-			var go = objects[i];
+		for (int i = 0, count = objects.Length; i < count; i++) {
+			var glScript = objects[i];
 			// The level to reload comes from the first GLScript that is not an inner one; if none
 			// is found, an empty name is passed to the loader.
-			if (!RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(go, "isInnerGL"))) {
-				level = go.levelName;
+			if (!glScript.isInnerGL) {
+				level = glScript.levelName;
 				break;
 			}
 		}

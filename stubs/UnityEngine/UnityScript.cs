@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript and Boo runtime pieces that the converted scripts call:
-// UnityScript.Lang.Array, UnityRuntimeServices, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
+// UnityScript.Lang.Array, Boo.Lang.DuckTypedAttribute, Boo.Lang.Runtime.RuntimeServices.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,20 +29,6 @@ namespace UnityScript.Lang
 		public void Add(object value) { _items.Add(value); }
 		public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
 	}
-
-	public static class UnityRuntimeServices
-	{
-		/// <summary>A public field or property by name.</summary>
-		public static object GetProperty(object target, string name)
-		{
-			Type t = target.GetType();
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public);
-			if (f != null) return f.GetValue(target);
-			PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-			if (p != null) return p.GetValue(target, null);
-			throw new MissingMemberException(t.Name, name);
-		}
-	}
 }
 
 namespace Boo.Lang
@@ -65,24 +51,6 @@ namespace Boo.Lang.Runtime
 			if (best == null) throw new MissingMethodException(t.Name, name);
 			object[] converted = best.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i]) ? args[i] : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 			return best.Invoke(target is Type ? null : target, converted);
-		}
-
-		public static bool EqualityOperator(object a, object b)
-		{
-			if (a is UnityEngine.Object || b is UnityEngine.Object) return (UnityEngine.Object)a == (UnityEngine.Object)b;
-			if (a == null || b == null) return a == null && b == null;
-			if (a is IConvertible && b is IConvertible && !(a is string) && !(b is string)) return Convert.ToDouble(a) == Convert.ToDouble(b);
-			return a.Equals(b);
-		}
-
-		public static bool ToBool(object o)
-		{
-			if (o == null) return false;
-			if (o is bool) return (bool)o;
-			if (o is string) return ((string)o).Length > 0;
-			if (o is UnityEngine.Object) return (UnityEngine.Object)o;
-			if (o is IConvertible) return Convert.ToDouble(o) != 0;
-			return true;
 		}
 
 		public static int UnboxInt32(object o) { return Convert.ToInt32(o); }
