@@ -1,7 +1,5 @@
 using UnityEngine;
 using Boo.Lang;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 /// <summary>
 /// Pause menu driven by _state inside OnGUI: 0 menu, 1 main menu, 2 restart, 3 and 9 resume, 5
